@@ -1,0 +1,88 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Spine;
+using Rewards;
+
+namespace NutMachine
+{
+	public class FanMachineGadget : MachineGadget 
+	{	
+	
+		public void Awake()
+		{
+			idleAnimationName = "off";
+			PlistToSpineAnimationNames = new Dictionary<string, string>
+			{
+				{"idle", "off"},
+				{"toLoop", "toOn"},
+				{"Loop", "on"},
+				{"fromLoop", "fromOff"}
+			};
+			
+			SpineAnimationLoops = new Dictionary<string, bool>
+			{
+				{"off", true},
+				{"toOn", false},
+				{"on", true},
+				{"fromOff", false}
+			};
+		}
+		
+		public override bool RunAcorn( Acorn theAcorn, NutMachine machine )
+		{
+			if ( IsPlaying )
+				return false;
+			
+			IsPlaying = true;		
+			currentAcorn = theAcorn;		
+			owner = machine;
+			player.Callback = new AnimationPlayer.callback(ResetAnimation);
+			player.Machine = this;
+			
+			if ( currentAcorn.Position == 0 )
+			{
+				player.LoadPlist( "Minigames/NutMachine/Animations/" + dropPlist + ".plist" );
+			}
+			else if ( currentAcorn.Height > 20f )
+			{
+				player.LoadPlist("Minigames/NutMachine/Animations/" + highPlist + ".plist");
+			}
+			else
+			{
+				player.LoadPlist("Minigames/NutMachine/Animations/" + lowPlist + ".plist");
+			}
+			
+			theAcorn.Sprite.transform.parent = transform.gameObject.GetComponentInParents<UIWidgetContainer>().transform;
+			
+			player.ReplaceAnimationItem( "root_acorn", theAcorn.Sprite );
+			player.Play();	
+
+			AudioManager.PlayLoop(sfxAudioFile, SoundType.SFX, 1);
+			
+			return true;
+		}
+		
+		public override void UpdateAcornAttributes()
+		{
+			if ( currentAcorn == null )
+				return;	
+			
+			currentAcorn.Height = 100f; 
+			currentAcorn.Position++;		
+		}
+		
+		public void ResetAnimation()
+		{
+			UpdateAcornAttributes();
+			owner.RunMachine(currentAcorn);
+				
+			currentAcorn = null;
+			IsPlaying = true;
+			
+			player.Callback = new AnimationPlayer.callback(FinishAnimation);
+			player.Machine = this;
+			player.LoadPlist("Minigames/NutMachine/Animations/" + resetPlist + ".plist");
+			player.Play();
+		}
+	}
+}

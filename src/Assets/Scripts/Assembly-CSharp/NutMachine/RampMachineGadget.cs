@@ -1,0 +1,63 @@
+using UnityEngine;
+using Spine;
+using Rewards;
+
+namespace NutMachine
+{
+	public class RampMachineGadget : MachineGadget 
+	{		
+		public override bool RunAcorn( Acorn theAcorn, NutMachine machine )
+		{
+			if ( IsPlaying )
+				return false;
+			
+			IsPlaying = true;		
+			currentAcorn = theAcorn;		
+			owner = machine;
+			player.Callback = new AnimationPlayer.callback(FinishAnimation);
+			player.Machine = this;
+			
+			if ( currentAcorn.Position == 0 )
+			{
+				player.LoadPlist( "Minigames/NutMachine/Animations/" + dropPlist + ".plist" );
+			}
+			else if ( currentAcorn.Height > 20f )
+			{
+				player.LoadPlist("Minigames/NutMachine/Animations/" + highPlist + ".plist");
+			}
+			else
+			{
+				player.LoadPlist("Minigames/NutMachine/Animations/" + lowPlist + ".plist");
+			}
+			
+			theAcorn.Sprite.transform.parent = transform.gameObject.GetComponentInParents<UIWidgetContainer>().transform;
+			player.ReplaceAnimationItem( "root_acorn", theAcorn.Sprite );
+			player.Play();
+
+			Invoke ("RunAudio", 0.6f);
+			
+			return true;
+		}
+
+		private void RunAudio()
+		{
+			AudioManager.PlayLoop(sfxAudioFile, SoundType.SFX, 1);
+		}
+
+		public override void UpdateAcornAttributes()
+		{
+			if ( currentAcorn == null )
+				return;	
+			
+			if ( currentAcorn.Height < 20f )
+			{							               
+				currentAcorn.Height = -100f; 
+			}
+			else
+			{
+				currentAcorn.Height = 0f; 
+				currentAcorn.Position++;		
+			}		
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using TalbeDor;
+
+public class UIDeleteButton : UIButtonReceiver {
+    protected override void OnClick() {
+        if (isEnabled) {
+            base.OnClick();
+            _sceneManager.ShowPopup(POPUP.AREYOU);
+        }
+    }
+}

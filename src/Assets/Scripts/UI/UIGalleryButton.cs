@@ -1,0 +1,95 @@
+using UnityEngine;
+using System.Collections;
+using TalbeDor;
+
+public class UIGalleryButton : UIButtonReceiver {
+
+    public Color selectedBGColor = Color.white;
+    public Color selectedFrameColor = Color.white;
+    public Vector3 selectedScale = Vector3.one;
+ 
+    public UICameraPhotoButton cameraButton;
+    private Vector3 _normalScale = Vector3.one;
+    public UIWidget frame;
+    public GameObject background;
+    private TweenScale _scale;
+    private UIButtonScale _uiButtonScale;
+    
+    private Color _normalColor;
+    private Color _frameColor;
+    
+    private bool _isSetUp = false;
+    
+    private float _waitTime = 3.0f;
+    public float waitTime { get { return _waitTime; } set { _waitTime = value - 0.4f; } }
+    
+    protected override void OnClick() {
+        if (isEnabled) {
+            base.OnClick();
+            isEnabled = false;
+            if (cameraButton != null) {
+                cameraButton.isEnabled = false;
+            }
+            _sceneManager.currentPopup.DisableButtons();
+            enabled = true;
+            
+            TutorialManager.Instance.StopTutorial();
+            AudioManager.StopAndClearQueue();
+            AudioManager.StopSoundOfType(SoundType.VO);
+            TrackingManager.TrackCustomEvent("gallery_photo_button");
+            float time = AudioManager.Play("PhotoSticker/GBW_PG_09");
+            StartCoroutine(WaitForSound(time));
+        }
+        
+    }
+    
+    private IEnumerator WaitForSound(float seconds) {
+        yield return new WaitForSeconds(seconds);
+        AndroidBridgeManager.Instance.LaunchPhotoGallery();
+        yield return SceneManager.Instance.sync();
+    }
+
+    protected override void Awake() {
+        base.Awake();
+        _uiButtonScale = GetComponent<UIButtonScale>();
+    }
+    
+    void OnEnable() {
+        AndroidBridgeManager.imageReturnSucceededEvent += OnEventImageLoaded;
+        AndroidBridgeManager.imageReturnCanceledEvent += OnEventImageCancelled;
+        AndroidBridgeManager.imageReturnFailedEvent += OnEventImageFailed;
+        
+        if (!_isSetUp) {
+            _isSetUp = true;
+            _normalColor = _uiButton.defaultColor;
+            _normalScale = _uiButtonScale.hover;
+            _frameColor = frame.color;
+        }
+    }
+    
+    void OnDisable() {
+        AndroidBridgeManager.imageReturnSucceededEvent -= OnEventImageLoaded;
+        AndroidBridgeManager.imageReturnCanceledEvent -= OnEventImageCancelled;
+        AndroidBridgeManager.imageReturnFailedEvent -= OnEventImageFailed;
+    }
+    
+    public override void OnSelected() {
+        TweenColor.Begin(background, FADE_TIME, selectedBGColor);
+        TweenColor.Begin(frame.gameObject, FADE_TIME, selectedFrameColor);
+        _scale = TweenScale.Begin(gameObject, FADE_TIME, selectedScale);
+        EventDelegate.Add(_scale.onFinished, OnfinishedSelected, true);
+    }
+    
+    private void OnfinishedSelected() {
+        EventDelegate.Remove(_scale.onFinished, OnfinishedSelected);
+        StartCoroutine(WaitForNonSelected());
+    }
+    
+    private IEnumerator WaitForNonSelected() {
+        yield return new WaitForSeconds(_waitTime);
+        TweenColor.Begin(background, FADE_TIME, _normalColor);
+        TweenColor.Begin(frame.gameObject, FADE_TIME, _frameColor);
+        TweenScale.Begin(gameObject, FADE_TIME, _normalScale);
+        yield return SceneManager.Instance.sync();
+    }
+}

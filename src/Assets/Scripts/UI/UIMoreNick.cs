@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIMoreNick : UIButtonReceiver {
+    protected override void OnClick() {
+        if (isEnabled) {
+            base.OnClick();
+            Debug.Log("More Nick");             
+        }
+    }
+}

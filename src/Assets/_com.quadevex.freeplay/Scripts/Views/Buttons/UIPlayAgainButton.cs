@@ -1,0 +1,74 @@
+using System.Collections;
+using UnityEngine;
+public class UIPlayAgainButton : UIButtonReceiver {
+
+    public UIWidget frame;
+    public GameObject background;
+
+    private TweenScale _scale;
+    private UIButtonScale _uiButtonScale;
+
+    public Color selectedBGColor = Color.white;
+    public Color selectedFrameColor = Color.white;
+    public Vector3 selectedScale = Vector3.one;
+
+    private Color _normalColor;
+    private Vector3 _normalScale = Vector3.one;
+
+    private Color _frameColor;
+
+    private bool _isSetUp = false;
+
+    private float _waitTime = 3f;
+    public float waitTime { get { return _waitTime; } set { _waitTime = value - .4f; } }
+
+    void OnEnable(){
+        if(!_isSetUp){
+            _isSetUp = true;
+            _normalColor = _uiButton.defaultColor;
+            _normalScale = _uiButtonScale.hover;
+            _frameColor = frame.color;
+        }
+    }
+
+    protected override void Awake(){
+        base.Awake ();
+        _uiButtonScale = GetComponent<UIButtonScale> ();
+    }
+
+    protected override void OnClick(){
+        if (isEnabled) {
+            base.OnClick ();
+
+            TutorialManager.Instance.StopTutorial ();
+
+            CrashlyticsManager.Log ("Play Again Selected");
+            TrackingManager.TrackGameRestart(Constants.CURRENT_LEVEL);
+
+            OnEventClick (MINIGAME_BUTTON.PLAY_AGAIN);
+
+            MinigameManager.Instance.PlayAgain ();
+        }
+    }
+
+    public override void OnSelected(){
+        TweenColor.Begin(background, FADE_TIME, selectedBGColor);
+        TweenColor.Begin(frame.gameObject, FADE_TIME, selectedFrameColor);
+        _scale = TweenScale.Begin (gameObject, FADE_TIME, selectedScale);
+        EventDelegate.Add(_scale.onFinished, OnfinishedSelected, true);
+    }
+
+    private void OnfinishedSelected(){
+        EventDelegate.Remove(_scale.onFinished, OnfinishedSelected);
+        StartCoroutine (WaitForNonSelected ());
+    }
+
+    private IEnumerator WaitForNonSelected(){
+        yield return new WaitForSeconds (_waitTime);
+        TweenColor.Begin(background, FADE_TIME, _normalColor);
+        TweenColor.Begin(frame.gameObject, FADE_TIME, _frameColor);
+        TweenScale.Begin (gameObject, FADE_TIME, _normalScale);
+
+        yield return SceneManager.Instance.sync();
+    }
+}
