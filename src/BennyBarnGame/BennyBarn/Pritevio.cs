@@ -476,6 +476,22 @@ namespace BennyBarn
             AudioManager.PlayQueuedSounds();
         }
 
+        public void GameExplanation(string whatToPlay)
+        {
+            if (whatToPlay == "FIRST")
+            {
+                AudioManager.StopAndClearQueue();
+                AudioManager.Enqueue(wordFamilyName, SoundType.VO);
+                AudioManager.Enqueue(wordFamilyName2, SoundType.VO);
+                AudioManager.Enqueue(wordFamilyName2 == string.Empty ? "GBW_WH_33" : "GBW_WH_65", SoundType.VO);
+                AudioManager.PlayQueuedSounds();
+            }
+            else if (whatToPlay == "ROLLPIG")
+                TimeoutPrompt("SECOND_TYPE1");
+            else
+                TimeoutPrompt("SECOND_TYPE" + Random.Range(2, 10));
+        }
+
         public void Encourage()
         {
             int result = Random.Range(0, 7) + 174;

@@ -311,6 +311,16 @@ namespace BennyBarn
 			currentAnimationName = "OINK";
 		}
 
+		public void StopAllAnimations()
+		{
+			StopAllAnimationsAndPreventCallback(false);
+		}
+
+		public void HightlightSign(bool highlight)
+		{
+			wordLabel.color = highlight ? highlightColor : textColor;
+		}
+
 		public void StopAllAnimationsAndPreventCallback(bool check)
 		{
 			if (check)

@@ -17,6 +17,7 @@ namespace NutMachine
             COUNT,
             
         };
+        public enum MachineConfiguration { TRYAGAIN = 1 };
         
         //In: toolCount: # of desired tools, fixedToolCount: # of tools to be fixed, lastSlotFixed: flag that guarantees that the last slot will have a fixed tool
         //Out: A List of GadgetTypes (NONE or FREE) that reperesents the pattern arrangement of fixed or free slots

@@ -346,7 +346,7 @@ namespace NutMachine {
 
 					if (nutCounterForRunFinished >= nutsNeeded) {
 						tico.StopAllAnimations();
-						tico.Celebrate(loop: true);
+						tico.Celebrate(lipFlapAfter: true);
 						yield return new WaitForSeconds(AudioManager.Play("GBW_TN_58"));
 						EndRound("CAR_FILLED");
 					}

@@ -1,0 +1,12 @@
+// The "Sticker" scene.
+using UnityEngine;
+
+namespace Scenes
+{
+	public static class Sticker
+	{
+		public static void Register()
+		{
+		}
+	}
+}

@@ -1,0 +1,4 @@
+// The buttons' "using TalbeDor;" names this namespace; nothing in it is used.
+namespace TalbeDor
+{
+}

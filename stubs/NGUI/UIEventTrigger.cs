@@ -1,0 +1,23 @@
+// Stand-in for NGUI 3.x UIEventTrigger: runs EventDelegate lists on press / release / click, with UIEventTrigger.current set.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIEventTrigger : MonoBehaviour
+{
+	public static UIEventTrigger current;
+
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnPress(bool pressed) { Run(pressed ? onPress : onRelease); }
+	void OnClick() { Run(onClick); }
+
+	void Run(List<EventDelegate> list)
+	{
+		if (current != null || !enabled) return;
+		current = this;
+		try { EventDelegate.Execute(list); }
+		finally { current = null; }
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.ScriptableObject (Unity 4): a data asset object (Spine's data assets derive from it).
+using System;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+		public static ScriptableObject CreateInstance(string className) { return CreateInstance(Engine.FindType(className)); }
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+	}
+}
