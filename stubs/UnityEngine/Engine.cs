@@ -14,13 +14,7 @@ namespace UnityEngine
 		public static void Print(string line) { Output(line); }
 		public const float FrameTime = 1f / 30f;
 		public static string DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local/share/GoBoots");
-		public static string ResourcesRoot = DefaultResources();
-		static string DefaultResources()
-		{
-			string dir = Path.GetDirectoryName(typeof(Engine).Assembly.Location);
-			string copied = Path.Combine(dir, "src", "Assets", "Resources");
-			return Directory.Exists(copied) && !Directory.Exists(Path.Combine(dir, "Resources")) ? copied : Path.Combine(dir, "Resources");
-		}
+		public static string ResourcesRoot = Path.Combine(Path.GetDirectoryName(typeof(Engine).Assembly.Location), "Resources");
 		public static Vector2 PointerPosition;
 		public static bool PointerDown;
 		public static GameObject PointerTarget;
@@ -357,7 +351,6 @@ namespace UnityEngine
 			}
 			foreach (Component c in g.components) c.destroyed = true;
 			g.destroyed = true;
-			if (g != null) { }
 			all.Remove(g);
 		}
 
