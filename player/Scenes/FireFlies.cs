@@ -75,6 +75,7 @@ namespace Scenes
 			UITexture whiteout = Widgets.Texture(gameObj, "Whiteout", 0, 0);
 			whiteout.depth = 100;
 			Build.Set(game, "whiteoutTexture", whiteout);
+			Widgets.FrameOnLoad(GAME_SCENE.FIRE_FLIES, "Fire Flies Mini Game");
 		}
 
 		static UISprite Lantern(GameObject parent, string name, float x, float y, EventDelegate.Callback tap)

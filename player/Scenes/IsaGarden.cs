@@ -67,6 +67,7 @@ namespace Scenes
 			UITexture whiteout = Widgets.Texture(gameObj, "Whiteout", 0, 0);
 			whiteout.depth = 100;
 			Build.Set(game, "whiteoutTexture", whiteout);
+			Widgets.FrameOnLoad(GAME_SCENE.ISA_GARDEN, "Isa Garden Mini Game");
 		}
 
 		// a garden: its background (its width is the scroll), the sign with the number, 10 flower places (hidden until they grow)
@@ -86,7 +87,8 @@ namespace Scenes
 			flowers.gardenFlowers = new Flower[10];
 			for (int i = 0; i < 10; i++)
 			{
-				GameObject flowerObj = Widgets.Obj(level, "Flower" + (i + 1), -250 + 160 * (i % 5), 100 - 150 * (i / 5));
+				// each at its own height: a grown flower is renamed after its render queue (4000 - y)
+				GameObject flowerObj = Widgets.Obj(level, "Flower" + (i + 1), -250 + 160 * (i % 5), 100 - 150 * (i / 5) - 12 * (i % 5));
 				Flower flower = Build.Add<Flower>(flowerObj);
 				flower.flowerSkeleton = Build.Add<SkeletonAnimation>(flowerObj);
 				flowerObj.SetActive(false);

@@ -223,6 +223,7 @@ namespace Scenes
 			atlases.stickerAtlasNormal = StickersKit.Atlas("Textures/AtlasRef/UIStickers", names);
 			atlases.stickerAtlasGray = StickersKit.Atlas("Textures/AtlasRef/UIStickersGray", names);
 			store.atlasContainer = new AtlasContainer[] { atlases };
+			Build.Add<NamedBySprite>(item);
 			return item;
 		}
 
@@ -245,6 +246,15 @@ namespace Scenes
 			mesh.triangles = new int[] { 0, 2, 1, 2, 3, 1 };
 			mesh.RecalculateBounds();
 			return mesh;
+		}
+	}
+
+	// the player's handle on a store item: once loaded it is named after its sticker ("StickerStore(Clone)" → "frog")
+	public class NamedBySprite : MonoBehaviour
+	{
+		void Start()
+		{
+			name = GetComponent<UISprite>().spriteName;
 		}
 	}
 }

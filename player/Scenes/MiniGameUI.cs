@@ -134,6 +134,14 @@ namespace Scenes
 			return button;
 		}
 
+		// last object of a minigame scene: when the player loads the scene itself, the frame comes once the scene is awake (see DirectLoad)
+		public static void FrameOnLoad(GAME_SCENE scene, string level)
+		{
+			FrameOnLoad frame = Build.Add<FrameOnLoad>(Build.Obj("FrameOnLoad"));
+			frame.scene = scene;
+			frame.level = level;
+		}
+
 		// a minigame scene's root: UIRoot with the UICamera named "Camera" that MinigameManager puts the frame under
 		public static GameObject Root()
 		{
@@ -146,6 +154,18 @@ namespace Scenes
 			cam.orthographicSize = 1f;
 			Build.Add<UICamera>(camera);
 			return root;
+		}
+	}
+
+	// Player side: gives a minigame scene the frame when the player loads it itself (the game's own entry through SceneManager already does)
+	public class FrameOnLoad : MonoBehaviour
+	{
+		public GAME_SCENE scene;
+		public string level;
+
+		void Awake()
+		{
+			DirectLoad.Frame(scene, level);
 		}
 	}
 }

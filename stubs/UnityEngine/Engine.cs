@@ -264,7 +264,7 @@ namespace UnityEngine
 				Behaviour ready = null;
 				foreach (Behaviour b in startQueue)
 					if (b.destroyed || (b.enabled && b.go.activeInHierarchy)) { ready = b; break; }
-				if (ready == null) return;
+				if ((object)ready == null) return;
 				startQueue.Remove(ready);
 				if (ready.destroyed) continue;
 				Life l = L(ready);

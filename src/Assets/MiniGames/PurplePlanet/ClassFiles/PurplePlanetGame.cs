@@ -288,6 +288,7 @@ namespace PurplePlanet
 
         public void Update()
         {
+if(Time.frameCount%30==0)Debug.Log("DBG Update");
             if(loadCurrentLevel)
             {
                 --currentLevel;
@@ -425,6 +426,7 @@ namespace PurplePlanet
             Physics2D.gravity *= -1f;
 
             StartCoroutine("WaitForMiniGameUI");
+Debug.Log("DBG Awake end");
         }
 
         public IEnumerator IdleAfterDoneTalking()
@@ -439,6 +441,7 @@ namespace PurplePlanet
 
         void Start()
         {
+Debug.Log("DBG Start");
             _scale = 1f;
 
             if (DeviceInfo.SHARE.IsNabiJR())

@@ -35,7 +35,11 @@ public class StickerData {
 			UserData user = Constants.CurrentUserData();
 			return user != null && user.stickersIndex.TryGetValue(name, out value) ? value : 0;
 		}
-		set { Constants.CurrentUserData().stickersIndex[name] = value; }
+		// set when the sticker is unlocked (bought or found): the profile keeps it at once
+		set {
+			Constants.CurrentUserData().stickersIndex[name] = value;
+			SaveLoadData.SaveData();
+		}
 	}
 
 	// the price badge shows once the profile has reached the sticker's tier

@@ -224,7 +224,6 @@ namespace IsaGarden
 
 			whiteoutTexture.enabled = false;
 			LoadingManager.Instance.HideLoading();
-			destroyWhiteout = false;
 
 			//Determine if the tutorial has been played and what level to either play the full intro or tutorial animations.
 			bool played = global::Constants.CurrentUserData().isaGardenData.ContainsKey("TutorialPlayed") ? bool.Parse(global::Constants.CurrentUserData().isaGardenData["TutorialPlayed"]) : false;

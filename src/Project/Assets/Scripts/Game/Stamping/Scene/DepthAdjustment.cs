@@ -48,7 +48,7 @@ public class DepthAdjustment : MonoBehaviour
 
 	public void UpdateColor()
 	{
-		if (_skeletonAnimation != null && _skeletonAnimation.skeleton != null)
+		if (_skeletonAnimation != null && _skeletonAnimation.valid)
 		{
 			_skeletonAnimation.skeleton.R = color.r;
 			_skeletonAnimation.skeleton.G = color.g;

@@ -1,0 +1,109 @@
+// Tico's Nut Machine from the player (loaded directly: the Nutty world is behind the purchase gate). With seed 1 the first round after
+// the tutorial has waterspout, hamstertube, two empty slots (2, 3) and the car; the toolbox holds elevatedbelt, escalator and wheel.
+// The nut comes out of the hamstertube low: wheel (low to low) then escalator (low to high) bring it to the car; elevatedbelt needs it high.
+using Xunit;
+
+public class NutMachineTests
+{
+	const string Load = "load Nut Machine Mini Game\nwait 30\n";
+	const string ToProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype Sam\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
+	const string Build = "drag Toolbox Grid/wheel(Clone) Machine Grid/2\ndrag Toolbox Grid/escalator(Clone) Machine Grid/3\nwait 2\nclick MainTree\nwait 10\n";
+
+	static string FillTheCar()
+	{
+		string taps = "";
+		for (int i = 0; i < 10; i++) taps += "click MainTree\nwait 4\n";
+		return taps + "wait 30\n";
+	}
+
+	static string LastShow(string output)
+	{
+		return output.Substring(output.LastIndexOf("[show]\n"));
+	}
+
+	static string Between(string text, string from, string to)
+	{
+		int a = text.IndexOf(from);
+		return text.Substring(a, text.IndexOf(to, a) - a);
+	}
+
+	[Fact]
+	public void TheFirstVisitPlaysTheTutorialThenSetsUpARound()
+	{
+		string output = PlayerRun.Run(Load + "show");
+		Assert.Contains("[scene] Nut Machine Mini Game loaded", output);
+		// Tico talks, the hand puts the right tools in (their previews play), taps the tree, the trial run goes through
+		foreach (string vo in new[] { "GBW_TN_01", "GBW_TN_02", "GBW_TN_03", "GBW_TN_04", "TM-CAR_SFX_01", "GBW_TN_06" })
+			Assert.Contains("[sound] " + vo, output);
+		string shown = LastShow(output);
+		Assert.Contains("waterspout", shown);
+		Assert.Contains("Empty", shown);
+		Assert.Contains("Car", shown);
+		Assert.Contains("elevatedbelt(Clone)", shown);
+		Assert.Contains("MiniGameUI(Clone)", shown);
+	}
+
+	[Fact]
+	public void AWrongToolFallsAndGoesBackAndFromTheThirdMistakeTheHintShows()
+	{
+		string wrong = "drag Toolbox Grid/elevatedbelt(Clone) Machine Grid/2\nwait 2\nclick MainTree\nwait 8\n";
+		string output = PlayerRun.Run(Load + "drag Toolbox Grid/escalator(Clone) Machine Grid/3\n" + wrong + "show\n" + wrong + wrong
+			+ "drag Toolbox Grid/wheel(Clone) Machine Grid/2\nwait 2\nclick MainTree\nwait 10");
+		int first = output.IndexOf("[sound] TM-elevatedbelt_SFX_01");
+		Assert.True(first > 0);
+		Assert.Matches("Pritevio_ExtraLines_(9|10)", output.Substring(first));
+		// the wrong tool is back in the toolbox and its slot is empty again
+		string afterFirst = output.Substring(output.IndexOf("[show]\n"));
+		Assert.Contains("elevatedbelt(Clone)", Between(afterFirst, "Toolbox Grid", "MainTree"));
+		Assert.Contains("2\n            Highlight\n            Empty", Between(afterFirst, "Machine Grid", "Tico"));
+		int hint = output.IndexOf("[sound] GBW_TN_15");
+		Assert.True(hint > output.IndexOf("[show]\n"));
+		Assert.Contains("[sound] GBW_TN_16", output.Substring(hint));
+	}
+
+	[Fact]
+	public void ANutDroppedIntoAnEmptySlotFallsAndTicoAsksForATool()
+	{
+		string output = PlayerRun.Run(Load + "click MainTree\nwait 6");
+		Assert.Contains("[sound] TM-Nut Drops_SFX_01", output);
+		Assert.Contains("[sound] GBW_TN_08", output);
+		Assert.DoesNotContain("GBW_TN_16", output);
+	}
+
+	[Fact]
+	public void EachTapFillsTheCarThenItDrivesOffThePayoffPlaysAndDoneShows()
+	{
+		string output = PlayerRun.Run(Load + Build + FillTheCar() + "show\nclick TicoCar\nwait 2");
+		Assert.Contains("[sound] GBW_TN_16", output);
+		Assert.Contains("[sound] Pritevio_Extra_Counting_Spanish_1a", output);
+		int full = output.IndexOf("[sound] GBW_TN_58");
+		Assert.True(full > output.IndexOf("Pritevio_Extra_Counting_Spanish_1a"));
+		Assert.Contains("[sound] GBW_TN_39", output.Substring(full));
+		Assert.Contains("DoneButton", LastShow(output));
+		Assert.Matches(@"\[sound\] TM-Payoff-[123]_SFX_01", output.Substring(output.LastIndexOf("[show]")));
+	}
+
+	[Fact]
+	public void EverySecondRoundGivesStarsAndTheLevelUpIsSavedForTheNextVisit()
+	{
+		string data = PlayerRun.NewDataDir();
+		// round 2: slide (high to low), empty, groundconveyor (low to low), empty, car; platform and springboard take a low nut up
+		string secondRound = "drag Toolbox Grid/platform(Clone) Machine Grid/1\ndrag Toolbox Grid/springboard(Clone) Machine Grid/3\nwait 2\nclick MainTree\nwait 10\n";
+		string output = PlayerRun.Run(ToProfile + Load + Build + FillTheCar() + "click DoneButton\nwait 40\n" + secondRound + FillTheCar()
+			+ "click DoneButton\nwait 20\nshow\nclick Star1\nwait 2\nclick Star2\nwait 2\nclick Star3\nwait 10\nclick PlayAgainButton\nwait 40\nshow", data);
+		// the first Done starts the next round at once; the second gives three stars (no mistakes)
+		int done = output.IndexOf("Click Done Button");
+		Assert.Contains("[sound] GBW_TN_05", output.Substring(done));
+		string stars = output.Substring(output.IndexOf("[show]\n"));
+		Assert.Contains("Star3", stars.Substring(0, stars.IndexOf("[show] popups")));
+		Assert.Contains("label=\"3\"", LastShow(output));
+		// won twice with no mistake: level 2, saved with Play again, has five slots and the car
+		Assert.Contains("[saved] profile0", output.Substring(output.IndexOf("Click Playagain Button")));
+		Assert.Contains("          5\n", LastShow(output));
+
+		string again = PlayerRun.Run("wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\n" + Load + "show", data);
+		Assert.DoesNotContain("GBW_TN_01", again);
+		Assert.Contains("[sound] GBW_TN_05", again);
+		Assert.Contains("          5\n", LastShow(again));
+	}
+}
