@@ -29,7 +29,6 @@ namespace Scenes
 		static void BuildSticker()
 		{
 			GameObject root = StickersKit.Root(GAME_SCENE.STICKER);
-			Build.Add<PageProbe>(Build.Obj("Probe"));
 
 			// the world's background, on its own panel below the page
 			GameObject backgroundPanel = Build.Obj("Background", root.transform);
@@ -226,20 +225,5 @@ namespace Scenes
 			mesh.RecalculateBounds();
 			return mesh;
 		}
-	}
-}
-public class PageProbe : UnityEngine.MonoBehaviour
-{
-	float next;
-	void Awake() { UnityEngine.Engine.Print("[probe] awake"); var prev = UnityEngine.Engine.FrameEnded; int n = 0; UnityEngine.Engine.FrameEnded = () => { prev(); if (n++ % 30 != 0) return; var q = (System.Collections.IList)typeof(UnityEngine.Engine).GetField("startQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null); string t = ""; foreach (object o in q) { var b = (UnityEngine.Behaviour)o; t += b.GetType().Name + "(" + b.enabled + "," + (b.gameObject == null ? "dead" : b.gameObject.activeInHierarchy.ToString()) + ") "; } UnityEngine.Engine.Print("[probe] queue " + q.Count + ": " + t); }; }
-	void Start() { UnityEngine.Engine.Print("[probe] start"); }
-	void Update()
-	{
-		if (UnityEngine.Time.unscaledTime < next) return;
-		next = UnityEngine.Time.unscaledTime + 1f;
-		var sm = SceneManager.Instance;
-		var agcm = AmazonGameCircleManager.Instance;
-		var f = typeof(SceneManager).GetField("_isAssetReady", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		UnityEngine.Engine.Print("[probe] ready=" + sm.isReady + " asset=" + f.GetValue(sm) + " svc=" + agcm.isServiceReady + " map=" + agcm.isDataMapReady + " ws=" + agcm.isWhispersyncReady + " stickerReady=" + Constants.isStickerReady);
 	}
 }

@@ -207,9 +207,17 @@ namespace UnityEngine
 		}
 
 		// Overlap test of two colliders: normal from b towards a. Box against box is not handled (no contact).
+		// shapes of colliders that do not move during a step (no dynamic body), computed once per step
+		static readonly Dictionary<Collider2D, Shape> fixedShapes = new Dictionary<Collider2D, Shape>();
+		static Shape Current(Collider2D c)
+		{
+			Shape s;
+			return fixedShapes.TryGetValue(c, out s) ? s : ShapeOf(c);
+		}
+
 		static bool Test(Collider2D a, Collider2D b, out Vector2 normal, out float depth, out Vector2 point)
 		{
-			Shape sa = ShapeOf(a), sb = ShapeOf(b);
+			Shape sa = Current(a), sb = Current(b);
 			if (sa.circle) return CircleAgainst(sa, sb, out normal, out depth, out point);
 			if (sb.circle)
 			{
@@ -279,7 +287,13 @@ namespace UnityEngine
 				Rigidbody2D rb = (Rigidbody2D)o;
 				if (!rb.isKinematic) dynamics.Add(rb);
 			}
-			foreach (Collider2D c in cols) bodyOf[c] = c.attachedRigidbody;
+			fixedShapes.Clear();
+			foreach (Collider2D c in cols)
+			{
+				Rigidbody2D rb = c.attachedRigidbody;
+				bodyOf[c] = rb;
+				if (rb == null || rb.isKinematic) fixedShapes[c] = ShapeOf(c);
+			}
 
 			// substeps so that nothing moves more than a quarter of its size in one go
 			int n = 1;
@@ -336,6 +350,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			fixedShapes.Clear();
 			Dispatch(hits);
 		}
 
@@ -343,13 +358,13 @@ namespace UnityEngine
 		{
 			float ima = ra.mass > 0f ? 1f / ra.mass : 0f, imb = rb != null && rb.mass > 0f ? 1f / rb.mass : 0f;
 			if (ima + imb <= 0f) return;
-			Shape sa = ShapeOf(a);
+			Shape sa = Current(a);
 			float ra2 = sa.circle ? sa.r : Mathf.Min(sa.hx, sa.hy);
 			float iia = ra.fixedAngle || ra2 <= 0f || ra.mass <= 0f ? 0f : 1f / (0.5f * ra.mass * ra2 * ra2);
 			float iib = 0f;
 			if (rb != null && !rb.fixedAngle && rb.mass > 0f)
 			{
-				Shape sb = ShapeOf(b);
+				Shape sb = Current(b);
 				float rb2 = sb.circle ? sb.r : Mathf.Min(sb.hx, sb.hy);
 				if (rb2 > 0f) iib = 1f / (0.5f * rb.mass * rb2 * rb2);
 			}

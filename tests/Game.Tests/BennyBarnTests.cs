@@ -1,5 +1,6 @@
 // Benny's Barn from the player, with a profile (the game saves its progress in it). With seed 1 the first round after the tutorial
-// has one stall, the mother pig EN, and piglets TEN, DUG (the distractor), MEN, PEN, DEN; the second round UN with SUN, RUN, NAP, BUN, FUN.
+// has one stall, the mother pig EN, and piglets TEN, DUG (the distractor), MEN, PEN, DEN; played as below (one mistake), the second round
+// has UN with SUN, RUN, NAP (the distractor), BUN, FUN.
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -69,7 +70,8 @@ public class BennyBarnTests
 	{
 		string data = PlayerRun.NewDataDir();
 		string secondRound = Reveal + "drag Piglet1 Mamma1\nwait 4\ndrag Piglet2 Mamma1\nwait 4\ndrag Piglet4 Mamma1\nwait 4\ndrag Piglet5 Mamma1\nwait 20\n";
-		string output = PlayerRun.Run(FirstVisit + Reveal + FirstRound + "click DoneButton\nwait 30\n" + secondRound
+		string firstRound = "drag Piglet1 Mamma1\nwait 4\ndrag Piglet3 Mamma1\nwait 4\ndrag Piglet2 Mamma1\nwait 4\ndrag Piglet4 Mamma1\nwait 4\ndrag Piglet5 Mamma1\nwait 20\n";
+		string output = PlayerRun.Run(FirstVisit + Reveal + firstRound + "click DoneButton\nwait 30\n" + secondRound
 			+ "click DoneButton\nwait 20\nshow\nclick Star1\nwait 2\nclick Star2\nwait 2\nclick Star3\nwait 10\nclick PlayAgainButton\nwait 30\nshow", data);
 		// the first Done goes straight to the next round; the second one gives the stars
 		Assert.Contains("[sound] GBW_WH_190", output.Substring(output.IndexOf("Click Done Button")));

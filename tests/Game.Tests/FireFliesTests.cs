@@ -7,12 +7,12 @@ using Xunit;
 
 public class FireFliesTests
 {
-	const string NewProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype ANNA\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
+	internal const string NewProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype ANNA\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
 	const string Enter = "load Fire Flies Mini Game\nwait 25\n";
 	const string Lanterns = "wait 5\nclick LeftLantern\nwait 1\nclick RightLantern\nwait 3\nclick DoneButton\n";
 
 	// match the round's pairs, light the lanterns, Done
-	static string Round(int pairs)
+	internal static string Round(int pairs)
 	{
 		StringBuilder s = new StringBuilder();
 		for (int i = 1; i < 2 * pairs; i += 2) s.Append("drag Bug" + i + " Bug" + (i + 1) + "\nwait 7\n");

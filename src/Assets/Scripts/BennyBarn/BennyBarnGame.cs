@@ -1917,7 +1917,7 @@ namespace BennyBarn
 			if (stallNumber >= 0)
 			{
 				if (gameStarted == false)
-					Gameplay("START_GAME");
+					Gameplay("GAME_START");
     			
     			touched.StopAllAnimationsAndPreventCallback(true);
     			mammaPiggies[stallNumber].StopAllAnimationsAndPreventCallback(true);

@@ -11,18 +11,15 @@ namespace NutMachine
 		[SerializeField] private UIGrid machineGrid;
 
 		private NutMachineView view;
-		private int slotCount;
-		private bool isRD;
 		private bool runLock;
 		private List<Acorn> acornsInMachine = new List<Acorn>();
 		private List<Acorn> waitingAcorns = new List<Acorn>();
 
-		public void Initialize(int numberOfSlots, NutMachineView owner, bool locked, bool rd)
+		// The slots themselves are the machine grid's children (the view adds them); the run starts unlocked unless asked.
+		public void Initialize(int numberOfSlots, NutMachineView owner, bool locked, bool isRD)
 		{
-			slotCount = numberOfSlots;
 			view = owner;
 			runLock = locked;
-			isRD = rd;
 			if (machineGrid == null)
 				machineGrid = GetComponent<UIGrid>();
 		}

@@ -59,11 +59,9 @@ namespace NutMachine
 
 		private void PlaceInSlot(Transform slot, UIGrid machineGrid)
 		{
+			// The drag ends as any drag does (back under the toolbox), then the tool moves into the slot.
+			base.OnDragDropRelease(null);
 			UIGrid toolbox = NGUITools.FindInParents<UIGrid>(mParent);
-
-			mDragging = false;
-			if (mCollider != null)
-				mCollider.enabled = true;
 
 			// The empty slot's own parts go; the slot keeps its name (its place in the machine).
 			System.Collections.Generic.List<Transform> parts = new System.Collections.Generic.List<Transform>();
