@@ -48,7 +48,7 @@ public class DailyTests
 	[Fact]
 	public void ATapSkipsToTheMapOnlyOnceTheStickerIsNamed()
 	{
-		string output = PlayerRun.Run(ToIntro + "wait 2\nclick UI Root/Daily\nwait 4\nclick UI Root/Daily\nwait 2");
+		string output = PlayerRun.Run(ToIntro + "wait 3\nclick UI Root/Daily\nwait 3\nclick UI Root/Daily\nwait 2");
 		string named = After(output, "[sound] DCS-Item Of The Day Pops On_SFX_01");
 		Assert.Contains("[scene] Map loaded", named);
 		Assert.DoesNotContain("[sound] GBW_DC_04", named);

@@ -63,16 +63,17 @@ public class StickerPageTests
 	[Fact]
 	public void ThePageOpensWithItsWorldTrayStarsMusicAndTutorial_TheTrayButtonSlidesTheTray()
 	{
-		// after the tutorial's first hint (1 s to ~9 s) the tray button slides the tray up, then down
-		string output = PlayerRun.Run(ToPage + "show\nwait 7\nclick StickerBar/BarButton\nwait 1\nclick StickerBar/BarButton\nwait 1", OwnerCopy());
+		string output = PlayerRun.Run(ToPage + "show", OwnerCopy());
 		string page = After(output, "[scene] Sticker loaded");
 		Assert.Contains("[sound] rain_forest_sp_loop", page);
 		Assert.Contains("Texture  texture=BG_rain_forest", page);
 		Assert.Contains("StarCount  sprite=starCount_HD\n          Label  label=\"0\"", page);
 		Assert.Contains("Grid\n                01butterfly  sprite=butterfly", page);
 		Assert.Contains("[sound] GBW_ST_41", page);
-		string slides = After(page, "[show] popups: none");
-		Assert.Matches("TraySlide-UP_SFX_01(.|\n)*TraySlide-DOWN_SFX_01", slides.Substring(slides.LastIndexOf("GBW_ST_42")));
+
+		// (an empty tray: no tutorial hint moves the tray meanwhile) the tray button slides the tray up, then down
+		string slides = PlayerRun.Run(NewProfile + "load Sticker\nwait 3\nclick StickerBar/BarButton\nwait 1\nclick StickerBar/BarButton\nwait 1");
+		Assert.Matches("TraySlide-UP_SFX_01\n(.|\n)*TraySlide-DOWN_SFX_01", After(slides, "[scene] Sticker loaded"));
 	}
 
 	[Fact]

@@ -27,7 +27,7 @@ public class UIStickerBarButton : UIButtonReceiver {
 			return END_Y;
 	}
 
-	private void OnFinishedMove() { Debug.Log("FINISHED moveDown=" + _isMoveDown + " t=" + Time.time);
+	private void OnFinishedMove() {
 		EventDelegate.Remove(_tweenPosition.onFinished, OnFinishedMove);
 		if(_isMoveDown && frame.spriteName != "stickerFrame"){
 			frame.spriteName = "stickerFrame";
@@ -99,7 +99,7 @@ public class UIStickerBarButton : UIButtonReceiver {
 		CallSlideBar(.25f);
 	}
 
-	private TweenPosition SlideBar(float time){ Debug.Log("SLIDE moveDown=" + _isMoveDown + " y=" + _parent.localPosition.y + " t=" + Time.time + "\n" + System.Environment.StackTrace.Split('\n')[3]);
+	private TweenPosition SlideBar(float time){
 		Vector3 pos = _parent.localPosition;
 
 		if (_isMoveDown) {
