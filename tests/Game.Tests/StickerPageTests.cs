@@ -24,11 +24,26 @@ public class StickerPageTests
 		return data;
 	});
 
-	static string OwnerCopy()
+	// then a second pinata star bought the frog: the Junior tier is complete, the high-five and the photo popup give a photo star
+	static readonly Lazy<string> StarOwner = new Lazy<string>(() =>
+	{
+		string data = Copy(Owner.Value);
+		PlayerRun.Run(ToPage + "wait 150\n" + Pinata + "click UI/StickerButton\nwait 2\nclick Junior/frog\nwait 1\n"
+			+ "click UnlockPopup/Window/YesButton\nwait 4\nclick UI Root/HiFive\nwait 14\nclick AddPhoto/CameraButton\nwait 3\n"
+			+ "click ShowPhoto/DoneButton\nwait 4", data);
+		return data;
+	});
+
+	static string Copy(string data)
 	{
 		string copy = PlayerRun.NewDataDir();
-		foreach (string f in Directory.GetFiles(Owner.Value)) File.Copy(f, Path.Combine(copy, Path.GetFileName(f)));
+		foreach (string f in Directory.GetFiles(data)) File.Copy(f, Path.Combine(copy, Path.GetFileName(f)));
 		return copy;
+	}
+
+	static string OwnerCopy()
+	{
+		return Copy(Owner.Value);
 	}
 
 	static string After(string output, string mark)
@@ -63,12 +78,12 @@ public class StickerPageTests
 	[Fact]
 	public void ThePageOpensWithItsWorldTrayStarsMusicAndTutorial_TheTrayButtonSlidesTheTray()
 	{
-		string output = PlayerRun.Run(ToPage + "show", OwnerCopy());
+		string output = PlayerRun.Run(ToPage + "show", Copy(StarOwner.Value));
 		string page = After(output, "[scene] Sticker loaded");
 		Assert.Contains("[sound] rain_forest_sp_loop", page);
 		Assert.Contains("Texture  texture=BG_rain_forest", page);
 		Assert.Contains("StarCount  sprite=starCount_HD\n          Label  label=\"0\"", page);
-		Assert.Contains("Grid\n                01butterfly  sprite=butterfly", page);
+		Assert.Contains("Grid\n                01butterfly  sprite=butterfly\n                02frog  sprite=frog\n                001starJunior  texture=", page);
 		Assert.Contains("[sound] GBW_ST_41", page);
 
 		// (an empty tray: no tutorial hint moves the tray meanwhile) the tray button slides the tray up, then down
@@ -154,6 +169,15 @@ public class StickerPageTests
 	}
 
 	[Fact]
+	public void TheItemOfTheDayIsNotOnEveryEntry()
+	{
+		// seed 2: the roll misses the RainForest
+		string output = PlayerRun.Run(NewProfile + "click UI Root/PlayerSelect/StartButton\nwait 30\nclick Grid/RainForest\nwait 6\nshow", null, 2);
+		Assert.Contains("[saved] dailyData", output);
+		Assert.DoesNotContain("Container\n      butterfly", After(output, "[scene] Sticker loaded"));
+	}
+
+	[Fact]
 	public void TheCameraButtonHighFivesAndSavesAScreenshotToThePicturesFolder()
 	{
 		string data = OwnerCopy();
@@ -176,6 +200,15 @@ public class StickerPageTests
 		Assert.Contains("[sound] GBW_PE_02", pinata);
 		Assert.Contains("StarCount  sprite=starCount_HD\n          Label  label=\"1\"", LastShow(output));
 		Assert.Equal(1, Saved(data).stars);
+	}
+
+	[Fact]
+	public void ATouchInTheTrayPutsTheIdleEventOff()
+	{
+		string output = PlayerRun.Run(ToPage + "wait 100\nclick Grid/01butterfly\nwait 100\nshow\nwait 55", OwnerCopy());
+		string page = After(output, "[scene] Sticker loaded");
+		Assert.DoesNotContain("_impression", page.Substring(0, page.IndexOf("[show]")));
+		Assert.Contains("_impression", After(page, "[show] popups"));
 	}
 
 	[Fact]
