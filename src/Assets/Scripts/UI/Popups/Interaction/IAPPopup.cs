@@ -9,11 +9,6 @@ public class IAPPopup : PopupClass
 
 	public static bool TicoPurchased = false;
 
-	protected override void OnPopupCompleted()
-	{
-		base.OnPopupCompleted();
-	}
-
 	protected override void Awake()
 	{
 		base.Awake();
