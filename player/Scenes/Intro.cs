@@ -47,14 +47,7 @@ namespace Scenes
 		// "UI Root" with its UICamera "Camera", the SceneManager under it, the assets and tutorial managers
 		public static GameObject Root(GAME_SCENE gameScene)
 		{
-			GameObject root = Build.Obj("UI Root");
-			Build.Add<UIRoot>(root);
-			Build.Add<UIPanel>(root);
-			GameObject camera = Build.Obj("Camera", root.transform);
-			Camera cam = Build.Add<Camera>(camera);
-			cam.orthographic = true;
-			cam.orthographicSize = 1f;
-			Build.Add<UICamera>(camera);
+			GameObject root = Build.UIRoot();
 
 			SceneManager sceneManager = Build.Add<SceneManager>(Build.Obj("SceneManager", root.transform));
 			Build.Set(sceneManager, "gameScene", gameScene);

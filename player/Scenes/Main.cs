@@ -22,14 +22,7 @@ namespace Scenes
 			Build.Add<AmazonGameCircleManager>(gameCircle);
 			Build.Add<AssetsManager>(Build.Obj("AssetsManager"));
 
-			GameObject root = Build.Obj("UI Root");
-			Build.Add<UIRoot>(root);
-			Build.Add<UIPanel>(root);
-			GameObject camera = Build.Obj("Camera", root.transform);
-			Camera cam = Build.Add<Camera>(camera);
-			cam.orthographic = true;
-			cam.orthographicSize = 1f;
-			Build.Add<UICamera>(camera);
+			GameObject root = Build.UIRoot();
 
 			SceneManager sceneManager = Build.Add<SceneManager>(Build.Obj("SceneManager", root.transform));
 			Build.Set(sceneManager, "gameScene", GAME_SCENE.MAIN);

@@ -145,15 +145,7 @@ namespace Scenes
 		// a minigame scene's root: UIRoot with the UICamera named "Camera" that MinigameManager puts the frame under
 		public static GameObject Root()
 		{
-			GameObject root = Build.Obj("UI Root");
-			Build.Add<UIRoot>(root);
-			Build.Add<UIPanel>(root);
-			GameObject camera = Build.Obj("Camera", root.transform);
-			Camera cam = Build.Add<Camera>(camera);
-			cam.orthographic = true;
-			cam.orthographicSize = 1f;
-			Build.Add<UICamera>(camera);
-			return root;
+			return Build.UIRoot();
 		}
 	}
 
