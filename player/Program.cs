@@ -82,6 +82,9 @@ static class Program
 			case "drag":
 				Drag(rest);
 				break;
+			case "pinch":
+				Pinch(rest);
+				break;
 			default:
 				Engine.Print("[player] unknown command: " + line);
 				break;
@@ -101,6 +104,31 @@ static class Program
 		Engine.Step();
 		Engine.PointerTarget = null;
 		Engine.RunFor(0.2f);
+	}
+
+	// pinch PATH FACTOR: two fingers placed around the object spread apart (FACTOR > 1) or close (FACTOR < 1) over 10 frames, then lift
+	static void Pinch(string args)
+	{
+		int space = args.LastIndexOf(' ');
+		float factor;
+		GameObject target = space < 0 ? null : Pointer.Find(args.Substring(0, space));
+		if (target == null || !float.TryParse(args.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out factor)) { Engine.Print("[player] not found: " + args); return; }
+		Vector2 centre = Pointer.ScreenPosition(target), half = new Vector2(50f, 0f);
+		Engine.PointerTarget = target;
+		const int moves = 10;
+		for (int i = 0; i <= moves; i++)
+		{
+			Vector2 spread = half * Mathf.Lerp(1f, factor, (float)i / moves);
+			Engine.PointerPosition = centre - spread;
+			Engine.Pointer2Position = centre + spread;
+			Engine.PointerDown = Engine.Pointer2Down = true;
+			Engine.Step();
+		}
+		Engine.PointerDown = Engine.Pointer2Down = false;
+		Engine.Step();
+		Engine.PointerTarget = null;
+		Engine.RunFor(0.2f);
+		Engine.Print("[player] pinch " + Pointer.PathOf(target) + ": scale " + target.transform.localScale.x.ToString("0.###", CultureInfo.InvariantCulture));
 	}
 
 	// drag PATH X Y  or  drag PATH PATH2

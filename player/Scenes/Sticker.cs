@@ -212,6 +212,7 @@ namespace Scenes
 			Build.Add<PanGesture>(sticker);
 			Build.Add<ScaleGesture>(sticker);
 			Build.Add<RotateGesture>(sticker);
+			Build.Add<TouchScript.Behaviors.Transformer2D>(sticker);
 			Build.Add<StickerAnimation>(sticker).layerMask = 1 << FRAME_LAYER;
 			return sticker;
 		}

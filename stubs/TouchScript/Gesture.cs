@@ -1,4 +1,4 @@
-// Stand-in for TouchScript.Gestures.Gesture (TouchScript ~5): the gesture state machine, fed by the player's single pointer.
+// Stand-in for TouchScript.Gestures.Gesture (TouchScript ~5): the gesture state machine, fed by the player's pointer (ScaleGesture: both pointers).
 // A press belongs to the gestures on the object under the pointer (Engine.PointerTarget, else the nearest gesture collider
 // holding the pointer) and on that object's parents.
 using System;
@@ -47,6 +47,12 @@ namespace TouchScript.Gestures
 
 		protected virtual void Update()
 		{
+			// a second finger (the player's pinch) is the two-finger gestures' own: the one-finger ones let go
+			if (Engine.Pointer2Down) {
+				if (pressed)
+					Cancel();
+				return;
+			}
 			Vector2 position = Input.mousePosition;
 			if (!pressed) {
 				if (Input.GetMouseButtonDown(0) && Pointer.Owns(this)) {
@@ -73,7 +79,7 @@ namespace TouchScript.Gestures
 			EndPress();
 		}
 
-		void EndPress()
+		protected void EndPress()
 		{
 			pressed = false;
 			state = GestureState.Possible;

@@ -18,6 +18,9 @@ namespace UnityEngine
 		public static Vector2 PointerPosition;
 		public static bool PointerDown;
 		public static GameObject PointerTarget;
+		/// <summary>A second finger (the player's pinch): read only by TouchScript's two-finger ScaleGesture.</summary>
+		public static Vector2 Pointer2Position;
+		public static bool Pointer2Down;
 		/// <summary>Called with Time.fixedDeltaTime after each round of FixedUpdate (the 2D physics step hooks here).</summary>
 		public static Action<float> PhysicsStep;
 		public static bool QuitRequested;

@@ -106,6 +106,16 @@ public class StickerPageTests
 	}
 
 	[Fact]
+	public void APinchedStickerIsScaled_WithinHalfToOneAndAHalf_AndSavedWhenTheFingersLift()
+	{
+		string data = OwnerCopy();
+		string output = PlayerRun.Run(ToPage + Place + "pinch " + Sticker + " 1.2\nwait 1\npinch " + Sticker + " 3\nwait 1", data);
+		Assert.Contains("StickerAnimation(Clone): scale 0.9\n", output);
+		Assert.Contains("StickerAnimation(Clone): scale 1.5\n", output);
+		Assert.Equal(1.5f, Saved(data).GetStickersData(LEVEL.RainForest)["0"].localScale.Get.x, 3);
+	}
+
+	[Fact]
 	public void AtThePagesMaximumOnlyTheVoiceLinePlays()
 	{
 		string script = ToPage + "click StickerBar/BarButton\nwait 1\n";

@@ -76,16 +76,17 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void TheGalleryGivesThePhoto_ItMovesUnderTheStarMask_AndDoneSavesTheStar()
+	public void TheGalleryGivesThePhoto_ItZoomsAndMovesUnderTheStarMask_AndDoneSavesTheStar()
 	{
 		string output = PlayerRun.Run(ToPage + FindDaily + EarnStar + BuyFrog + "click StickerPopup/Window/StarCount\nwait 12\n"
-			+ "click PhotoViewPopup/Window/AddPhoto/GalleryButton\nwait 6\ndrag PhotoViewPopup/StarMask/Masking 800 500\nwait 1\nshow\n"
+			+ "click PhotoViewPopup/Window/AddPhoto/GalleryButton\nwait 6\npinch PhotoViewPopup/StarMask/Masking 2\nwait 1\ndrag PhotoViewPopup/StarMask/Masking 800 500\nwait 1\nshow\n"
 			+ "click PhotoViewPopup/Window/ShowPhoto/DoneButton\nwait 4\nclick StickerPopup/Window/CloseButton\nwait 3\nshow\n");
 		string photo = After(output, "[popup] PhotoViewPopup shown");
 		Assert.Contains("[sound] GBW_PG_09", photo);
 		Assert.Matches("LaunchPhotoGallery\\(\\)\\nOnEventImageLoaded = .*Gallery.image_1\\.png\\n\\[sound\\] GBW_PG_07", photo);
 		Assert.DoesNotContain("LaunchCamera()", photo);
 		Assert.DoesNotContain("[player] not found", photo);
+		Assert.Contains("Masking: scale 480\n", photo);
 		string moved = After(photo, "[show]");
 		Assert.Matches("StarMask\\n *StarSize.*\\n *Masking\\n", moved);
 		Assert.Contains("[show] popups: StickerPopup, PhotoViewPopup", moved);
