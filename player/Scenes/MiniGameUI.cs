@@ -16,6 +16,11 @@ namespace Scenes
 			GameObject ui = Build.Obj("MiniGameUI");
 			Build.Add<UIPanel>(ui).depth = 50;
 			MiniGameScene scene = Build.Add<MiniGameScene>(ui);
+			// the anchors a minigame may pin to its own screen (Purple Planet sets their container)
+			foreach (string anchor in new string[] { "AnchorBottomRight", "AnchorCenter", "AnchorTopLeft", "AnchorTopRight" })
+			{
+				Build.Add<UIAnchor>(Build.Obj(anchor, ui.transform));
+			}
 
 			// the star counter (StarObject's label), where the tapped stars fly to
 			GameObject counter = Widgets.Obj(ui, "StarCounter", 520, 340);

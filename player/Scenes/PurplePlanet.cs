@@ -95,7 +95,10 @@ namespace Scenes
 			game.spikePrefab = Engine.BuildAsset(() => BuildBlocker("Spike", "PP_Spike_Hit_01"));
 			game.pathStarPrefab = Engine.BuildAsset(BuildPathStar);
 
-			Build.Add<PPProbe>(root).g = game;
+			// Pritevio catches the ball back in well under a second (his queued ball idle opens the drop)
+			SkeletonDataAsset pritevioData = Resources.Load("Minigames/PurplePinball/SkeletonData/Pritevio_Skeleton_Purple_Planet_hd SkeletonData") as SkeletonDataAsset;
+			pritevioData.GetSkeletonData(false).FindAnimation("Pritevio_catch").Duration = 0.3f;
+
 			DirectLoad.Frame(GAME_SCENE.PURPLE_PLATNET, "Purple Pinball Mini Game");
 		}
 
@@ -211,18 +214,5 @@ namespace Scenes
 			Build.Add<SpaceMonster>(skeletonObj);
 			return monster;
 		}
-	}
-}
-public class PPProbe : MonoBehaviour
-{
-	public PurplePlanet.PurplePlanetGame g;
-	void Update()
-	{
-		if (Time.frameCount % 3 != 0) return;
-		var pg = (bool)typeof(PurplePlanet.PurplePlanetGame).GetField("pathGenerated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g);
-		string s = "PROBE t=" + Time.time.ToString("0.00") + " ts=" + Time.timeScale + " pathGen=" + pg + " dots=" + g.perfectPath.Count + " root=" + g.transform.localPosition;
-		foreach (Transform t in g.ballContainer.transform) s += " " + t.name + "@" + t.localPosition + " v=" + t.GetComponent<Rigidbody2D>().velocity;
-		foreach (Transform t in g.levelObjectsContainer.transform) if (t.name.StartsWith("Ball")) s += " " + t.name + "@" + t.localPosition;
-		Debug.Log(s);
 	}
 }

@@ -288,7 +288,6 @@ namespace PurplePlanet
 
         public void Update()
         {
-if(Time.frameCount%30==0)Debug.Log("DBG Update");
             if(loadCurrentLevel)
             {
                 --currentLevel;
@@ -426,7 +425,6 @@ if(Time.frameCount%30==0)Debug.Log("DBG Update");
             Physics2D.gravity *= -1f;
 
             StartCoroutine("WaitForMiniGameUI");
-Debug.Log("DBG Awake end");
         }
 
         public IEnumerator IdleAfterDoneTalking()
@@ -441,7 +439,6 @@ Debug.Log("DBG Awake end");
 
         void Start()
         {
-Debug.Log("DBG Start");
             _scale = 1f;
 
             if (DeviceInfo.SHARE.IsNabiJR())
