@@ -18,6 +18,10 @@ namespace Scenes
 		{
 			GameObject root = Widgets.Root();
 			root.layer = LayerMask.NameToLayer("UI");
+			// the camera sees the UI layer only, so IgnoreTouches (bugs moved to Default) blocks touches as on the device
+			Camera camera = root.GetComponentInChildren<Camera>();
+			camera.gameObject.layer = root.layer;
+			camera.cullingMask = 1 << root.layer;
 			GameObject gameObj = Widgets.Obj(root, "FireFliesGame", 0, 0);
 			FireFliesGame game = Build.Add<FireFliesGame>(gameObj);
 			game.uiRoot = root.GetComponent<UIRoot>();

@@ -128,6 +128,7 @@ namespace Scenes
 		static GameObject BuildExitPopup(string name)
 		{
 			GameObject popup = Build.Obj(name);
+			popup.layer = LayerMask.NameToLayer("UI");
 			UIPanel panel = Build.Add<UIPanel>(popup);
 			panel.depth = 100;
 			Build.Add<ExitPopup>(popup);

@@ -14,6 +14,7 @@ namespace Scenes
 		static GameObject BuildMiniGameUI()
 		{
 			GameObject ui = Build.Obj("MiniGameUI");
+			ui.layer = LayerMask.NameToLayer("UI");
 			Build.Add<UIPanel>(ui).depth = 50;
 			MiniGameScene scene = Build.Add<MiniGameScene>(ui);
 			// the anchors a minigame may pin to its own screen (Purple Planet sets their container)

@@ -8,7 +8,6 @@ public class EventDelegate
 	Callback mCallback;
 	public bool oneShot = false;
 
-	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
 
 	public bool Execute()
@@ -43,13 +42,6 @@ public class EventDelegate
 			}
 			++i;
 		}
-	}
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return;
-		list.Clear();
-		list.Add(new EventDelegate(callback));
 	}
 
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }

@@ -132,12 +132,21 @@ public class UICamera : MonoBehaviour
 		mWasDown = down;
 	}
 
-	// PointerTarget when set (and not the dragged object itself), else the hit-test
+	// PointerTarget when set (and not the dragged object itself) unless its collider is off or on a layer no camera sees, else the hit-test
 	static GameObject Under(GameObject exclude)
 	{
 		GameObject target = Engine.PointerTarget;
-		if (target != null && target != exclude) return target;
+		if (target != null && target != exclude && Touchable(target)) return target;
 		return HitTest(currentTouch.pos, exclude);
+	}
+
+	static bool Touchable(GameObject go)
+	{
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box == null) return true;
+		if (!box.enabled) return false;
+		foreach (UICamera uc in list) if (uc.Sees(go.layer)) return true;
+		return false;
 	}
 
 	static void Notify(GameObject go, string message, object arg)

@@ -41,12 +41,6 @@ public class UICenterOnChild : MonoBehaviour
 		CenterOn(closest, center);
 	}
 
-	public virtual void CenterOn(Transform target)
-	{
-		if (mScrollView == null) mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-		if (mScrollView != null && mScrollView.panel != null) CenterOn(target, mScrollView.panel.worldCenter);
-	}
-
 	protected virtual void CenterOn(Transform target, Vector3 panelCenter)
 	{
 		if (target == null || mScrollView == null || mScrollView.panel == null) { mCenteredObject = null; return; }

@@ -13,9 +13,6 @@ public class UILabel : UIWidget
 	[SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
 
 	public string text { get { return mText; } set { mText = value ?? ""; Fit(); } }
-	public UIFont bitmapFont { get { return mFont; } set { mFont = value; } }
-	public UIFont font { get { return mFont; } set { mFont = value; } }
-	public Font trueTypeFont { get { return mTrueTypeFont; } set { mTrueTypeFont = value; } }
 	public int fontSize { get { return mFontSize; } set { mFontSize = value; Fit(); } }
 	public FontStyle fontStyle { get { return mFontStyle; } set { mFontStyle = value; } }
 	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; Fit(); } }

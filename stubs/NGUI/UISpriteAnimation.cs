@@ -19,7 +19,6 @@ public class UISpriteAnimation : MonoBehaviour
 	protected bool mActive = true;
 	protected List<string> mSpriteNames = new List<string>();
 
-	public int frames { get { return mSpriteNames.Count; } }
 	public int framesPerSecond { get { return mFPS; } set { mFPS = value; } }
 	public string namePrefix { get { return mPrefix; } set { if (mPrefix != value) { mPrefix = value; RebuildSpriteList(); } } }
 	public bool loop { get { return mLoop; } set { mLoop = value; } }
@@ -60,9 +59,6 @@ public class UISpriteAnimation : MonoBehaviour
 			for (int i = 1; i <= PlaceholderFrames; ++i) mSpriteNames.Add(mPrefix + i.ToString("00"));
 		}
 	}
-
-	public void Play() { mActive = true; }
-	public void Pause() { mActive = false; }
 
 	public void Reset()
 	{

@@ -8,7 +8,6 @@ public class UITexture : UIWidget
 	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
 	public Texture mainTexture { get { return mTexture != null ? mTexture : (mMat != null ? mMat.mainTexture : null); } set { mTexture = value; } }
-	public Material material { get { return mMat; } set { mMat = value; } }
 	public Rect uvRect { get { return mRect; } set { mRect = value; } }
 
 	public override void MakePixelPerfect()

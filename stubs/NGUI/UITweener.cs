@@ -37,8 +37,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
 	protected virtual void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
@@ -105,24 +103,6 @@ public abstract class UITweener : MonoBehaviour
 		if (val < 0.909090f) { val -= 0.818181f; return 7.5625f * val * val + 0.9375f; }
 		val -= 0.9545454f;
 		return 7.5625f * val * val + 0.984375f;
-	}
-
-	public void Play(bool forward)
-	{
-		mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		if (!forward) mAmountPerDelta = -mAmountPerDelta;
-		enabled = true;
-		Update();
-	}
-
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
-
-	public void ResetToBeginning()
-	{
-		mStarted = false;
-		mFactor = amountPerDelta < 0f ? 1f : 0f;
-		Sample(mFactor, false);
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);

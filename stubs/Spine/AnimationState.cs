@@ -13,7 +13,6 @@ namespace Spine
 
 		public event EventHandler<StartEndArgs> Start;
 		public event EventHandler<StartEndArgs> End;
-		public event EventHandler<EventTriggeredArgs> Event;
 		public event EventHandler<CompleteArgs> Complete;
 
 		public AnimationState(SkeletonData data)
@@ -163,12 +162,5 @@ namespace Spine
 		public int TrackIndex;
 		public int LoopCount;
 		public CompleteArgs(int trackIndex, int loopCount) { TrackIndex = trackIndex; LoopCount = loopCount; }
-	}
-
-	public class EventTriggeredArgs : EventArgs
-	{
-		public int TrackIndex;
-		public Event Event;
-		public EventTriggeredArgs(int trackIndex, Event e) { TrackIndex = trackIndex; Event = e; }
 	}
 }

@@ -48,21 +48,11 @@ namespace Spine
 		public Skin(string name) { Name = name; }
 	}
 
-	public class Event
-	{
-		public string Name;
-		public int Int;
-		public float Float;
-		public string String;
-	}
-
 	public class Skeleton
 	{
 		public SkeletonData Data { get; private set; }
 		public Skin Skin { get; private set; }
 		public float R = 1f, G = 1f, B = 1f, A = 1f;
-		public float X, Y;
-		public bool FlipX, FlipY;
 
 		public Skeleton(SkeletonData data)
 		{

@@ -81,12 +81,6 @@ public class SkeletonAnimation : MonoBehaviour
 			_state.SetAnimation(0, _animationName, loop);
 	}
 
-	public void Reset()
-	{
-		_skeleton = null;
-		Initialize();
-	}
-
 	void BuildMesh()
 	{
 		MeshFilter filter = GetComponent<MeshFilter>();

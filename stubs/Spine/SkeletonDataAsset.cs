@@ -17,11 +17,6 @@ public class SkeletonDataAsset : ScriptableObject
 		atlasAsset = ScriptableObject.CreateInstance<AtlasAsset>();
 	}
 
-	public void Reset()
-	{
-		skeletonData = null;
-	}
-
 	public Spine.SkeletonData GetSkeletonData(bool quiet)
 	{
 		if (skeletonData == null)

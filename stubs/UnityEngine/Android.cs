@@ -12,9 +12,6 @@ namespace UnityEngine
 	public struct jvalue
 	{
 		public bool z;
-		public byte b;
-		public char c;
-		public short s;
 		public int i;
 		public long j;
 		public float f;
@@ -42,12 +39,7 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { AndroidDevice.Call(this, methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return Convert<T>(AndroidDevice.Call(this, methodName, args)); }
-		public void CallStatic(string methodName, params object[] args) { AndroidDevice.CallStatic(className, methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(AndroidDevice.CallStatic(className, methodName, args)); }
-		public T Get<T>(string fieldName) { return default(T); }
-		public void Set<T>(string fieldName, T val) { }
-		public T GetStatic<T>(string fieldName) { return Convert<T>(AndroidDevice.GetStatic(className, fieldName)); }
-		public void SetStatic<T>(string fieldName, T val) { }
 
 		static T Convert<T>(object r)
 		{
@@ -76,10 +68,7 @@ namespace UnityEngine
 
 	public static class AndroidJNIHelper
 	{
-		public static bool debug { get; set; }
-		public static IntPtr GetMethodID(IntPtr javaClass, string methodName) { return AndroidJNI.Register("method:" + methodName); }
 		public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature) { return AndroidJNI.Register("method:" + methodName); }
-		public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature, bool isStatic) { return AndroidJNI.Register("method:" + methodName); }
 
 		public static jvalue[] CreateJNIArgArray(object[] args)
 		{
@@ -125,9 +114,6 @@ namespace UnityEngine
 			}
 			return IntPtr.Zero;
 		}
-		public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { CallObjectMethod(obj, methodID, args); }
-		public static void DeleteLocalRef(IntPtr obj) { }
-		public static void DeleteGlobalRef(IntPtr obj) { }
 	}
 
 	// The device side: the game's Java plugin com.sybelor.unitybridge.UnityBridge.
@@ -153,12 +139,6 @@ namespace UnityEngine
 				return bridge;
 			}
 			Engine.Print("[device] " + className + "." + method + "(" + Args(args) + ")");
-			return null;
-		}
-
-		internal static object GetStatic(string className, string field)
-		{
-			if (className == "com.unity3d.player.UnityPlayer" && field == "currentActivity") return new AndroidJavaObject("android.app.Activity");
 			return null;
 		}
 
@@ -240,8 +220,6 @@ namespace UnityEngine
 	// Stand-in for UnityEngine.Handheld (Unity 4): a movie is printed, not played; vibration is printed.
 	public static class Handheld
 	{
-		public static bool PlayFullScreenMovie(string path) { return PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full); }
-		public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full); }
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
 		{
 			return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit);
@@ -251,6 +229,5 @@ namespace UnityEngine
 			Engine.Print("[movie] " + path);
 			return true;
 		}
-		public static void Vibrate() { Engine.Print("[device] Vibrate()"); }
 	}
 }

@@ -13,28 +13,19 @@ namespace UnityEngine
 		internal static int levelIndex;
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(Engine.DataPath); return Engine.DataPath; } }
-		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
 		public static string dataPath { get { return Path.GetDirectoryName(Engine.ResourcesRoot); } }
 		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string loadedLevelName { get { return levelName; } }
-		public static int loadedLevel { get { return levelIndex; } }
-		public static bool isLoadingLevel { get { return false; } }
 
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
-		public static void LoadLevel(int index) { Engine.RequestLevel(Engine.LevelName(index) ?? index.ToString()); }
 		public static void Quit()
 		{
 			Engine.Print("[quit]");
 			Engine.QuitRequested = true;
 		}
-		public static void OpenURL(string url) { Engine.Print("[url] " + url); }
 	}
 }

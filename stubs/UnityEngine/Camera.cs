@@ -9,18 +9,13 @@ namespace UnityEngine
 	{
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 1f;
-		public float fieldOfView { get; set; } = 60f;
 		// NGUI's 2D camera setting (the cameras here are orthographic UI cameras): rays start 10 units behind the camera
 		public float nearClipPlane { get; set; } = -10f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public int eventMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public bool useOcclusionCulling { get; set; } = true;
 
 		public int pixelWidth { get { return (int)(FullWidth * rect.width); } }
 		public int pixelHeight { get { return (int)(FullHeight * rect.height); } }
@@ -48,8 +43,6 @@ namespace UnityEngine
 				return first;
 			}
 		}
-		public static Camera current { get { return rendering ?? main; } }
-		static Camera rendering;
 
 		public static Camera[] allCameras
 		{
@@ -64,7 +57,6 @@ namespace UnityEngine
 				return r.ToArray();
 			}
 		}
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		Vector3 ToCamera(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
 		Vector3 FromCamera(Vector3 local) { return transform.position + transform.rotation * local; }
@@ -87,16 +79,10 @@ namespace UnityEngine
 		}
 
 		public Vector3 WorldToViewportPoint(Vector3 position) { return ScreenToViewportPoint(WorldToScreenPoint(position)); }
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(ViewportToScreenPoint(position)); }
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect pr = pixelRect;
 			return new Vector3((position.x - pr.x) / pixelWidth, (position.y - pr.y) / pixelHeight, position.z);
-		}
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect pr = pixelRect;
-			return new Vector3(pr.x + position.x * pixelWidth, pr.y + position.y * pixelHeight, position.z);
 		}
 
 		public Ray ScreenPointToRay(Vector3 position)
@@ -105,19 +91,16 @@ namespace UnityEngine
 			p.z = nearClipPlane;
 			return new Ray(ScreenToWorldPoint(p), transform.rotation * Vector3.forward);
 		}
-		public Ray ViewportPointToRay(Vector3 position) { return ScreenPointToRay(ViewportToScreenPoint(position)); }
 
 		// Nothing is drawn: a target texture gets the clear colour (when the camera clears to a colour).
 		public void Render()
 		{
-			rendering = this;
 			if (targetTexture != null && (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox))
 			{
 				Color32 c = backgroundColor;
 				Color32[] px = targetTexture.Pixels;
 				for (int i = 0; i < px.Length; i++) px[i] = c;
 			}
-			rendering = null;
 		}
 	}
 }

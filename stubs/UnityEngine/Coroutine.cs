@@ -33,8 +33,5 @@ namespace UnityEngine
 	{
 		internal bool finished = true;
 		public bool isDone { get { return finished; } }
-		public float progress { get { return finished ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 }

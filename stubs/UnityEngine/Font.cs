@@ -6,11 +6,5 @@ namespace UnityEngine
 	public sealed class Font : Object
 	{
 		public Font() { }
-		public Font(string name) { this.name = name; }
-		public Material material { get; set; }
-		public bool dynamic { get { return true; } }
-		public void RequestCharactersInTexture(string characters) { }
-		public void RequestCharactersInTexture(string characters, int size) { }
-		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
 	}
 }

@@ -34,8 +34,6 @@ namespace UnityEngine
 		{
 			get { return selfActive && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -60,7 +58,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -69,12 +66,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public Component[] GetComponents(Type type)
 		{
 			List<Component> r = new List<Component>();
@@ -127,13 +118,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() where T : Component { return GetComponentInParent(typeof(T)) as T; }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : Component
-		{
-			List<Component> r = new List<Component>();
-			for (Transform t = tr; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) r.AddRange(t.gameObject.GetComponents(typeof(T)));
-			return Cast<T>(r.ToArray());
-		}
 
 		static T[] Cast<T>(Component[] a)
 		{
@@ -150,8 +134,6 @@ namespace UnityEngine
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -187,20 +169,6 @@ namespace UnityEngine
 			foreach (GameObject g in Engine.SceneObjects())
 				if (g.name == name && g.activeInHierarchy) return g;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject g in Engine.SceneObjects())
-				if (g.tag == tag && g.activeInHierarchy) return g;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject g in Engine.SceneObjects())
-				if (g.tag == tag && g.activeInHierarchy) r.Add(g);
-			return r.ToArray();
 		}
 
 		public Collider collider { get { return GetComponent<Collider>(); } }

@@ -11,7 +11,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
@@ -43,12 +42,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return new Vector3(pos.x, pos.y, 0f); } }
 		public static bool GetMouseButton(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down && !wasDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !down && wasDown; }
 		public static bool GetKeyDown(KeyCode key) { return frameKeys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return frameKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool anyKeyDown { get { return frameKeys.Count > 0 || GetMouseButtonDown(0); } }
-		public static bool multiTouchEnabled { get; set; }
 		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
 
 		public static int touchCount { get { return down || wasDown ? 1 : 0; } }
@@ -65,7 +59,6 @@ namespace UnityEngine
 			else t.phase = TouchPhase.Stationary;
 			return t;
 		}
-		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new Touch[] { GetTouch(0) }; } }
 	}
 
 	// Stand-in for UnityEngine.TouchScreenKeyboard (Unity 4): the player's `type TEXT` command fills in the text and finishes.
@@ -77,9 +70,7 @@ namespace UnityEngine
 		public string text { get; set; }
 		public bool active { get; set; }
 		public bool done { get; private set; }
-		public bool wasCanceled { get; private set; }
 		public static bool hideInput { get; set; }
-		public static bool visible { get { return current != null && current.active; } }
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 
 		int mask;
 		public int value { get { return mask; } set { mask = value; } }
-		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 
 		public static int NameToLayer(string layerName)
@@ -15,6 +14,5 @@ namespace UnityEngine
 			for (int i = 0; i < names.Length; i++) if (names[i] == layerName && layerName != "") return i;
 			return -1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 			}
 			return s;
 		}
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 		public int renderQueue { get { return 2000; } }
 	}
 
@@ -50,38 +49,18 @@ namespace UnityEngine
 			foreach (var kv in source.scales) scales[kv.Key] = kv.Value;
 			queue = source.queue;
 		}
-		public Material(string contents) : this(Shader.Find(contents)) { }
 
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		public int renderQueue
 		{
 			get { return queue >= 0 ? queue : shader != null ? shader.renderQueue : 2000; }
 			set { queue = value; }
 		}
 
-		public bool HasProperty(string name) { return true; }
 		public void SetTexture(string name, Texture t) { textures[name] = t; }
 		public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
 		public void SetColor(string name, Color c) { colors[name] = c; }
 		public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
-		public void SetFloat(string name, float v) { floats[name] = v; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetInt(string name, int v) { floats[name] = v; }
-		public int GetInt(string name) { return (int)GetFloat(name); }
-		public void SetVector(string name, Vector4 v) { colors[name] = v; }
-		public Vector4 GetVector(string name) { return GetColor(name); }
-		public void SetTextureOffset(string name, Vector2 v) { offsets[name] = v; }
-		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
-		public void SetTextureScale(string name, Vector2 v) { scales[name] = v; }
-		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : Vector2.one; }
-		public void CopyPropertiesFromMaterial(Material m)
-		{
-			foreach (var kv in m.textures) textures[kv.Key] = kv.Value;
-			foreach (var kv in m.colors) colors[kv.Key] = kv.Value;
-			foreach (var kv in m.floats) floats[kv.Key] = kv.Value;
-		}
 	}
 }

@@ -11,12 +11,8 @@ namespace UnityEngine
 			get { return (Vector3[])verts.Clone(); }
 			set { verts = value ?? new Vector3[0]; RecalculateBounds(); }
 		}
-		public int vertexCount { get { return verts.Length; } }
 		public int[] triangles { get; set; } = new int[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get; set; } = new Color32[0];
 
 		public void RecalculateBounds()
 		{
@@ -24,20 +20,6 @@ namespace UnityEngine
 			Bounds b = new Bounds(verts[0], Vector3.zero);
 			foreach (Vector3 v in verts) b.Encapsulate(v);
 			bounds = b;
-		}
-		public void RecalculateNormals() { }
-		public void MarkDynamic() { }
-		public void Optimize() { }
-		public void Clear() { Clear(true); }
-		public void Clear(bool keepVertexLayout)
-		{
-			verts = new Vector3[0];
-			triangles = new int[0];
-			uv = new Vector2[0];
-			normals = new Vector3[0];
-			colors = new Color[0];
-			colors32 = new Color32[0];
-			bounds = new Bounds();
 		}
 	}
 

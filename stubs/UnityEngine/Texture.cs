@@ -6,8 +6,6 @@ using System.IO.Compression;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
 
 	public class Texture : Object
@@ -18,9 +16,6 @@ namespace UnityEngine
 
 		public virtual int width { get { return w; } set { w = value; } }
 		public virtual int height { get { return h; } set { h = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
 
 		internal Color32[] Pixels
 		{
@@ -44,56 +39,16 @@ namespace UnityEngine
 			this.format = format;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, w - 1);
-			y = Mathf.Clamp(y, 0, h - 1);
-			return Pixels[y * w + x];
-		}
 		public void SetPixel(int x, int y, Color c)
 		{
 			if (x >= 0 && y >= 0 && x < w && y < h) Pixels[y * w + x] = c;
 		}
-		public Color[] GetPixels()
-		{
-			Color32[] p = Pixels;
-			Color[] r = new Color[p.Length];
-			for (int i = 0; i < p.Length; i++) r[i] = p[i];
-			return r;
-		}
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return r;
-		}
-		public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
 		public void SetPixels(Color[] colors)
 		{
 			Color32[] p = Pixels;
 			for (int i = 0; i < p.Length && i < colors.Length; i++) p[i] = colors[i];
 		}
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
-		public void SetPixels32(Color32[] colors)
-		{
-			Color32[] p = Pixels;
-			for (int i = 0; i < p.Length && i < colors.Length; i++) p[i] = colors[i];
-		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int width, int height)
-		{
-			w = width;
-			h = height;
-			pixels = null;
-			return true;
-		}
 
 		// Copies a block of the active RenderTexture (a blank screen if none) to (destX, destY).
 		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, false); }
@@ -140,14 +95,6 @@ namespace UnityEngine
 			this.depth = depth;
 			this.format = format;
 		}
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static void ReleaseTemporary(RenderTexture t) { }
-		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
-		public void DiscardContents() { }
 	}
 
 	// A minimal PNG reader/writer (zlib through System.IO.Compression). Pixel rows are bottom-up as in Unity.

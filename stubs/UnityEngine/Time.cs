@@ -10,14 +10,10 @@ namespace UnityEngine
 
 		public static float time { get { return now; } }
 		public static float deltaTime { get { return inFixed ? fixedDelta : frameDelta * scale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledTime { get { return unscaledNow; } }
 		public static float unscaledDeltaTime { get { return frameDelta; } }
-		public static float realtimeSinceStartup { get { return unscaledNow; } }
 		public static float timeSinceLevelLoad { get { return now - levelStart; } }
-		public static float fixedTime { get { return now; } }
 		public static float fixedDeltaTime { get { return fixedDelta; } set { fixedDelta = value; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get { return frames; } }
 		public static float timeScale
 		{

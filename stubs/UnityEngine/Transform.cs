@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Transform (Unity 4): position, rotation and scale in a parent/child hierarchy.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -23,7 +22,6 @@ namespace UnityEngine
 			get { return parentTr; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentTr) return;
@@ -67,40 +65,19 @@ namespace UnityEngine
 			}
 		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = localPos + localRot * new Vector3(p.x * localScl.x, p.y * localScl.y, p.z * localScl.z);
 			return parentTr == null ? local : parentTr.TransformPoint(local);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = parentTr == null ? p : parentTr.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(localRot) * (q - localPos);
 			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space relativeTo)
-		{
-			if (relativeTo == Space.World) position = position + t;
-			else position = position + rotation * t;
-		}
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
@@ -108,8 +85,6 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) localRot = localRot * q;
 			else rotation = q * rotation;
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 
 		public Transform root { get { return parentTr == null ? this : parentTr.root; } }
 		public int childCount { get { return children.Count; } }
@@ -118,23 +93,6 @@ namespace UnityEngine
 		{
 			for (Transform t = this; t != null; t = t.parentTr) if (t == p) return true;
 			return false;
-		}
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.parent = null;
-		}
-		public int GetSiblingIndex() { return parentTr == null ? 0 : parentTr.children.IndexOf(this); }
-		public void SetAsLastSibling()
-		{
-			if (parentTr == null) return;
-			parentTr.children.Remove(this);
-			parentTr.children.Add(this);
-		}
-		public void SetAsFirstSibling()
-		{
-			if (parentTr == null) return;
-			parentTr.children.Remove(this);
-			parentTr.children.Insert(0, this);
 		}
 
 		public Transform Find(string name)

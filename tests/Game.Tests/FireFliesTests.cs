@@ -44,6 +44,17 @@ public class FireFliesTests
 	}
 
 	[Fact]
+	public void ARoundMatchedFastThenRetriedStillEnds()
+	{
+		string fast = "";
+		for (int i = 1; i < 8; i += 2) fast += "drag Bug" + i + " Bug" + (i + 1) + "\nwait 1\n";
+		string output = PlayerRun.Run(NewProfile + Enter + fast + "wait 8\n" + Round(4));
+		Assert.Equal(4, Count(output, "[sound] BB_bugga_lightup"));
+		Assert.Contains("[sound] GBW_BB_07", output);
+		Assert.Equal(2, Count(output, "[sound] BB_light_lantern"));
+	}
+
+	[Fact]
 	public void TheTutorialPlaysOnlyTheFirstTime()
 	{
 		string data = PlayerRun.NewDataDir();

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 // The game's shared state: profiles, the daily pick, the sticker data and the flags scenes hand each other.
 public static class Constants {
-	public const int MAX_PROFILES = 4;
-
 	//profiles
 	public static UserData[] usersData;
 	public static int usersCount = 0;

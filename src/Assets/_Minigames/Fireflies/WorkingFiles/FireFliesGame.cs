@@ -812,7 +812,7 @@ public class FireFliesGame : MonoBehaviour
 			msBug2.moveOverride = true;
 			InvokeRepeating("MatchSequence", 1, 1);
 		} else if (msSeqeuence == 2) {
-			if(!msBug1.isDoneMoving || !msBug2.isDoneMoving) {
+			if(!msBug1.isDoneMoving || !msBug2.isDoneMoving || postMSBug1 != null) { // a pair still flying to the lanterns goes first
 				msSeqeuence--;
 				InvokeRepeating("MatchSequence", 0.5f, 0.5f);
 				return;
