@@ -6,13 +6,10 @@ namespace Store
 {
 	public static class PurchaseStore
 	{
-		// the store's answer; only a test's own call may set it
-		public static bool answerPaid = false;
-
 		public static void Purchase(string productId, Action<bool> onResult)
 		{
-			Engine.Print("[store] purchase " + productId + ": " + (answerPaid ? "paid" : "unpaid"));
-			onResult(answerPaid);
+			Engine.Print("[store] purchase " + productId + ": unpaid");
+			onResult(false);
 		}
 	}
 }

@@ -93,4 +93,15 @@ public static class ExtensionMethods {
 		}
 		return null;
 	}
+
+	// detaches and destroys every child (the parent is empty at once, the children go at the end of the frame)
+	public static void DestroyChildren(this Transform transform) {
+		List<Transform> children = new List<Transform>();
+		foreach (Transform child in transform)
+			children.Add(child);
+		foreach (Transform child in children) {
+			child.parent = null;
+			Object.Destroy(child.gameObject);
+		}
+	}
 }

@@ -38,13 +38,7 @@ public static class AudioManager {
 	}
 
 	public static void Enqueue(string name, SoundType type = SoundType.VO, float volume = 1f, OnDonePlaying onDonePlaying = null) {
-		Sound sound = new Sound();
-		sound.name = name;
-		sound.type = type;
-		sound.path = ResolvePath(name, type);
-		sound.volume = volume;
-		sound.onDonePlaying = onDonePlaying;
-		_queue.Add(sound);
+		_queue.Add(Create(name, type, volume, onDonePlaying));
 	}
 
 	//a pause of some seconds in the queue

@@ -4,14 +4,9 @@ using UnityEngine;
 public class TitleTutorial : TutorialClass
 {
 	public UIPlayButton playButton;
-	public string voName = string.Empty;
 
 	public override void DoInvoke()
 	{
-		if (voName != string.Empty)
-		{
-			AudioManager.Play(voName, SoundType.VO);
-		}
 		if (playButton != null)
 		{
 			playButton.OnSelected();

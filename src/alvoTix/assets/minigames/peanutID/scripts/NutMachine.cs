@@ -181,13 +181,7 @@ namespace NutMachine
 		// Empties the machine: every slot (with the tool placed in it) goes.
 		public void RevertToEmpty()
 		{
-			List<Transform> children = new List<Transform>();
-			foreach (Transform child in machineGrid.transform)
-				children.Add(child);
-			foreach (Transform child in children) {
-				child.parent = null;
-				Destroy(child.gameObject);
-			}
+			machineGrid.transform.DestroyChildren();
 		}
 
 		public void Clear()

@@ -64,13 +64,7 @@ namespace NutMachine
 			UIGrid toolbox = NGUITools.FindInParents<UIGrid>(mParent);
 
 			// The empty slot's own parts go; the slot keeps its name (its place in the machine).
-			System.Collections.Generic.List<Transform> parts = new System.Collections.Generic.List<Transform>();
-			foreach (Transform child in slot)
-				parts.Add(child);
-			foreach (Transform child in parts) {
-				child.parent = null;
-				Destroy(child.gameObject);
-			}
+			slot.DestroyChildren();
 
 			transform.parent = slot;
 			transform.localPosition = Vector3.zero;

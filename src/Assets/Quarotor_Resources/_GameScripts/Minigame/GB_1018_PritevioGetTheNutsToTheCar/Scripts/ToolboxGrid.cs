@@ -40,13 +40,7 @@ namespace NutMachine
 		// Takes every tool out of the toolbox.
 		public void RevertToEmpty()
 		{
-			List<Transform> children = new List<Transform>();
-			foreach (Transform child in transform)
-				children.Add(child);
-			foreach (Transform child in children) {
-				child.parent = null;
-				Destroy(child.gameObject);
-			}
+			transform.DestroyChildren();
 		}
 
 		public void Clear()
