@@ -26,7 +26,6 @@ static class Program
 			MethodInfo register = t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
 			if (register != null) register.Invoke(null, null);
 		}
-		if (!Engine.HasScene("Main")) Engine.RegisterScene("Main", () => Build.Obj("Main Camera").AddComponent<Camera>().tag = "MainCamera");
 
 		Engine.LoadScene("Main");
 		Engine.Step();

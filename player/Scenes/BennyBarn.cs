@@ -23,34 +23,34 @@ namespace Scenes
 
 		static void BuildScene()
 		{
-			GameObject root = Widgets.Root();
+			GameObject root = Build.UIRoot();
 			root.layer = LayerMask.NameToLayer("UI");
 			UIRoot uiRoot = root.GetComponent<UIRoot>();
 			uiRoot.manualHeight = 640;
 
-			GameObject gameObj = Widgets.Obj(root, "BennyBarnGame", 0, 0);
+			GameObject gameObj = Build.Obj(root, "BennyBarnGame", 0, 0);
 			BennyBarnGame game = Build.Add<BennyBarnGame>(gameObj);
 			Build.Set(game, "uiRoot", uiRoot);
-			Build.Set(game, "background", Widgets.Texture(gameObj, "Background", 0, -320));
-			Build.Set(game, "payoffContainer", Widgets.Obj(gameObj, "PayoffContainer", 0, 0).transform);
+			Build.Set(game, "background", Build.Texture(gameObj, "Background", 0, -320));
+			Build.Set(game, "payoffContainer", Build.Obj(gameObj, "PayoffContainer", 0, 0).transform);
 
 			// the play space: origin at the top-left corner of the 1024 x 640 screen, y down negative
-			GameObject offset = Widgets.Obj(gameObj, "GameObjectsOffset", -512, 320);
+			GameObject offset = Build.Obj(gameObj, "GameObjectsOffset", -512, 320);
 			Build.Set(game, "gameObjectsOffset", offset);
 			Build.Set(game, "mamaPigPrefab", Resources.Load<GameObject>("Prefabs/BennyBarn/MamaPig"));
 			Build.Set(game, "mudPigPrefab", Resources.Load<GameObject>("Prefabs/BennyBarn/MudPig"));
 
-			GameObject bennyContainer = Widgets.Obj(gameObj, "BennyContainer", -900, 320);
+			GameObject bennyContainer = Build.Obj(gameObj, "BennyContainer", -900, 320);
 			Build.Set(game, "bennyContainer", bennyContainer);
-			GameObject bennyObj = Widgets.Obj(bennyContainer, "Benny", 0, 0);
+			GameObject bennyObj = Build.Obj(bennyContainer, "Benny", 0, 0);
 			Benny benny = Build.Add<Benny>(bennyObj);
 			Build.Set(benny, "skeletonAnimation", Build.Add<SkeletonAnimation>(bennyObj));
 			Build.Add<MeshRenderer>(bennyObj);
 			Build.Set(benny, "rendererDepthAdjustment", Build.Add<RendererDepthAdjustment>(bennyObj));
 			Build.Set(game, "benny", benny);
-			Build.Set(game, "pritevio", Build.Add<Pritevio>(Widgets.Obj(gameObj, "Pritevio", 0, 0)));
+			Build.Set(game, "pritevio", Build.Add<Pritevio>(Build.Obj(gameObj, "Pritevio", 0, 0)));
 
-			UISprite hand = Widgets.Sprite(offset, "Hand", "hand", 0, 0);
+			UISprite hand = Build.Sprite(offset, "Hand", "hand", 0, 0);
 			hand.depth = 4000;
 			hand.alpha = 0f;
 			Build.Set(game, "theHandThatIs", hand);
@@ -58,17 +58,17 @@ namespace Scenes
 			foreach (string atlas in new string[] { "referenceAtlas:BennyBarn", "referenceMamaPigAtlas:MamaPig", "referencePiggyAtlas:Piggy", "referencePiggyPayoffAtlas:PiggyPayoff" })
 			{
 				string[] parts = atlas.Split(':');
-				Build.Set(game, parts[0], Build.Add<UIAtlas>(Widgets.Obj(gameObj, parts[1] + "_Reference", 0, 0)));
+				Build.Set(game, parts[0], Build.Add<UIAtlas>(Build.Obj(gameObj, parts[1] + "_Reference", 0, 0)));
 			}
 
-			UITexture mud = Widgets.Texture(gameObj, "MudTransition", 0, 0);
+			UITexture mud = Build.Texture(gameObj, "MudTransition", 0, 0);
 			mud.depth = 5000;
 			Build.Set(game, "mudTransition", mud);
-			UITexture whiteout = Widgets.Texture(gameObj, "Whiteout", 0, 0);
+			UITexture whiteout = Build.Texture(gameObj, "Whiteout", 0, 0);
 			whiteout.depth = 6000;
 			Build.Set(game, "whiteoutTexture", whiteout);
 
-			DirectLoad.Frame(GAME_SCENE.BENNY_BARN, "Benny Barn Mini Game");
+			FrameOnLoad.Add(GAME_SCENE.BENNY_BARN, "Benny Barn Mini Game");
 		}
 
 		// a pig: its sprite (with the sprite animation), the mud it lies in, its word sign; a collider to tap and drag it by
@@ -76,10 +76,10 @@ namespace Scenes
 		{
 			GameObject pig = Build.Obj(name);
 			Build.Box(pig, 150, 150);
-			UISprite pigSprite = Widgets.Sprite(pig, "PigSprite", mud ? "pig_idlestand_001" : "mamapig_idle_001", 0, 0);
+			UISprite pigSprite = Build.Sprite(pig, "PigSprite", mud ? "pig_idlestand_001" : "mamapig_idle_001", 0, 0);
 			UISpriteAnimation animation = Build.Add<UISpriteAnimation>(pigSprite.gameObject);
-			UISprite mudSprite = Widgets.Sprite(pig, "MudSprite", mud ? "mud" : string.Empty, 0, -40);
-			UILabel label = Widgets.Label(pig, "WordLabel", string.Empty, 0, -80);
+			UISprite mudSprite = Build.Sprite(pig, "MudSprite", mud ? "mud" : string.Empty, 0, -40);
+			UILabel label = Build.Label(pig, "WordLabel", string.Empty, 0, -80);
 			Piggy piggy = Build.Add<Piggy>(pig);
 			Build.Set(piggy, "wordLabel", label);
 			Build.Set(piggy, "pigSprite", pigSprite);

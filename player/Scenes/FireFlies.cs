@@ -16,75 +16,75 @@ namespace Scenes
 
 		static void BuildScene()
 		{
-			GameObject root = Widgets.Root();
+			GameObject root = Build.UIRoot();
 			root.layer = LayerMask.NameToLayer("UI");
 			// the camera sees the UI layer only, so IgnoreTouches (bugs moved to Default) blocks touches as on the device
 			Camera camera = root.GetComponentInChildren<Camera>();
 			camera.gameObject.layer = root.layer;
 			camera.cullingMask = 1 << root.layer;
-			GameObject gameObj = Widgets.Obj(root, "FireFliesGame", 0, 0);
+			GameObject gameObj = Build.Obj(root, "FireFliesGame", 0, 0);
 			FireFliesGame game = Build.Add<FireFliesGame>(gameObj);
 			game.uiRoot = root.GetComponent<UIRoot>();
 			game.screenConstraints = new UIWidget[0];
 
-			game.backgroundDark = Widgets.Texture(gameObj, "BackgroundDark", 0, 0);
+			game.backgroundDark = Build.Texture(gameObj, "BackgroundDark", 0, 0);
 			game.backgroundDarkUIStrech = Build.Add<UIStretch>(game.backgroundDark.gameObject);
-			game.backgroundLight = Widgets.Texture(gameObj, "BackgroundLight", 0, 0);
+			game.backgroundLight = Build.Texture(gameObj, "BackgroundLight", 0, 0);
 			game.backgroundLightUIStrech = Build.Add<UIStretch>(game.backgroundLight.gameObject);
-			GameObject atlas = Widgets.Obj(gameObj, "FireFliesAtlas_Reference", 0, 0);
+			GameObject atlas = Build.Obj(gameObj, "FireFliesAtlas_Reference", 0, 0);
 			game.referenceAtlases = new UIAtlas[] { Build.Add<UIAtlas>(atlas) };
 
 			// the lanterns: unlit, "On" (share of pairs matched), "Light" (tapped), sparkle
 			game.leftLantern = Lantern(gameObj, "LeftLantern", -480, 260, game.TapLeftLantern);
-			game.leftLanternOn = Widgets.Sprite(game.leftLantern.gameObject, "On", "lantern_on", 0, 0);
-			game.leftLanternLight = Widgets.Sprite(game.leftLantern.gameObject, "Light", "lantern_light", 0, 0);
-			game.leftLanternSparkle = Widgets.Sprite(game.leftLantern.gameObject, "Sparkle", "lantern_sparkle", 0, 0);
+			game.leftLanternOn = Build.Sprite(game.leftLantern.gameObject, "On", "lantern_on", 0, 0);
+			game.leftLanternLight = Build.Sprite(game.leftLantern.gameObject, "Light", "lantern_light", 0, 0);
+			game.leftLanternSparkle = Build.Sprite(game.leftLantern.gameObject, "Sparkle", "lantern_sparkle", 0, 0);
 			game.leftLanternSparkleAnimation = Build.Add<UISpriteAnimation>(game.leftLanternSparkle.gameObject);
 			game.rightLantern = Lantern(gameObj, "RightLantern", 480, 260, game.TapRightLantern);
-			game.rightLanternOn = Widgets.Sprite(game.rightLantern.gameObject, "On", "lantern_on", 0, 0);
-			game.rightLanternLight = Widgets.Sprite(game.rightLantern.gameObject, "Light", "lantern_light", 0, 0);
-			game.rightLanternSparkle = Widgets.Sprite(game.rightLantern.gameObject, "Sparkle", "lantern_sparkle", 0, 0);
+			game.rightLanternOn = Build.Sprite(game.rightLantern.gameObject, "On", "lantern_on", 0, 0);
+			game.rightLanternLight = Build.Sprite(game.rightLantern.gameObject, "Light", "lantern_light", 0, 0);
+			game.rightLanternSparkle = Build.Sprite(game.rightLantern.gameObject, "Sparkle", "lantern_sparkle", 0, 0);
 			game.rightLanternSparkleAnimation = Build.Add<UISpriteAnimation>(game.rightLanternSparkle.gameObject);
 			game.leftLanternOn.alpha = game.leftLanternLight.alpha = 0f;
 			game.rightLanternOn.alpha = game.rightLanternLight.alpha = 0f;
 
 			// the payoff show once both lanterns are lit
-			GameObject payoff = Widgets.Obj(gameObj, "PayoffView", 0, 0);
+			GameObject payoff = Build.Obj(gameObj, "PayoffView", 0, 0);
 			game.payoffView = Build.Add<UIPanel>(payoff);
 			game.payoffView.alpha = 0f;
 			game.payoffViewContainer = Build.Add<RendererDepthContainer>(payoff);
 			foreach (string character in new string[] { "Boots", "Pritevio" })
 			{
-				GameObject view = Widgets.Obj(payoff, character, character == "Boots" ? -200 : 200, -150);
+				GameObject view = Build.Obj(payoff, character, character == "Boots" ? -200 : 200, -150);
 				Build.Add<SpinePayoffView>(view).skeletonAnimation = Build.Add<SkeletonAnimation>(view);
 			}
-			game.payoffReeds = Widgets.Sprite(gameObj, "PayoffReeds", "payoff_reeds", 0, -300);
-			game.payoffReedsTablet = Widgets.Sprite(gameObj, "PayoffReedsTablet", "payoff_reeds_tablet", 0, -300);
+			game.payoffReeds = Build.Sprite(gameObj, "PayoffReeds", "payoff_reeds", 0, -300);
+			game.payoffReedsTablet = Build.Sprite(gameObj, "PayoffReedsTablet", "payoff_reeds_tablet", 0, -300);
 
 			// the bugs, where they settle (4 x 3, far enough apart that a bug dropped on another's place meets that one first) and where they fly
 			game.buggaBugPrefab = Resources.Load<GameObject>("Prefabs/FireFlies/BuggaBug");
-			game.buggaBugsParent = Widgets.Obj(gameObj, "Bugs", 0, 0);
-			GameObject locations = Widgets.Obj(gameObj, "BugLocations", 0, 0);
+			game.buggaBugsParent = Build.Obj(gameObj, "Bugs", 0, 0);
+			GameObject locations = Build.Obj(gameObj, "BugLocations", 0, 0);
 			game.bugLocations = new System.Collections.Generic.List<Transform>();
 			for (int i = 0; i < 12; i++)
 			{
-				game.bugLocations.Add(Widgets.Obj(locations, "Location" + (i + 1), -480 + 320 * (i % 4), 130 - 220 * (i / 4)).transform);
+				game.bugLocations.Add(Build.Obj(locations, "Location" + (i + 1), -480 + 320 * (i % 4), 130 - 220 * (i / 4)).transform);
 			}
-			game.leftMatchTarget = Widgets.Obj(gameObj, "LeftMatchTarget", -110, 0).transform;
-			game.rightMatchTarget = Widgets.Obj(gameObj, "RightMatchTarget", 110, 0).transform;
-			game.leftLanternTarget = Widgets.Obj(gameObj, "LeftLanternTarget", -480, 260).transform;
-			game.rightLanternTarget = Widgets.Obj(gameObj, "RightLanternTarget", 480, 260).transform;
-			game.tutorialHand = Widgets.Sprite(gameObj, "TutorialHand", "tutorial_hand", 0, -200);
+			game.leftMatchTarget = Build.Obj(gameObj, "LeftMatchTarget", -110, 0).transform;
+			game.rightMatchTarget = Build.Obj(gameObj, "RightMatchTarget", 110, 0).transform;
+			game.leftLanternTarget = Build.Obj(gameObj, "LeftLanternTarget", -480, 260).transform;
+			game.rightLanternTarget = Build.Obj(gameObj, "RightLanternTarget", 480, 260).transform;
+			game.tutorialHand = Build.Sprite(gameObj, "TutorialHand", "tutorial_hand", 0, -200);
 
-			UITexture whiteout = Widgets.Texture(gameObj, "Whiteout", 0, 0);
+			UITexture whiteout = Build.Texture(gameObj, "Whiteout", 0, 0);
 			whiteout.depth = 100;
 			Build.Set(game, "whiteoutTexture", whiteout);
-			Widgets.FrameOnLoad(GAME_SCENE.FIRE_FLIES, "Fire Flies Mini Game");
+			FrameOnLoad.Add(GAME_SCENE.FIRE_FLIES, "Fire Flies Mini Game");
 		}
 
 		static UISprite Lantern(GameObject parent, string name, float x, float y, EventDelegate.Callback tap)
 		{
-			UISprite lantern = Widgets.Sprite(parent, name, "lantern", x, y);
+			UISprite lantern = Build.Sprite(parent, name, "lantern", x, y);
 			lantern.width = 160;
 			lantern.height = 200;
 			Build.Box(lantern.gameObject, 160, 200);
@@ -96,9 +96,9 @@ namespace Scenes
 		{
 			GameObject bugObj = Build.Obj("BuggaBug");
 			Build.Box(bugObj, 100, 100);
-			UISprite container = Widgets.Sprite(bugObj, "Container", "lrg_bug", 0, 0);
+			UISprite container = Build.Sprite(bugObj, "Container", "lrg_bug", 0, 0);
 			container.width = container.height = 100;
-			UILabel label = Widgets.Label(bugObj, "Label", "W", 0, 0);
+			UILabel label = Build.Label(bugObj, "Label", "W", 0, 0);
 			label.depth = 1;
 			BuggaBug bug = Build.Add<BuggaBug>(bugObj);
 			bug.container = container;

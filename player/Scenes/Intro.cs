@@ -16,7 +16,7 @@ namespace Scenes
 		{
 			GameObject root = StickersKit.Root(GAME_SCENE.INTRO);
 
-			GameObject daily = StickersKit.Scene<DailyScene>("Daily", root, 1);
+			GameObject daily = Build.Scene<DailyScene>("Daily", root, 1);
 			Build.Add<UIFullScreenSkip>(daily);
 			DailyScene dailyScene = daily.GetComponent<DailyScene>();
 
@@ -27,15 +27,15 @@ namespace Scenes
 
 			GameObject image = Build.Obj("DailyImage", daily.transform);
 			DailyImageManager imageManager = Build.Add<DailyImageManager>(image);
-			imageManager.background = StickersKit.Sprite(image, "Background", "dailyBackground", 0, 0);
-			imageManager.whiteGlow = StickersKit.Sprite(image, "WhiteGlow", "dailyWhiteGlow", 0, 0);
-			imageManager.item = StickersKit.Texture(image, "Item", 0, 0);
-			imageManager.center = StickersKit.Sprite(image, "Center", "dailyCenter", 0, 0);
+			imageManager.background = Build.Sprite(image, "Background", "dailyBackground", 0, 0);
+			imageManager.whiteGlow = Build.Sprite(image, "WhiteGlow", "dailyWhiteGlow", 0, 0);
+			imageManager.item = Build.Texture(image, "Item", 0, 0);
+			imageManager.center = Build.Sprite(image, "Center", "dailyCenter", 0, 0);
 			GameObject stars = Build.Obj("DailyStars", image.transform);
 			Build.Add<DailyStars>(stars);
 			for (int i = 1; i <= 3; i++)
 			{
-				UISprite star = StickersKit.Sprite(stars, "Star" + i, "dailyStar01", -200 + i * 100, 150);
+				UISprite star = Build.Sprite(stars, "Star" + i, "dailyStar01", -200 + i * 100, 150);
 				Build.Add<UISpriteAnimationNoPixelPerfect>(star.gameObject).namePrefix = "dailyStar";
 			}
 		}
@@ -56,93 +56,15 @@ namespace Scenes
 			return root;
 		}
 
-		public static GameObject Scene<T>(string name, GameObject root, int depth) where T : SceneClass
-		{
-			GameObject scene = Build.Obj(name, root.transform);
-			Build.Add<UIPanel>(scene).depth = depth;
-			Build.Add<T>(scene);
-			return scene;
-		}
-
-		// a popup: a panel with its PopupClass and a "Window" child (the part that slides in when isMove)
-		public static GameObject Popup<T>(string name, GameObject root, int depth, bool isMove) where T : PopupClass
-		{
-			GameObject popup = Build.Obj(name, root.transform);
-			Build.Add<UIPanel>(popup).depth = depth;
-			T popupClass = Build.Add<T>(popup);
-			GameObject window = Build.Obj("Window", popup.transform);
-			Sprite(window, "Background", "popup_bg", 0, 0);
-			Build.Set(popupClass, "popups", isMove ? new GameObject[] { window } : new GameObject[0]);
-			return popup;
-		}
-
-		// a button: sprite, UIButton, UIButtonScale, collider, receiver; "Frame" and "Background" children for the pulse
-		public static T Button<T>(GameObject parent, string name, float x, float y, string sprite) where T : UIButtonReceiver
-		{
-			GameObject button = Build.Obj(name, parent.transform);
-			button.transform.localPosition = new Vector3(x, y, 0f);
-			UISprite uiSprite = Build.Add<UISprite>(button);
-			uiSprite.spriteName = sprite;
-			uiSprite.width = 120;
-			uiSprite.height = 120;
-			Build.Add<UIButton>(button);
-			Build.Add<UIButtonScale>(button);
-			Build.Box(button, 120, 120);
-			UISprite frame = Sprite(button, "Frame", sprite + "_frame", 0, 0);
-			UISprite background = Sprite(button, "Background", sprite + "_bg", 0, 0);
-			T receiver = Build.Add<T>(button);
-			SetIf(receiver, "frame", frame);
-			SetIf(receiver, "background", background.gameObject);
-			return receiver;
-		}
-
 		// a plain tap target running an EventDelegate (NGUI UIEventTrigger)
 		public static UIEventTrigger Trigger(GameObject parent, string name, float x, float y, EventDelegate.Callback onClick)
 		{
-			GameObject button = Build.Obj(name, parent.transform);
-			button.transform.localPosition = new Vector3(x, y, 0f);
+			GameObject button = Build.Obj(parent, name, x, y);
 			Build.Add<UISprite>(button).spriteName = "button_" + name;
 			Build.Box(button, 100, 100);
 			UIEventTrigger trigger = Build.Add<UIEventTrigger>(button);
 			EventDelegate.Add(trigger.onClick, onClick);
 			return trigger;
-		}
-
-		static void SetIf(object component, string field, object value)
-		{
-			for (System.Type t = component.GetType(); t != null; t = t.BaseType)
-			{
-				if (t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly) != null)
-				{
-					Build.Set(component, field, value);
-					return;
-				}
-			}
-		}
-
-		public static UISprite Sprite(GameObject parent, string name, string sprite, float x, float y)
-		{
-			GameObject obj = Build.Obj(name, parent.transform);
-			obj.transform.localPosition = new Vector3(x, y, 0f);
-			UISprite uiSprite = Build.Add<UISprite>(obj);
-			uiSprite.spriteName = sprite;
-			return uiSprite;
-		}
-
-		public static UITexture Texture(GameObject parent, string name, float x, float y)
-		{
-			GameObject obj = Build.Obj(name, parent.transform);
-			obj.transform.localPosition = new Vector3(x, y, 0f);
-			return Build.Add<UITexture>(obj);
-		}
-
-		public static UILabel Label(GameObject parent, string name, string text, float x, float y)
-		{
-			GameObject obj = Build.Obj(name, parent.transform);
-			obj.transform.localPosition = new Vector3(x, y, 0f);
-			UILabel label = Build.Add<UILabel>(obj);
-			label.text = text;
-			return label;
 		}
 
 		public static SkeletonAnimation Skeleton(GameObject parent, string name, string data)

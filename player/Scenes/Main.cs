@@ -31,61 +31,59 @@ namespace Scenes
 			UIFont boldFont = Resources.Load<UIFont>("Fonts/ReferenceFont-Bold");
 
 			// Splash, drawn above Title
-			GameObject splash = Scene<SplashScene>("Splash", root, 10);
+			GameObject splash = Build.Scene<SplashScene>("Splash", root, 10);
 			Build.Set(splash.GetComponent<SplashScene>(), "referenceNormalFont", normalFont);
 			Build.Set(splash.GetComponent<SplashScene>(), "referenceBoldFont", boldFont);
-			Sprite(splash, "Logo", "splash_logo", 0, 0);
+			Build.Sprite(splash, "Logo", "splash_logo", 0, 0);
 
 			// Title
-			GameObject title = Scene<TitleScene>("Title", root, 1);
-			Sprite(title, "Background", "title_bg", 0, 0);
-			UIPlayButton play = Button<UIPlayButton>(title, "PlayButton", 0, -200, "play_button");
-			Build.Set(play, "background", play.transform.Find("Background").gameObject);
-			Button<UIParentGuideButton>(title, "ParentGuideButton", -560, 340, "parent_guide_button");
-			Button<UIInfoButton>(title, "InfoButton", 560, 340, "info_button");
-			Button<UIPrivacyButton>(title, "PrivacyButton", 560, -340, "privacy_button");
+			GameObject title = Build.Scene<TitleScene>("Title", root, 1);
+			Build.Sprite(title, "Background", "title_bg", 0, 0);
+			UIPlayButton play = Build.Button<UIPlayButton>(title, "PlayButton", 0, -200, "play_button", 200, 100, "Background");
+			Build.Button<UIParentGuideButton>(title, "ParentGuideButton", -560, 340, "parent_guide_button", 200, 100, "Background");
+			Build.Button<UIInfoButton>(title, "InfoButton", 560, 340, "info_button", 200, 100, "Background");
+			Build.Button<UIPrivacyButton>(title, "PrivacyButton", 560, -340, "privacy_button", 200, 100, "Background");
 
 			// Player select
-			GameObject select = Scene<PlayerSelectionScene>("PlayerSelect", root, 2);
-			Sprite(select, "Background", "player_select_bg", 0, 0);
-			Label(select, "Title", "CHOOSE YOUR NAME", 0, 320);
+			GameObject select = Build.Scene<PlayerSelectionScene>("PlayerSelect", root, 2);
+			Build.Sprite(select, "Background", "player_select_bg", 0, 0);
+			Build.Label(select, "Title", Localization.Localize("CHOOSE YOUR NAME"), 0, 320);
 			for (int i = 0; i < 4; i++)
 			{
-				UIProfileButton profile = Button<UIProfileButton>(select, "Profile" + (i + 1), -450 + i * 300, 60, "profile_button");
+				UIProfileButton profile = Build.Button<UIProfileButton>(select, "Profile" + (i + 1), -450 + i * 300, 60, "profile_button", 200, 100, "Background");
 				Build.Set(profile, "buttonIndex", i);
-				Build.Set(profile, "pattern", Sprite(profile.gameObject, "Pattern", "profile_pattern", 0, 0));
+				Build.Set(profile, "pattern", Build.Sprite(profile.gameObject, "Pattern", "profile_pattern", 0, 0));
 				Build.Set(profile, "selectedColor", new Color(1f, 0.8f, 0.2f));
 				Build.Set(profile, "selectedPatternColor", new Color(1f, 0.6f, 0f));
-				Label(profile.gameObject, "Label", string.Empty, 0, -80);
+				Build.Label(profile.gameObject, "Label", string.Empty, 0, -80);
 			}
-			UIStartButton start = Button<UIStartButton>(select, "StartButton", 200, -250, "start_button");
-			Build.Set(start, "background", start.transform.Find("Background").gameObject);
-			Button<UIDeleteButton>(select, "DeleteButton", -200, -250, "delete_button");
+			UIStartButton start = Build.Button<UIStartButton>(select, "StartButton", 200, -250, "start_button", 200, 100, "Background");
+			Build.Button<UIDeleteButton>(select, "DeleteButton", -200, -250, "delete_button", 200, 100, "Background");
 
 			// popups
-			GameObject profilePopup = Popup<ProfileInputPopup>("ProfilePopup", root, 20, true);
+			GameObject profilePopup = Build.Popup<ProfileInputPopup>("ProfilePopup", root, 20, true);
 			GameObject profileWindow = profilePopup.transform.Find("Window").gameObject;
-			Label(profileWindow, "Title", "TYPE YOUR NAME", 0, 120);
+			Build.Label(profileWindow, "Title", Localization.Localize("TYPE YOUR NAME"), 0, 120);
 			GameObject input = Build.Obj("Input", profileWindow.transform);
 			UIInput uiInput = Build.Add<UIInput>(input);
-			uiInput.label = Label(input, "Label", string.Empty, 0, 0);
-			Button<UIDoneButton>(profileWindow, "DoneButton", 0, -120, "done_button");
+			uiInput.label = Build.Label(input, "Label", string.Empty, 0, 0);
+			Build.Button<UIDoneButton>(profileWindow, "DoneButton", 0, -120, "done_button", 200, 100, "Background");
 
-			GameObject areYou = Popup<AreYouPopup>("AreYouPopup", root, 21, false);
+			GameObject areYou = Build.Popup<AreYouPopup>("AreYouPopup", root, 21, false);
 			GameObject areYouWindow = areYou.transform.Find("Window").gameObject;
-			Label(areYouWindow, "Question", "ARE YOU SURE?", 0, 100);
-			Button<UIYesButton>(areYouWindow, "YesButton", -150, -100, "yes_button");
-			Button<UINoButton>(areYouWindow, "NoButton", 150, -100, "no_button");
+			Build.Label(areYouWindow, "Question", Localization.Localize("ARE YOU SURE?"), 0, 100);
+			Build.Button<UIYesButton>(areYouWindow, "YesButton", -150, -100, "yes_button", 200, 100, "Background");
+			Build.Button<UINoButton>(areYouWindow, "NoButton", 150, -100, "no_button", 200, 100, "Background");
 
-			GameObject guide = Popup<ParentGuidePopup>("ParentGuidePopup", root, 22, true);
+			GameObject guide = Build.Popup<ParentGuidePopup>("ParentGuidePopup", root, 22, true);
 			GameObject guideWindow = guide.transform.Find("Window").gameObject;
-			Label(guideWindow, "Title", "PARENT GUIDE", 0, 300);
-			UILabel paragraph1 = Label(guideWindow, "Paragraph1", "PARENT GUIDE TEXT 1", 0, 150);
-			UILabel paragraph2 = Label(guideWindow, "Paragraph2", "PARENT GUIDE TEXT 2", 0, -50);
+			Build.Label(guideWindow, "Title", Localization.Localize("PARENT GUIDE"), 0, 300);
+			UILabel paragraph1 = Build.Label(guideWindow, "Paragraph1", Localization.Localize("PARENT GUIDE TEXT 1"), 0, 150);
+			UILabel paragraph2 = Build.Label(guideWindow, "Paragraph2", Localization.Localize("PARENT GUIDE TEXT 2"), 0, -50);
 			Build.Set(guide.GetComponent<ParentGuidePopup>(), "paragraphsToAdjustTextSizeFor", new UILabel[] { paragraph1, paragraph2 });
-			Button<UIClosePopup>(guideWindow, "CloseButton", 560, 340, "close_button");
+			Build.Button<UIClosePopup>(guideWindow, "CloseButton", 560, 340, "close_button", 200, 100, "Background");
 
-			GameObject credit = Popup<CreditPopup>("CreditPopup", root, 23, true);
+			GameObject credit = Build.Popup<CreditPopup>("CreditPopup", root, 23, true);
 			GameObject creditWindow = credit.transform.Find("Window").gameObject;
 			GameObject scrollView = Build.Obj("ScrollView", creditWindow.transform);
 			Build.Add<UIPanel>(scrollView);
@@ -95,14 +93,14 @@ namespace Scenes
 			creditPopup.font = normalFont;
 			creditPopup.titleAtlas = Resources.Load<UIAtlas>("Textures/AtlasRef/UITitleAtlas");
 			creditPopup.container = container;
-			Button<UIClosePopup>(creditWindow, "CloseButton", 560, 340, "close_button");
+			Build.Button<UIClosePopup>(creditWindow, "CloseButton", 560, 340, "close_button", 200, 100, "Background");
 
-			GameObject privacy = Popup<PrivacyPopup>("PrivacyPopup", root, 24, false);
+			GameObject privacy = Build.Popup<PrivacyPopup>("PrivacyPopup", root, 24, false);
 			GameObject privacyWindow = privacy.transform.Find("Window").gameObject;
-			Label(privacyWindow, "Title", "PRIVACY", 0, 250);
-			Button<UIPrivacyWebButton>(privacyWindow, "PrivacyPolicyButton", 0, 60, "privacy_policy_button");
-			Button<UIEulaButton>(privacyWindow, "EulaButton", 0, -100, "eula_button");
-			Button<UIClosePopup>(privacyWindow, "CloseButton", 560, 340, "close_button");
+			Build.Label(privacyWindow, "Title", Localization.Localize("PRIVACY"), 0, 250);
+			Build.Button<UIPrivacyWebButton>(privacyWindow, "PrivacyPolicyButton", 0, 60, "privacy_policy_button", 200, 100, "Background");
+			Build.Button<UIEulaButton>(privacyWindow, "EulaButton", 0, -100, "eula_button", 200, 100, "Background");
+			Build.Button<UIClosePopup>(privacyWindow, "CloseButton", 560, 340, "close_button", 200, 100, "Background");
 
 			// tutorials
 			GameObject tutorials = Build.Obj("TutorialManager");
@@ -121,7 +119,7 @@ namespace Scenes
 			Build.Add<LoadingManager>(loading);
 			GameObject panelObj = Build.Obj("Panel", loading.transform);
 			Build.Add<UIPanel>(panelObj);
-			Sprite(panelObj, "Spinner", "loading", 0, 0);
+			Build.Sprite(panelObj, "Spinner", "loading", 0, 0);
 			return loading;
 		}
 
@@ -132,68 +130,11 @@ namespace Scenes
 			UIPanel panel = Build.Add<UIPanel>(popup);
 			panel.depth = 100;
 			Build.Add<ExitPopup>(popup);
-			Sprite(popup, "Background", "exit_bg", 0, 0);
-			Label(popup, "Question", "DO YOU WANT TO QUIT?", 0, 100);
-			Button<UIYesButton>(popup, "YesButton", -150, -100, "yes_button");
-			Button<UINoButton>(popup, "NoButton", 150, -100, "no_button");
+			Build.Sprite(popup, "Background", "exit_bg", 0, 0);
+			Build.Label(popup, "Question", Localization.Localize("DO YOU WANT TO QUIT?"), 0, 100);
+			Build.Button<UIYesButton>(popup, "YesButton", -150, -100, "yes_button", 200, 100, "Background");
+			Build.Button<UINoButton>(popup, "NoButton", 150, -100, "no_button", 200, 100, "Background");
 			return popup;
-		}
-
-		// a scene: a panel with its SceneClass
-		static GameObject Scene<T>(string name, GameObject root, int depth) where T : SceneClass
-		{
-			GameObject scene = Build.Obj(name, root.transform);
-			Build.Add<UIPanel>(scene).depth = depth;
-			Build.Add<T>(scene);
-			return scene;
-		}
-
-		// a popup: a panel with its PopupClass and a "Window" child (the part that slides in when isMove)
-		static GameObject Popup<T>(string name, GameObject root, int depth, bool isMove) where T : PopupClass
-		{
-			GameObject popup = Build.Obj(name, root.transform);
-			Build.Add<UIPanel>(popup).depth = depth;
-			T popupClass = Build.Add<T>(popup);
-			GameObject window = Build.Obj("Window", popup.transform);
-			Sprite(window, "Background", "popup_bg", 0, 0);
-			if (isMove) Build.Set(popupClass, "popups", new GameObject[] { window });
-			else Build.Set(popupClass, "popups", new GameObject[0]);
-			return popup;
-		}
-
-		// a button: sprite, UIButton, UIButtonScale, a collider and its receiver; "Background" child for the pulse
-		static T Button<T>(GameObject parent, string name, float x, float y, string sprite) where T : UIButtonReceiver
-		{
-			GameObject button = Build.Obj(name, parent.transform);
-			button.transform.localPosition = new Vector3(x, y, 0f);
-			UISprite uiSprite = Build.Add<UISprite>(button);
-			uiSprite.spriteName = sprite;
-			uiSprite.width = 200;
-			uiSprite.height = 100;
-			Build.Add<UIButton>(button);
-			Build.Add<UIButtonScale>(button);
-			Build.Box(button, 200, 100);
-			Sprite(button, "Background", sprite + "_bg", 0, 0);
-			return Build.Add<T>(button);
-		}
-
-		static UISprite Sprite(GameObject parent, string name, string sprite, float x, float y)
-		{
-			GameObject obj = Build.Obj(name, parent.transform);
-			obj.transform.localPosition = new Vector3(x, y, 0f);
-			UISprite uiSprite = Build.Add<UISprite>(obj);
-			uiSprite.spriteName = sprite;
-			return uiSprite;
-		}
-
-		// a label showing the text of a localisation key
-		static UILabel Label(GameObject parent, string name, string key, float x, float y)
-		{
-			GameObject obj = Build.Obj(name, parent.transform);
-			obj.transform.localPosition = new Vector3(x, y, 0f);
-			UILabel label = Build.Add<UILabel>(obj);
-			label.text = Localization.Localize(key);
-			return label;
 		}
 	}
 }

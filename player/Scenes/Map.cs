@@ -22,12 +22,12 @@ namespace Scenes
 		{
 			GameObject root = StickersKit.Root(GAME_SCENE.MAP);
 
-			GameObject map = StickersKit.Scene<LevelSelectScene>("Map", root, 1);
+			GameObject map = Build.Scene<LevelSelectScene>("Map", root, 1);
 			GameObject content = Build.Obj("Content", map.transform);
 			UIPanel contentPanel = Build.Add<UIPanel>(content);
 			contentPanel.depth = 2;
 			map.GetComponent<LevelSelectScene>().uiChildPanel = contentPanel;
-			StickersKit.Sprite(content, "Background", "map_bg", 0, 0);
+			Build.Sprite(content, "Background", "map_bg", 0, 0);
 
 			// the carousel: a ring of five worlds, centred by UICenterOnChildCustom
 			GameObject levels = Build.Obj("Levels", content.transform);
@@ -46,7 +46,7 @@ namespace Scenes
 				Build.Add<UIDragScrollView>(world).scrollView = scrollView;
 				LevelContent levelContent = Build.Add<LevelContent>(world);
 				levelContent.levelName = level;
-				UISprite sprite = StickersKit.Sprite(world, "Sprite", "world_" + level + "01", 0, 0);
+				UISprite sprite = Build.Sprite(world, "Sprite", "world_" + level + "01", 0, 0);
 				sprite.width = 400;
 				sprite.height = 400;
 				UISpriteAnimation animation = Build.Add<UISpriteAnimation>(sprite.gameObject);
@@ -57,11 +57,11 @@ namespace Scenes
 			}
 			draggable._levelContents = contents.ToArray();
 
-			GameObject starCount = StickersKit.Sprite(content, "StarCount", "starCount_HD", -520, 330).gameObject;
+			GameObject starCount = Build.Sprite(content, "StarCount", "starCount_HD", -520, 330).gameObject;
 			Build.Add<StarObject>(starCount);
-			StickersKit.Label(starCount, "Label", "0", 30, 0);
+			Build.Label(starCount, "Label", "0", 30, 0);
 
-			UIStickerButton stickerButton = StickersKit.Button<UIStickerButton>(content, "StickerButton", 540, -320, "backpack_button");
+			UIStickerButton stickerButton = Build.Button<UIStickerButton>(content, "StickerButton", 540, -320, "backpack_button");
 
 			LevelSelectTutorial tutorial = Build.Add<LevelSelectTutorial>(Build.Obj("MapTutorial", GameObject.Find("TutorialManager").transform));
 			tutorial.type = TUTORIAL.MAP;
@@ -74,18 +74,18 @@ namespace Scenes
 		// IAPPopup (Nutty Forest) and its child lock
 		static void BuildPurchase(GameObject root)
 		{
-			GameObject iap = StickersKit.Popup<IAPPopup>("IAPPopup", root, 40, false);
+			GameObject iap = Build.Popup<IAPPopup>("IAPPopup", root, 40, false);
 			IAPPopup iapPopup = iap.GetComponent<IAPPopup>();
 			GameObject iapWindow = iap.transform.Find("Window").gameObject;
-			StickersKit.Label(iapWindow, "Title", "Tico's Nutty Forest", 0, 200);
+			Build.Label(iapWindow, "Title", "Tico's Nutty Forest", 0, 200);
 			StickersKit.Trigger(iapWindow, "BuyButton", 0, -100, iapPopup.BuyPressed);
 			StickersKit.Trigger(iapWindow, "CloseButton", 560, 340, iapPopup.ClosePressed);
 
-			GameObject childLock = StickersKit.Popup<ChildLockPopup>("ChildLockPopup", root, 41, false);
+			GameObject childLock = Build.Popup<ChildLockPopup>("ChildLockPopup", root, 41, false);
 			ChildLockPopup childLockPopup = childLock.GetComponent<ChildLockPopup>();
 			GameObject lockWindow = childLock.transform.Find("Window").gameObject;
-			Build.Set(childLockPopup, "numberText", StickersKit.Label(lockWindow, "Numbers", string.Empty, 0, 250));
-			Build.Set(childLockPopup, "inputText", StickersKit.Label(lockWindow, "Input", string.Empty, 0, 150));
+			Build.Set(childLockPopup, "numberText", Build.Label(lockWindow, "Numbers", string.Empty, 0, 250));
+			Build.Set(childLockPopup, "inputText", Build.Label(lockWindow, "Input", string.Empty, 0, 150));
 			for (int i = 0; i < 10; i++)
 			{
 				StickersKit.Trigger(lockWindow, i.ToString(), -450 + i * 100, -100, childLockPopup.NumberPressed);
@@ -110,26 +110,26 @@ namespace Scenes
 			GameObject whiteScreen = Build.Obj("WhiteScreen", root.transform);
 			hiFiveAnimation.whiteScreen = Build.Add<UIPanel>(whiteScreen);
 			whiteScreen.GetComponent<UIPanel>().depth = 90;
-			StickersKit.Sprite(whiteScreen, "White", "white", 0, 0);
+			Build.Sprite(whiteScreen, "White", "white", 0, 0);
 			whiteScreen.SetActive(false);
 			Build.Set(sceneManager, "hiFiveAnimation", hiFiveAnimation);
 
 			// the photo popup: camera / gallery, then the photo under the star mask
-			GameObject photo = StickersKit.Popup<PhotoViewPopup>("PhotoViewPopup", root, 60, false);
+			GameObject photo = Build.Popup<PhotoViewPopup>("PhotoViewPopup", root, 60, false);
 			PhotoViewPopup photoView = photo.GetComponent<PhotoViewPopup>();
 			GameObject photoWindow = photo.transform.Find("Window").gameObject;
 			GameObject addPhoto = Build.Obj("AddPhoto", photoWindow.transform);
-			UICameraPhotoButton cameraButton = StickersKit.Button<UICameraPhotoButton>(addPhoto, "CameraButton", -150, -100, "camera_button");
-			GameObject cameraDisabled = StickersKit.Sprite(addPhoto, "CameraButtonDisabled", "camera_button_off", -150, -100).gameObject;
+			UICameraPhotoButton cameraButton = Build.Button<UICameraPhotoButton>(addPhoto, "CameraButton", -150, -100, "camera_button");
+			GameObject cameraDisabled = Build.Sprite(addPhoto, "CameraButtonDisabled", "camera_button_off", -150, -100).gameObject;
 			cameraDisabled.SetActive(false);
-			UIGalleryButton galleryButton = StickersKit.Button<UIGalleryButton>(addPhoto, "GalleryButton", 150, -100, "gallery_button");
+			UIGalleryButton galleryButton = Build.Button<UIGalleryButton>(addPhoto, "GalleryButton", 150, -100, "gallery_button");
 			cameraButton.galleryButton = galleryButton;
 			galleryButton.cameraButton = cameraButton;
 			GameObject showPhoto = Build.Obj("ShowPhoto", photoWindow.transform);
 			GameObject starMask = Build.Obj("StarMask", photo.transform);
 			UIPanel starMaskPanel = Build.Add<UIPanel>(starMask);
 			starMaskPanel.depth = 61;
-			UITexture starSize = StickersKit.Texture(starMask, "StarSize", 0, 0);
+			UITexture starSize = Build.Texture(starMask, "StarSize", 0, 0);
 			starSize.width = 300;
 			starSize.height = 300;
 			GameObject masking = Build.Obj("Masking", starMask.transform);
@@ -143,11 +143,11 @@ namespace Scenes
 			Build.Add<Transformer2D>(masking);
 			StickerMasking stickerMasking = Build.Add<StickerMasking>(masking);
 			stickerMasking.mask = StarMesh(150f);
-			UIDonePhotoEditButton doneButton = StickersKit.Button<UIDonePhotoEditButton>(showPhoto, "DoneButton", 0, -300, "done_button");
+			UIDonePhotoEditButton doneButton = Build.Button<UIDonePhotoEditButton>(showPhoto, "DoneButton", 0, -300, "done_button");
 			doneButton.cameras = new List<Camera> { camera };
 			doneButton.starSize = starSize;
 			doneButton.maskingPanel = starMaskPanel;
-			StickersKit.Button<UIClosePopup>(photoWindow, "CloseButton", 560, 340, "close_button").maskingPanel = starMaskPanel;
+			Build.Button<UIClosePopup>(photoWindow, "CloseButton", 560, 340, "close_button").maskingPanel = starMaskPanel;
 			photoView.addPhotoPopup = addPhoto;
 			photoView.showPhotoPopup = showPhoto;
 			photoView.starMaskPanel = starMask;
@@ -157,26 +157,26 @@ namespace Scenes
 			GameObject selection = Build.Obj("Selection", photoWindow.transform);
 			PhotoSelection photoSelection = Build.Add<PhotoSelection>(selection);
 			photoSelection.isMapScene = isMapScene;
-			photoSelection.maskingObject = StickersKit.Sprite(selection, "StarFrame", "starFrame", 0, 0).gameObject;
+			photoSelection.maskingObject = Build.Sprite(selection, "StarFrame", "starFrame", 0, 0).gameObject;
 			Build.Set(photoSelection, "mapA", Resources.Load<UIAtlas>("Textures/AtlasRef/UIMapAtlasA"));
 			Build.Set(photoSelection, "mapB", Resources.Load<UIAtlas>("Textures/AtlasRef/UIMapAtlasB"));
 			Build.Set(photoSelection, "juniorStar", Resources.Load<Texture2D>("Textures/HD/UITextures/juniorStar"));
 			Build.Set(photoSelection, "greatStar", Resources.Load<Texture2D>("Textures/HD/UITextures/greatStar"));
 			Build.Set(photoSelection, "superStar", Resources.Load<Texture2D>("Textures/HD/UITextures/superStar"));
-			Build.Set(photoSelection, "backgrounds", new UISprite[] { StickersKit.Sprite(selection, "Background", "popupJunior", 0, 0) });
-			Build.Set(photoSelection, "star", StickersKit.Texture(selection, "Star", 0, 0));
-			Build.Set(photoSelection, "textHeader", StickersKit.Sprite(selection, "Header", "juniorText", 0, 320));
-			Build.Set(photoSelection, "logoHeaders", new UISprite[] { StickersKit.Sprite(selection, "Logo", "juniorSide", -500, 0) });
+			Build.Set(photoSelection, "backgrounds", new UISprite[] { Build.Sprite(selection, "Background", "popupJunior", 0, 0) });
+			Build.Set(photoSelection, "star", Build.Texture(selection, "Star", 0, 0));
+			Build.Set(photoSelection, "textHeader", Build.Sprite(selection, "Header", "juniorText", 0, 320));
+			Build.Set(photoSelection, "logoHeaders", new UISprite[] { Build.Sprite(selection, "Logo", "juniorSide", -500, 0) });
 
 			// the store: three tiers of stickers
-			GameObject store = StickersKit.Popup<StickerPopup>("StickerPopup", root, 50, true);
+			GameObject store = Build.Popup<StickerPopup>("StickerPopup", root, 50, true);
 			StickerPopup stickerPopup = store.GetComponent<StickerPopup>();
 			GameObject storeWindow = store.transform.Find("Window").gameObject;
-			UISprite storeStars = StickersKit.Sprite(storeWindow, "StarCount", "starCount_HD", -520, 330);
+			UISprite storeStars = Build.Sprite(storeWindow, "StarCount", "starCount_HD", -520, 330);
 			Build.Add<StarObject>(storeStars.gameObject);
-			StickersKit.Label(storeStars.gameObject, "Label", "0", 30, 0);
+			Build.Label(storeStars.gameObject, "Label", "0", 30, 0);
 			stickerPopup.uiStarCount = storeStars;
-			StickersKit.Button<UIClosePopup>(storeWindow, "CloseButton", 560, 340, "close_button");
+			Build.Button<UIClosePopup>(storeWindow, "CloseButton", 560, 340, "close_button");
 			GameObject tiers = Build.Obj("Tiers", storeWindow.transform);
 			Build.Add<UIPanel>(tiers).depth = 51;
 			Build.Add<UIScrollView>(tiers).movement = UIScrollView.Movement.Vertical;
@@ -191,20 +191,20 @@ namespace Scenes
 				StickerStoreLoader loader = Build.Add<StickerStoreLoader>(tier);
 				loader.stickerLevel = (STICKER_LEVEL)i;
 				loader.stickerStorePrefab = storePrefab;
-				loader.starOff = StickersKit.Sprite(tier, "StarOff", "starOff", 420, 0).gameObject;
+				loader.starOff = Build.Sprite(tier, "StarOff", "starOff", 420, 0).gameObject;
 				loader.masking = masking.transform;
 				loader.photoMaterial = photoMaterial;
-				UIStarPhotoButton starButton = StickersKit.Button<UIStarPhotoButton>(tier, "StarPhotoButton", 420, 0, "starPhoto_button");
+				UIStarPhotoButton starButton = Build.Button<UIStarPhotoButton>(tier, "StarPhotoButton", 420, 0, "starPhoto_button");
 				starButton.stickerLevel = (STICKER_LEVEL)i;
-				StickersKit.Texture(starButton.gameObject, "Star", 0, 0);
-				starButton.holderImage = StickersKit.Sprite(starButton.gameObject, "Holder", "starHolder", 0, 0).gameObject;
+				Build.Texture(starButton.gameObject, "Star", 0, 0);
+				starButton.holderImage = Build.Sprite(starButton.gameObject, "Holder", "starHolder", 0, 0).gameObject;
 				loader.starPhotoButton = starButton;
 			}
 
-			GameObject unlock = StickersKit.Popup<UnlockPopup>("UnlockPopup", root, 55, false);
+			GameObject unlock = Build.Popup<UnlockPopup>("UnlockPopup", root, 55, false);
 			GameObject unlockWindow = unlock.transform.Find("Window").gameObject;
-			StickersKit.Button<UIYesButton>(unlockWindow, "YesButton", -150, -100, "yes_button");
-			StickersKit.Button<UINoButton>(unlockWindow, "NoButton", 150, -100, "no_button");
+			Build.Button<UIYesButton>(unlockWindow, "YesButton", -150, -100, "yes_button");
+			Build.Button<UINoButton>(unlockWindow, "NoButton", 150, -100, "no_button");
 		}
 
 		// one sticker of the store: its sprite (normal or grey atlas), the price badge and label
@@ -216,8 +216,8 @@ namespace Scenes
 			sprite.width = 120;
 			sprite.height = 120;
 			Build.Box(item, 120, 120);
-			UISprite badge = StickersKit.Sprite(item, "Star", "priceStar", 40, -40);
-			StickersKit.Label(badge.gameObject, "Price", "0", 0, 0);
+			UISprite badge = Build.Sprite(item, "Star", "priceStar", 40, -40);
+			Build.Label(badge.gameObject, "Price", "0", 0, 0);
 			StickerStore store = Build.Add<StickerStore>(item);
 			AtlasContainer atlases = new AtlasContainer();
 			atlases.stickerAtlasNormal = StickersKit.Atlas("Textures/AtlasRef/UIStickers", names);

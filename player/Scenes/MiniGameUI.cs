@@ -1,5 +1,5 @@
 // The minigame frame, Prefabs/MiniGameUI (MinigameManager puts it under the UICamera named "Camera" of each minigame scene):
-// MiniGameScene with its positions, star popup, end popup (Play again, Map, Backpack), Close and Done, the fiesta trio, the star counter and MiniGameEndTutorial.
+// MiniGameScene with its positions, star popup, end popup (Play again, Map, Backpack), Close and Done, the fiesta trio, the star counter and MiniGameEndTutorial; FrameOnLoad, which gives a minigame scene loaded by the player itself this frame.
 using UnityEngine;
 
 namespace Scenes
@@ -24,23 +24,23 @@ namespace Scenes
 			}
 
 			// the star counter (StarObject's label), where the tapped stars fly to
-			GameObject counter = Widgets.Obj(ui, "StarCounter", 520, 340);
+			GameObject counter = Build.Obj(ui, "StarCounter", 520, 340);
 			Build.Add<StarObject>(counter);
-			UISprite starIcon = Widgets.Sprite(counter, "StarIcon", "star_icon", 0, 0);
-			Widgets.Label(counter, "Label", "0", 60, 0);
+			UISprite starIcon = Build.Sprite(counter, "StarIcon", "star_icon", 0, 0);
+			Build.Label(counter, "Label", "0", 60, 0);
 
 			// the star popup: up to 3 stars to tap, placed at the positions
-			GameObject starPopup = Widgets.Obj(ui, "StarPopup", 0, 0);
-			Widgets.Sprite(starPopup, "Background", "star_popup_bg", 0, 0);
-			scene.leftPosition = Widgets.Obj(starPopup, "LeftPosition", -300, 0).transform;
-			scene.middleLeftPosition = Widgets.Obj(starPopup, "MiddleLeftPosition", -150, 0).transform;
-			scene.middlePosition = Widgets.Obj(starPopup, "MiddlePosition", 0, 0).transform;
-			scene.middleRightPosition = Widgets.Obj(starPopup, "MiddleRightPosition", 150, 0).transform;
-			scene.rightPosition = Widgets.Obj(starPopup, "RightPosition", 300, 0).transform;
+			GameObject starPopup = Build.Obj(ui, "StarPopup", 0, 0);
+			Build.Sprite(starPopup, "Background", "star_popup_bg", 0, 0);
+			scene.leftPosition = Build.Obj(starPopup, "LeftPosition", -300, 0).transform;
+			scene.middleLeftPosition = Build.Obj(starPopup, "MiddleLeftPosition", -150, 0).transform;
+			scene.middlePosition = Build.Obj(starPopup, "MiddlePosition", 0, 0).transform;
+			scene.middleRightPosition = Build.Obj(starPopup, "MiddleRightPosition", 150, 0).transform;
+			scene.rightPosition = Build.Obj(starPopup, "RightPosition", 300, 0).transform;
 			StarClickMinigame[] stars = new StarClickMinigame[3];
 			for (int i = 0; i < stars.Length; i++)
 			{
-				UISprite star = Widgets.Sprite(starPopup, "Star" + (i + 1), "star_big", -300 + 300 * i, 0);
+				UISprite star = Build.Sprite(starPopup, "Star" + (i + 1), "star_big", -300 + 300 * i, 0);
 				star.width = 150;
 				star.height = 150;
 				Build.Box(star.gameObject, 150, 150);
@@ -51,26 +51,26 @@ namespace Scenes
 			scene._starsClick = stars;
 
 			// the end popup
-			GameObject endPopup = Widgets.Obj(ui, "EndGamePopup", 0, 0);
-			Widgets.Sprite(endPopup, "Background", "end_popup_bg", 0, 0);
-			UIPlayAgainButton playAgain = Widgets.FramedButton<UIPlayAgainButton>(endPopup, "PlayAgainButton", -300, 0, "play_again_button");
-			UIMapButton map = Widgets.FramedButton<UIMapButton>(endPopup, "MapButton", 0, 0, "map_button");
+			GameObject endPopup = Build.Obj(ui, "EndGamePopup", 0, 0);
+			Build.Sprite(endPopup, "Background", "end_popup_bg", 0, 0);
+			UIPlayAgainButton playAgain = Build.Button<UIPlayAgainButton>(endPopup, "PlayAgainButton", -300, 0, "play_again_button", 200, 120, "Background Frame");
+			UIMapButton map = Build.Button<UIMapButton>(endPopup, "MapButton", 0, 0, "map_button", 200, 120, "Background Frame");
 			map.isMiniGame = true;
-			UIStickerButton backpack = Widgets.FramedButton<UIStickerButton>(endPopup, "BackpackButton", 300, 0, "backpack_button");
+			UIStickerButton backpack = Build.Button<UIStickerButton>(endPopup, "BackpackButton", 300, 0, "backpack_button", 200, 120, "Background Frame");
 			backpack.isMiniGame = true;
 			scene.endGamePopup = endPopup;
 
-			UIClosePopup close = Widgets.Button<UIClosePopup>(ui, "CloseButton", -560, 340, "close_button");
+			UIClosePopup close = Build.Button<UIClosePopup>(ui, "CloseButton", -560, 340, "close_button", 200, 120, "");
 			close.isMiniGame = true;
 			scene.closeButton = close.gameObject;
-			UIDoneButton done = Widgets.Button<UIDoneButton>(ui, "DoneButton", 540, -320, "done_button");
+			UIDoneButton done = Build.Button<UIDoneButton>(ui, "DoneButton", 540, -320, "done_button", 200, 120, "");
 			done.isMiniGame = true;
 			scene.doneButton = done.gameObject;
 
 			// the fiesta trio comes up from below the bottom edge, dances, goes down
-			GameObject fiestaContainer = Widgets.Obj(ui, "FiestaTrioContainer", 0, -400);
+			GameObject fiestaContainer = Build.Obj(ui, "FiestaTrioContainer", 0, -400);
 			Build.Add<RendererDepthContainer>(fiestaContainer);
-			GameObject fiesta = Widgets.Obj(fiestaContainer, "FiestaTrio", 0, -500);
+			GameObject fiesta = Build.Obj(fiestaContainer, "FiestaTrio", 0, -500);
 			UIWidget fiestaWidget = Build.Add<UIWidget>(fiesta);
 			GameObject skeleton = Build.Obj("Skeleton", fiesta.transform);
 			SkeletonAnimation skeletonAnimation = Build.Add<SkeletonAnimation>(skeleton);
@@ -90,80 +90,26 @@ namespace Scenes
 		}
 	}
 
-	// widget helpers of the minigame builders
-	static class Widgets
+	// Player side: a minigame scene loaded by the player itself (`load <scene>`, e.g. the Nut Machine behind the purchase gate) gets the frame
+	// as SceneManager's entry would give it, once the scene is awake: MinigameManager puts Prefabs/MiniGameUI under the scene's "Camera".
+	// When the game enters the scene itself, its MinigameManager already exists and does this.
+	public class FrameOnLoad : MonoBehaviour
 	{
-		public static GameObject Obj(GameObject parent, string name, float x, float y)
-		{
-			GameObject obj = Build.Obj(name, parent == null ? null : parent.transform);
-			obj.transform.localPosition = new Vector3(x, y, 0f);
-			return obj;
-		}
+		public GAME_SCENE scene;
+		public string level;
 
-		public static UISprite Sprite(GameObject parent, string name, string sprite, float x, float y)
-		{
-			UISprite uiSprite = Build.Add<UISprite>(Obj(parent, name, x, y));
-			uiSprite.spriteName = sprite;
-			return uiSprite;
-		}
-
-		public static UILabel Label(GameObject parent, string name, string text, float x, float y)
-		{
-			UILabel label = Build.Add<UILabel>(Obj(parent, name, x, y));
-			label.text = text;
-			return label;
-		}
-
-		public static UITexture Texture(GameObject parent, string name, float x, float y)
-		{
-			return Build.Add<UITexture>(Obj(parent, name, x, y));
-		}
-
-		// a button: sprite, UIButton, UIButtonScale, a collider and its receiver
-		public static T Button<T>(GameObject parent, string name, float x, float y, string sprite) where T : UIButtonReceiver
-		{
-			UISprite uiSprite = Sprite(parent, name, sprite, x, y);
-			uiSprite.width = 200;
-			uiSprite.height = 120;
-			Build.Add<UIButton>(uiSprite.gameObject);
-			Build.Add<UIButtonScale>(uiSprite.gameObject);
-			Build.Box(uiSprite.gameObject, 200, 120);
-			return Build.Add<T>(uiSprite.gameObject);
-		}
-
-		// a button with the "Frame" and "Background" its pulse tints (UIPlayAgainButton, UIMapButton, UIStickerButton)
-		public static T FramedButton<T>(GameObject parent, string name, float x, float y, string sprite) where T : UIButtonReceiver
-		{
-			T button = Button<T>(parent, name, x, y, sprite);
-			Build.Set(button, "background", Sprite(button.gameObject, "Background", sprite + "_bg", 0, 0).gameObject);
-			Build.Set(button, "frame", Sprite(button.gameObject, "Frame", sprite + "_frame", 0, 0));
-			return button;
-		}
-
-		// last object of a minigame scene: when the player loads the scene itself, the frame comes once the scene is awake (see DirectLoad)
-		public static void FrameOnLoad(GAME_SCENE scene, string level)
+		// the last object of a minigame scene
+		public static void Add(GAME_SCENE scene, string level)
 		{
 			FrameOnLoad frame = Build.Add<FrameOnLoad>(Build.Obj("FrameOnLoad"));
 			frame.scene = scene;
 			frame.level = level;
 		}
 
-		// a minigame scene's root: UIRoot with the UICamera named "Camera" that MinigameManager puts the frame under
-		public static GameObject Root()
-		{
-			return Build.UIRoot();
-		}
-	}
-
-	// Player side: gives a minigame scene the frame when the player loads it itself (the game's own entry through SceneManager already does)
-	public class FrameOnLoad : MonoBehaviour
-	{
-		public GAME_SCENE scene;
-		public string level;
-
 		void Awake()
 		{
-			DirectLoad.Frame(scene, level);
+			if (FindObjectOfType<MinigameManager>() == null)
+				MinigameManager.Instance.CheckingLevelLoaded(scene, level);
 		}
 	}
 }

@@ -47,29 +47,29 @@ namespace Scenes
 
 		static void BuildScene()
 		{
-			GameObject root = Widgets.Root();
+			GameObject root = Build.UIRoot();
 			root.layer = LayerMask.NameToLayer("UI");
-			GameObject viewObj = Widgets.Obj(root, "NutMachineView", 0, 0);
+			GameObject viewObj = Build.Obj(root, "NutMachineView", 0, 0);
 			NutMachineView view = Build.Add<NutMachineView>(viewObj);
 			Build.Set(view, "uiRoot", root.GetComponent<UIRoot>());
 
-			UITexture background = Widgets.Texture(viewObj, "Background", 0, 0);
+			UITexture background = Build.Texture(viewObj, "Background", 0, 0);
 			background.width = 1280;
 			background.height = 800;
 			Build.Set(view, "background", background.transform);
 
-			Build.Set(view, "gadgetPlayArea", Widgets.Sprite(viewObj, "GadgetPlayArea", "gadget_play_area", 0, 0));
+			Build.Set(view, "gadgetPlayArea", Build.Sprite(viewObj, "GadgetPlayArea", "gadget_play_area", 0, 0));
 
 			// the toolbar: its panel moves and fades as one; the toolbox grid holds the tools
-			GameObject toolbarPanel = Widgets.Obj(viewObj, "Toolbar", 0, -300);
+			GameObject toolbarPanel = Build.Obj(viewObj, "Toolbar", 0, -300);
 			Build.Add<UIPanel>(toolbarPanel);
-			Build.Set(view, "toolbar", Widgets.Sprite(toolbarPanel, "ToolbarSprite", "toolbar", 0, 0));
-			ToolboxGrid toolbox = Build.Add<ToolboxGrid>(Widgets.Obj(toolbarPanel, "Toolbox Grid", -300, 0));
+			Build.Set(view, "toolbar", Build.Sprite(toolbarPanel, "ToolbarSprite", "toolbar", 0, 0));
+			ToolboxGrid toolbox = Build.Add<ToolboxGrid>(Build.Obj(toolbarPanel, "Toolbox Grid", -300, 0));
 			toolbox.cellWidth = 150f;
 			Build.Set(view, "toolboxGrid", toolbox);
 
 			// the trees; a tap on the main tree drops a nut
-			UIWidget mainTree = Build.Add<UIWidget>(Widgets.Obj(viewObj, "MainTree", 0, 0));
+			UIWidget mainTree = Build.Add<UIWidget>(Build.Obj(viewObj, "MainTree", 0, 0));
 			mainTree.width = 300;
 			mainTree.height = 300;
 			Build.Box(mainTree.gameObject, 300, 300);
@@ -78,22 +78,22 @@ namespace Scenes
 			Build.Set(view, "mainTreeWidget", mainTree);
 			Transform[] nuts = new Transform[13];
 			for (int i = 0; i < nuts.Length; i++)
-				nuts[i] = Widgets.Sprite(mainTree.gameObject, "Nut" + (i + 1), "tree_nut", 0, 0).transform;
+				nuts[i] = Build.Sprite(mainTree.gameObject, "Nut" + (i + 1), "tree_nut", 0, 0).transform;
 			Build.Set(view, "treeNuts", nuts);
-			UIWidget tree1 = Build.Add<UIWidget>(Widgets.Obj(viewObj, "Tree1", 0, 0));
-			UIWidget tree2 = Build.Add<UIWidget>(Widgets.Obj(viewObj, "Tree2", 0, 0));
+			UIWidget tree1 = Build.Add<UIWidget>(Build.Obj(viewObj, "Tree1", 0, 0));
+			UIWidget tree2 = Build.Add<UIWidget>(Build.Obj(viewObj, "Tree2", 0, 0));
 			Build.Set(view, "tree1", tree1.transform);
 			Build.Set(view, "tree1Widget", tree1);
 			Build.Set(view, "tree2", tree2.transform);
 			Build.Set(view, "tree2Widget", tree2);
 
-			Build.Set(view, "acornFunnel", Widgets.Obj(viewObj, "AcornFunnel", 0, 0).transform);
-			Build.Set(view, "carFunnel", Widgets.Sprite(viewObj, "CarFunnel", "car_funnel", 0, 0));
+			Build.Set(view, "acornFunnel", Build.Obj(viewObj, "AcornFunnel", 0, 0).transform);
+			Build.Set(view, "carFunnel", Build.Sprite(viewObj, "CarFunnel", "car_funnel", 0, 0));
 
 			// the machine: its slots are the children of the machine grid, sorted by name "0".."n"
-			GameObject machine = Widgets.Obj(viewObj, "Machine", -300, 100);
+			GameObject machine = Build.Obj(viewObj, "Machine", -300, 100);
 			Build.Set(view, "machineSpineContainer", Build.Add<SpineDepthContainer>(machine));
-			UIGrid machineGrid = Build.Add<UIGrid>(Widgets.Obj(machine, "Machine Grid", 0, 0));
+			UIGrid machineGrid = Build.Add<UIGrid>(Build.Obj(machine, "Machine Grid", 0, 0));
 			machineGrid.cellWidth = 150f;
 			machineGrid.sorting = UIGrid.Sorting.Alphabetic;
 			Build.Set(view, "machineGrid", machineGrid);
@@ -102,28 +102,28 @@ namespace Scenes
 			Build.Set(view, "nutMachine", nutMachine);
 
 			// Tico and his car (the car's tap starts a payoff)
-			GameObject ticoObj = Widgets.Obj(viewObj, "Tico", 0, 0);
+			GameObject ticoObj = Build.Obj(viewObj, "Tico", 0, 0);
 			Tico tico = Build.Add<Tico>(ticoObj);
 			Spine(tico, ticoObj, 120, 200);
 			Build.Set(view, "tico", tico);
-			GameObject carObj = Widgets.Obj(viewObj, "TicoCar", 0, 0);
+			GameObject carObj = Build.Obj(viewObj, "TicoCar", 0, 0);
 			TicoCar car = Build.Add<TicoCar>(carObj);
 			Spine(car, carObj, 300, 200);
 			EventDelegate.Add(Build.Add<UIEventTrigger>(carObj).onClick, view.TicoCarPressed);
 			Build.Set(view, "ticoCar", car);
 
-			UISprite hand = Widgets.Sprite(viewObj, "hand", "hand", 0, 0);
+			UISprite hand = Build.Sprite(viewObj, "hand", "hand", 0, 0);
 			hand.depth = 90;
 			hand.gameObject.SetActive(false);
 			Build.Set(view, "theHandThatIs", hand.transform);
 
-			Build.Set(view, "referenceAtlas", Build.Add<UIAtlas>(Widgets.Obj(viewObj, "NutMachine_Reference", 0, 0)));
+			Build.Set(view, "referenceAtlas", Build.Add<UIAtlas>(Build.Obj(viewObj, "NutMachine_Reference", 0, 0)));
 
-			UITexture whiteout = Widgets.Texture(viewObj, "Whiteout", 0, 0);
+			UITexture whiteout = Build.Texture(viewObj, "Whiteout", 0, 0);
 			whiteout.depth = 100;
 			Build.Set(view, "whiteoutTexture", whiteout);
 
-			DirectLoad.Frame(GAME_SCENE.NUT_MACHINE, "Nut Machine Mini Game");
+			FrameOnLoad.Add(GAME_SCENE.NUT_MACHINE, "Nut Machine Mini Game");
 		}
 
 		// a Spine character on the object: skeleton, its depth adjustment, the collider that gives its size
@@ -144,7 +144,7 @@ namespace Scenes
 			Build.Box(tool, 140, 140);
 			Gadget gadget = Build.Add<Gadget>(tool);
 			gadget.gadgetType = type;
-			UISprite highlight = Widgets.Sprite(tool, "Highlight", "tool_highlight", 0, 0);
+			UISprite highlight = Build.Sprite(tool, "Highlight", "tool_highlight", 0, 0);
 			highlight.enabled = false;
 			Build.Set(gadget, "highlightSprite", highlight);
 			Build.Add<NutMachineDragDropItem>(tool);
@@ -157,7 +157,7 @@ namespace Scenes
 			GameObject slot = Build.Obj(name + " MachineGadget");
 			Build.Box(slot, 150, 150);
 			Build.Add<UIEventTrigger>(slot);
-			UISprite highlight = Widgets.Sprite(slot, "Highlight", "slot_highlight", 0, 0);
+			UISprite highlight = Build.Sprite(slot, "Highlight", "slot_highlight", 0, 0);
 			highlight.enabled = false;
 
 			bool hasSkeleton = name != "FREE" && name != "CAR";

@@ -24,41 +24,41 @@ namespace Scenes
 
 		static void BuildScene()
 		{
-			GameObject root = Widgets.Root();
+			GameObject root = Build.UIRoot();
 			root.layer = LayerMask.NameToLayer("UI");
 			root.GetComponent<UIRoot>().manualHeight = 960;
 
-			GameObject gameObj = Widgets.Obj(root, "PurplePlanetGame", 0, 0);
+			GameObject gameObj = Build.Obj(root, "PurplePlanetGame", 0, 0);
 			PurplePlanetGame game = Build.Add<PurplePlanetGame>(gameObj);
 			game.uiRoot = root.GetComponent<UIRoot>();
 			game.loadCurrentLevel = true;
 			game.pathDotDist = 40f;
-			game.referenceAtlas = Build.Add<UIAtlas>(Widgets.Obj(gameObj, "PurplePlanet_Reference", 0, 0));
-			game.referenceBackgroundAtlas = Build.Add<UIAtlas>(Widgets.Obj(gameObj, "PurplePlanetBG_Reference", 0, 0));
-			game.dropViewBackgroundTexture = Widgets.Texture(gameObj, "DropViewBackground", 0, -288);
-			game.spaceViewBackgroundTexture = Widgets.Texture(gameObj, "SpaceViewBackground", 0, 1245);
-			UITexture whiteout = Widgets.Texture(gameObj, "Whiteout", 0, 0);
+			game.referenceAtlas = Build.Add<UIAtlas>(Build.Obj(gameObj, "PurplePlanet_Reference", 0, 0));
+			game.referenceBackgroundAtlas = Build.Add<UIAtlas>(Build.Obj(gameObj, "PurplePlanetBG_Reference", 0, 0));
+			game.dropViewBackgroundTexture = Build.Texture(gameObj, "DropViewBackground", 0, -288);
+			game.spaceViewBackgroundTexture = Build.Texture(gameObj, "SpaceViewBackground", 0, 1245);
+			UITexture whiteout = Build.Texture(gameObj, "Whiteout", 0, 0);
 			whiteout.depth = 100;
 			Build.Set(game, "whiteoutTexture", whiteout);
 
 			// the drop view: Pritevio on top, the level objects, the crater at the bottom, walls, the miss zone and a floor below it
-			GameObject drop = Widgets.Obj(gameObj, "DropView", -480, 480);
-			game.levelObjectsContainer = Widgets.Obj(drop, "LevelObjects", 0, 0);
-			game.ballContainer = Widgets.Obj(drop, "BallContainer", 0, 0);
+			GameObject drop = Build.Obj(gameObj, "DropView", -480, 480);
+			game.levelObjectsContainer = Build.Obj(drop, "LevelObjects", 0, 0);
+			game.ballContainer = Build.Obj(drop, "BallContainer", 0, 0);
 
-			GameObject pritevio = Widgets.Obj(drop, "Pritevio", 400, -150);
+			GameObject pritevio = Build.Obj(drop, "Pritevio", 400, -150);
 			game.pritevioAnimation = Spine(pritevio, out game.pritevioAnimationDepthAdjustment);
 			Build.Box(pritevio, 200, 200);
 			EventDelegate.Add(Build.Add<UIEventTrigger>(pritevio).onClick, game.DropBall);
-			game.ballStartPositionObject = Widgets.Obj(pritevio, "BallStartPosition", 80, -100).transform;
-			game.pritevioForegroundAnimation = Spine(Widgets.Obj(drop, "PritevioForeground", 400, -150), out game.pritevioForegroundAnimationDepthAdjustment);
+			game.ballStartPositionObject = Build.Obj(pritevio, "BallStartPosition", 80, -100).transform;
+			game.pritevioForegroundAnimation = Spine(Build.Obj(drop, "PritevioForeground", 400, -150), out game.pritevioForegroundAnimationDepthAdjustment);
 
-			GameObject crater = Widgets.Obj(drop, "Crater", 480, -1350);
+			GameObject crater = Build.Obj(drop, "Crater", 480, -1350);
 			Build.Add<BoxCollider2D>(crater).size = new Vector2(240f, 40f);
 			Build.Add<GoalCrater>(crater);
-			game.craterHighlight = Widgets.Sprite(drop, "CraterHighlight", "crater_highlight", 480, -1350);
+			game.craterHighlight = Build.Sprite(drop, "CraterHighlight", "crater_highlight", 480, -1350);
 			game.craterHighlight.alpha = 0f;
-			game.monsterAnimation = Spine(Widgets.Obj(drop, "Twilight", 480, -1330), out game.monsterAnimationDepthAdjustment);
+			game.monsterAnimation = Spine(Build.Obj(drop, "Twilight", 480, -1330), out game.monsterAnimationDepthAdjustment);
 
 			Wall(drop, "LeftWall", -50, -800, 100, 1800);
 			Wall(drop, "RightWall", 1010, -800, 100, 1800);
@@ -67,18 +67,18 @@ namespace Scenes
 			miss.GetComponent<BoxCollider2D>().isTrigger = true;
 			Build.Add<TotalMissOnTriggerEnter2D>(miss).collisionTargetName = "Ball";
 
-			game.tutorialHand = Widgets.Sprite(drop, "TutorialHand", "tutorial_hand", 0, 0);
+			game.tutorialHand = Build.Sprite(drop, "TutorialHand", "tutorial_hand", 0, 0);
 			game.tutorialHand.width = game.tutorialHand.height = 128;
 			game.tutorialHand.alpha = 0f;
 
 			// the space view above: its field (the monsters' and pusher's frame), walls, and the full-field touch area
-			GameObject field = Widgets.Obj(drop, "SpaceField", 0, 1600);
-			GameObject pusher = Widgets.Obj(field, "MonsterPusher", 480, -800);
+			GameObject field = Build.Obj(drop, "SpaceField", 0, 1600);
+			GameObject pusher = Build.Obj(field, "MonsterPusher", 480, -800);
 			Rigidbody2D pusherBody = Build.Add<Rigidbody2D>(pusher);
 			pusherBody.isKinematic = true;
 			Build.Add<CircleCollider2D>(pusher).radius = 60f;
-			GameObject frame = Widgets.Obj(field, "SpaceFrame", 0, 0);
-			GameObject spaceObj = Widgets.Obj(frame, "SpaceView", 480, -800);
+			GameObject frame = Build.Obj(field, "SpaceFrame", 0, 0);
+			GameObject spaceObj = Build.Obj(frame, "SpaceView", 480, -800);
 			Build.Add<UIWidget>(spaceObj).depth = -10;
 			Build.Box(spaceObj, 960, 1536);
 			SpaceView space = Build.Add<SpaceView>(spaceObj);
@@ -99,7 +99,7 @@ namespace Scenes
 			SkeletonDataAsset pritevioData = Resources.Load("Minigames/PurplePinball/SkeletonData/Pritevio_Skeleton_Purple_Planet_hd SkeletonData") as SkeletonDataAsset;
 			pritevioData.GetSkeletonData(false).FindAnimation("Pritevio_catch").Duration = 0.3f;
 
-			DirectLoad.Frame(GAME_SCENE.PURPLE_PLATNET, "Purple Pinball Mini Game");
+			FrameOnLoad.Add(GAME_SCENE.PURPLE_PLATNET, "Purple Pinball Mini Game");
 		}
 
 		// a Spine character: skeleton, its renderer and depth adjustment
@@ -113,7 +113,7 @@ namespace Scenes
 
 		static GameObject Wall(GameObject parent, string name, float x, float y, float w, float h)
 		{
-			GameObject wall = Widgets.Obj(parent, name, x, y);
+			GameObject wall = Build.Obj(parent, name, x, y);
 			Build.Add<BoxCollider2D>(wall).size = new Vector2(w, h);
 			return wall;
 		}
@@ -144,11 +144,11 @@ namespace Scenes
 		static GameObject BuildPaddle()
 		{
 			GameObject paddle = Build.Obj("Paddle");
-			UISprite hint = Widgets.Sprite(paddle, "Hint", "lever_hi", 0, -60);
+			UISprite hint = Build.Sprite(paddle, "Hint", "lever_hi", 0, -60);
 			hint.width = 24;
 			hint.height = 140;
 			GameObject pivot = Build.Obj("Pivot", paddle.transform);
-			GameObject lever = Widgets.Obj(pivot, "Lever", 0, -60);
+			GameObject lever = Build.Obj(pivot, "Lever", 0, -60);
 			UISprite sprite = Build.Add<UISprite>(lever);
 			sprite.spriteName = "lever";
 			sprite.width = 24;

@@ -33,11 +33,11 @@ namespace Scenes
 			// the world's background, on its own panel below the page
 			GameObject backgroundPanel = Build.Obj("Background", root.transform);
 			Build.Add<UIPanel>(backgroundPanel).depth = 0;
-			UITexture background = StickersKit.Texture(backgroundPanel, "Texture", 0, 0);
+			UITexture background = Build.Texture(backgroundPanel, "Texture", 0, 0);
 			background.width = 1280;
 			background.height = 800;
 
-			GameObject screen = StickersKit.Scene<StickerScene>("StickerScreen", root, 1);
+			GameObject screen = Build.Scene<StickerScene>("StickerScreen", root, 1);
 			StickerScene stickerScene = screen.GetComponent<StickerScene>();
 			Build.Obj("AnchorCenter", screen.transform);
 			GameObject ui = Build.Obj("UI", screen.transform);
@@ -45,35 +45,35 @@ namespace Scenes
 			panelUI.depth = 5;
 
 			// star count and buttons
-			GameObject starCount = StickersKit.Sprite(ui, "StarCount", "starCount_HD", -520, 330).gameObject;
+			GameObject starCount = Build.Sprite(ui, "StarCount", "starCount_HD", -520, 330).gameObject;
 			Build.Add<StarObject>(starCount);
-			StickersKit.Label(starCount, "Label", "0", 30, 0);
-			StickersKit.Button<UIMapButton>(ui, "MapButton", -560, -330, "map_button");
-			StickersKit.Button<UICameraButton>(ui, "CameraButton", 560, 330, "camera_button");
-			UIMinigameButton minigameButton = StickersKit.Button<UIMinigameButton>(ui, "MinigameButton", 560, 180, "minigame_button");
-			StickersKit.Button<UIStickerButton>(ui, "StickerButton", 560, -330, "backpack_button");
+			Build.Label(starCount, "Label", "0", 30, 0);
+			Build.Button<UIMapButton>(ui, "MapButton", -560, -330, "map_button");
+			Build.Button<UICameraButton>(ui, "CameraButton", 560, 330, "camera_button");
+			UIMinigameButton minigameButton = Build.Button<UIMinigameButton>(ui, "MinigameButton", 560, 180, "minigame_button");
+			Build.Button<UIStickerButton>(ui, "StickerButton", 560, -330, "backpack_button");
 
 			// the tray: slides between y -84 and 47 above the bottom edge
 			GameObject bottom = Build.Obj("AnchorBottom", ui.transform);
 			bottom.transform.localPosition = new Vector3(0f, -400f, 0f);
 			GameObject bar = Build.Obj("StickerBar", bottom.transform);
-			UISprite frame = StickersKit.Sprite(bar, "Frame", "stickerFrame", 0, 0);
+			UISprite frame = Build.Sprite(bar, "Frame", "stickerFrame", 0, 0);
 			frame.width = 1000;
 			frame.height = 160;
 			Build.Box(frame.gameObject, 1000, 160);
 			frame.gameObject.tag = "StickerFrame";
 			frame.gameObject.layer = FRAME_LAYER;
-			UIStickerBarButton barButton = StickersKit.Button<UIStickerBarButton>(bar, "BarButton", 0, 120, "stickerBar_button");
+			UIStickerBarButton barButton = Build.Button<UIStickerBarButton>(bar, "BarButton", 0, 120, "stickerBar_button");
 			barButton.frame = frame;
-			barButton.arrow = StickersKit.Sprite(barButton.gameObject, "Arrow", "arrow", 0, 0);
-			UITrashCan trashCan = StickersKit.Button<UITrashCan>(bar, "TrashCan", 560, 0, "trash_button");
+			barButton.arrow = Build.Sprite(barButton.gameObject, "Arrow", "arrow", 0, 0);
+			UITrashCan trashCan = Build.Button<UITrashCan>(bar, "TrashCan", 560, 0, "trash_button");
 			barButton.trashCan = trashCan;
 			GameObject tray = Build.Obj("Tray", bar.transform);
 			Build.Add<UIPanel>(tray).depth = 6;
 			Build.Add<UIScrollView>(tray).movement = UIScrollView.Movement.Horizontal;
 			tray.transform.localPosition = new Vector3(-420f, 0f, 0f);
 			GameObject grid = Build.Obj("Grid", tray.transform);
-			Build.Add<UIGridReverseSort>(grid);
+			UIGridReverseSort trayGrid = Build.Add<UIGridReverseSort>(grid); trayGrid.sorting = UIGrid.Sorting.Custom; trayGrid.cellWidth = 130f;
 
 			stickerScene.stickersGrid = grid;
 			stickerScene.stickerPrefab = Resources.Load<GameObject>(PLACE_STICKER);
@@ -96,11 +96,11 @@ namespace Scenes
 			BuildTutorial(root, stickerScene, barButton);
 
 			// erase popup, then the store, unlock and photo popups and the high-five (Map.cs)
-			GameObject erase = StickersKit.Popup<ErasePopup>("ErasePopup", root, 30, false);
+			GameObject erase = Build.Popup<ErasePopup>("ErasePopup", root, 30, false);
 			GameObject eraseWindow = erase.transform.Find("Window").gameObject;
-			StickersKit.Label(eraseWindow, "Question", "ERASE THE PAGE?", 0, 100);
-			StickersKit.Button<UIYesButton>(eraseWindow, "YesButton", -150, -100, "yes_button");
-			StickersKit.Button<UINoButton>(eraseWindow, "NoButton", 150, -100, "no_button");
+			Build.Label(eraseWindow, "Question", "ERASE THE PAGE?", 0, 100);
+			Build.Button<UIYesButton>(eraseWindow, "YesButton", -150, -100, "yes_button");
+			Build.Button<UINoButton>(eraseWindow, "NoButton", 150, -100, "no_button");
 			Map.BuildStore(root, false);
 		}
 
@@ -150,7 +150,7 @@ namespace Scenes
 
 		static UITexture StarTexture(GameObject parent)
 		{
-			UITexture star = StickersKit.Texture(parent, "Star", 0, 0);
+			UITexture star = Build.Texture(parent, "Star", 0, 0);
 			star.mainTexture = Resources.Load<Texture2D>("Textures/HD/UITextures/star");
 			star.alpha = 0f;
 			return star;
@@ -163,7 +163,7 @@ namespace Scenes
 			Build.Add<UIPanel>(hints).depth = 40;
 			Build.Add<UIFullScreenSkip>(hints);
 			StickerTutorialController controller = Build.Add<StickerTutorialController>(hints);
-			UISprite pinchSprite = StickersKit.Sprite(hints, "Pinch", "pinch01", 0, 0);
+			UISprite pinchSprite = Build.Sprite(hints, "Pinch", "pinch01", 0, 0);
 			pinchSprite.width = 200;
 			UISpriteAnimation pinch = Build.Add<UISpriteAnimation>(pinchSprite.gameObject);
 			pinch.namePrefix = "pinch";
@@ -171,7 +171,7 @@ namespace Scenes
 			controller.stickerBar = barButton;
 			controller.stickerScene = stickerScene;
 
-			UISprite fingerSprite = StickersKit.Sprite(hints, "Finger", "finger", 0, 0);
+			UISprite fingerSprite = Build.Sprite(hints, "Finger", "finger", 0, 0);
 			fingerSprite.alpha = 0f;
 			Finger finger = Build.Add<Finger>(fingerSprite.gameObject);
 			finger.trayButton = barButton.transform;

@@ -3,11 +3,9 @@ using UnityEngine;
 
 public static class NGUIMath
 {
-	public static void MoveWidget(UIRect w, float x, float y) { MoveRect(w, x, y); }
-
-	public static void MoveRect(UIRect rect, float x, float y)
+	public static void MoveWidget(UIRect w, float x, float y)
 	{
-		Transform t = rect.transform;
+		Transform t = w.transform;
 		t.localPosition += new Vector3(Mathf.FloorToInt(x + 0.5f), Mathf.FloorToInt(y + 0.5f), 0f);
 	}
 

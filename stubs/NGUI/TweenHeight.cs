@@ -18,7 +18,7 @@ public class TweenHeight : UITweener
 		TweenHeight comp = UITweener.Begin<TweenHeight>(widget.gameObject, duration);
 		comp.from = widget.height;
 		comp.to = height;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		comp.EndIfInstant();
 		return comp;
 	}
 }

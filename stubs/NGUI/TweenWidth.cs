@@ -18,7 +18,7 @@ public class TweenWidth : UITweener
 		TweenWidth comp = UITweener.Begin<TweenWidth>(widget.gameObject, duration);
 		comp.from = widget.width;
 		comp.to = width;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		comp.EndIfInstant();
 		return comp;
 	}
 }

@@ -8,13 +8,10 @@ public class UIAnchor : MonoBehaviour
 	public Camera uiCamera;
 	public GameObject container;
 	public Side side = Side.Center;
-	public bool runOnlyOnce = false;
-	public Vector2 relativeOffset = Vector2.zero;
-	public Vector2 pixelOffset = Vector2.zero;
 
 	void Update()
 	{
-		Vector2 rel = Relative(side) + relativeOffset;
+		Vector2 rel = Relative(side);
 		UIWidget w = container != null ? container.GetComponent<UIWidget>() : null;
 		Vector3 pos;
 		if (w != null)
@@ -26,11 +23,10 @@ public class UIAnchor : MonoBehaviour
 		{
 			Camera cam = uiCamera != null ? uiCamera : UICamera.FindCameraFor(gameObject);
 			if (cam == null) return;
-			pos = cam.ScreenToWorldPoint(new Vector3(rel.x * Screen.width + pixelOffset.x, rel.y * Screen.height + pixelOffset.y, 0f));
+			pos = cam.ScreenToWorldPoint(new Vector3(rel.x * Screen.width, rel.y * Screen.height, 0f));
 		}
 		pos.z = transform.position.z;
 		transform.position = pos;
-		if (runOnlyOnce) enabled = false;
 	}
 
 	static Vector2 Relative(Side s)

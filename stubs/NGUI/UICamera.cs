@@ -11,7 +11,6 @@ public class UICamera : MonoBehaviour
 		public Vector2 pos;
 		public Vector2 lastPos;
 		public Vector2 delta;
-		public Vector2 totalDelta;
 		public GameObject pressed;
 		public GameObject current;
 		public GameObject last;
@@ -23,10 +22,10 @@ public class UICamera : MonoBehaviour
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
 	public static GameObject hoveredObject;
 	public static GameObject selectedObject;
-	public static float dragThreshold = 5f;
 
 	static UICamera mCurrent;
 	static bool mWasDown;
+	static Vector2 mTotalDelta;
 
 	public LayerMask eventReceiverMask = -1;
 	public bool allowMultiTouch = true;
@@ -80,7 +79,7 @@ public class UICamera : MonoBehaviour
 
 		if (down && !mWasDown)
 		{
-			t.totalDelta = Vector2.zero;
+			mTotalDelta = Vector2.zero;
 			t.dragStarted = false;
 			t.dragged = null;
 			t.pressed = Under(null);
@@ -91,8 +90,9 @@ public class UICamera : MonoBehaviour
 		}
 		else if (down && mWasDown && t.delta != Vector2.zero)
 		{
-			t.totalDelta += t.delta;
-			if (t.pressed != null && !t.dragStarted && t.totalDelta.magnitude > dragThreshold)
+			mTotalDelta += t.delta;
+			// a drag starts past 5 pixels
+			if (t.pressed != null && !t.dragStarted && mTotalDelta.magnitude > 5f)
 			{
 				t.dragStarted = true;
 				t.dragged = t.pressed;

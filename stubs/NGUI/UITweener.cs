@@ -107,6 +107,12 @@ public abstract class UITweener : MonoBehaviour
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
+	// for the tweens' Begin: a tween of no duration jumps to its end at once
+	protected void EndIfInstant()
+	{
+		if (duration <= 0f) { Sample(1f, true); enabled = false; }
+	}
+
 	// finds (or adds) the tween of type T on the object and restarts it from its current value
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{

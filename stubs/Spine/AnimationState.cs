@@ -9,8 +9,6 @@ namespace Spine
 		readonly SkeletonData data;
 		readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
-		public float TimeScale = 1f;
-
 		public event EventHandler<StartEndArgs> Start;
 		public event EventHandler<StartEndArgs> End;
 		public event EventHandler<CompleteArgs> Complete;
@@ -55,7 +53,7 @@ namespace Spine
 				last = last.next;
 			last.next = entry;
 			if (delay <= 0f)
-				delay += last.EndTime;
+				delay += last.endTime;
 			entry.delay = delay;
 			return entry;
 		}
@@ -82,19 +80,18 @@ namespace Spine
 		// then the queued entry takes over, or a finished non-looping entry leaves its track empty
 		public void Update(float delta)
 		{
-			delta *= TimeScale;
 			for (int i = 0; i < tracks.Count; i++) {
 				TrackEntry current = tracks[i];
 				if (current == null)
 					continue;
 				float lastTime = current.Time;
-				current.Time += delta * current.TimeScale;
-				float endTime = current.EndTime;
+				current.Time += delta;
+				float endTime = current.endTime;
 				if (endTime > 0f) {
 					int loops = current.Loop ? (int)(current.Time / endTime) : (current.Time >= endTime ? 1 : 0);
 					int lastLoops = current.Loop ? (int)(lastTime / endTime) : (lastTime >= endTime ? 1 : 0);
 					if (loops > lastLoops && Complete != null) {
-						Complete(this, new CompleteArgs(i, loops));
+						Complete(this, new CompleteArgs(i));
 						if (GetCurrent(i) != current)
 							continue;
 					}
@@ -134,12 +131,11 @@ namespace Spine
 	{
 		internal TrackEntry next;
 		internal float delay;
+		internal readonly float endTime;
 
 		public Animation Animation;
 		public bool loop;
 		public float Time;
-		public float EndTime;
-		public float TimeScale = 1f;
 
 		public bool Loop { get { return loop; } set { loop = value; } }
 
@@ -147,7 +143,7 @@ namespace Spine
 		{
 			Animation = animation;
 			this.loop = loop;
-			EndTime = animation != null ? animation.Duration : 0f;
+			endTime = animation != null ? animation.Duration : 0f;
 		}
 	}
 
@@ -160,7 +156,6 @@ namespace Spine
 	public class CompleteArgs : EventArgs
 	{
 		public int TrackIndex;
-		public int LoopCount;
-		public CompleteArgs(int trackIndex, int loopCount) { TrackIndex = trackIndex; LoopCount = loopCount; }
+		public CompleteArgs(int trackIndex) { TrackIndex = trackIndex; }
 	}
 }

@@ -64,14 +64,6 @@ namespace Spine
 			Skin = string.IsNullOrEmpty(skinName) ? null : new Skin(skinName);
 		}
 
-		public void SetToSetupPose()
-		{
-			SetBonesToSetupPose();
-			SetSlotsToSetupPose();
-		}
-
-		public void SetBonesToSetupPose() { }
-
-		public void SetSlotsToSetupPose() { }
+		public void SetToSetupPose() { }
 	}
 }

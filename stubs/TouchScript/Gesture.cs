@@ -25,10 +25,9 @@ namespace TouchScript.Gestures
 		public GestureState State {
 			get { return state; }
 			protected set {
-				GestureState previous = state;
 				state = value;
 				if (StateChanged != null)
-					StateChanged(this, new GestureStateChangeEventArgs(value, previous));
+					StateChanged(this, new GestureStateChangeEventArgs(value));
 				Transformer2D transformer = GetComponent<Transformer2D>();
 				if (transformer != null && transformer.enabled && (value == GestureState.Began || value == GestureState.Changed))
 					transformer.Apply(this);
@@ -38,19 +37,15 @@ namespace TouchScript.Gestures
 		public Vector2 ScreenPosition { get; protected set; }
 		public Vector2 PreviousScreenPosition { get; protected set; }
 
-		public void Cancel()
-		{
-			if (state == GestureState.Began || state == GestureState.Changed)
-				State = GestureState.Cancelled;
-			EndPress();
-		}
-
 		protected virtual void Update()
 		{
 			// a second finger (the player's pinch) is the two-finger gestures' own: the one-finger ones let go
 			if (Engine.Pointer2Down) {
-				if (pressed)
-					Cancel();
+				if (pressed) {
+					if (state == GestureState.Began || state == GestureState.Changed)
+						State = GestureState.Cancelled;
+					EndPress();
+				}
 				return;
 			}
 			Vector2 position = Input.mousePosition;

@@ -1,4 +1,4 @@
-// Stand-in for TouchScript.Events.GestureStateChangeEventArgs (TouchScript ~5): the new and the previous state of a gesture.
+// Stand-in for TouchScript.Events.GestureStateChangeEventArgs (TouchScript ~5): the new state of a gesture.
 using System;
 using TouchScript.Gestures;
 
@@ -7,12 +7,10 @@ namespace TouchScript.Events
 	public class GestureStateChangeEventArgs : EventArgs
 	{
 		public Gesture.GestureState State { get; private set; }
-		public Gesture.GestureState PreviousState { get; private set; }
 
-		public GestureStateChangeEventArgs(Gesture.GestureState state, Gesture.GestureState previousState)
+		public GestureStateChangeEventArgs(Gesture.GestureState state)
 		{
 			State = state;
-			PreviousState = previousState;
 		}
 	}
 }

@@ -8,13 +8,12 @@ namespace TouchScript.Gestures
 	{
 		Vector2 beganFrom;
 
-		public Vector3 WorldDeltaPosition { get; private set; }
 		public Vector3 LocalDeltaPosition { get; private set; }
 
 		protected override void Pressed()
 		{
 			beganFrom = ScreenPosition;
-			WorldDeltaPosition = LocalDeltaPosition = Vector3.zero;
+			LocalDeltaPosition = Vector3.zero;
 		}
 
 		protected override void Moved(float distance)
@@ -34,7 +33,7 @@ namespace TouchScript.Gestures
 		{
 			if (State == GestureState.Possible)
 				return;
-			WorldDeltaPosition = LocalDeltaPosition = Vector3.zero;
+			LocalDeltaPosition = Vector3.zero;
 			State = GestureState.Ended;
 		}
 
@@ -42,9 +41,8 @@ namespace TouchScript.Gestures
 		{
 			Vector3 a = ScreenToWorld(from);
 			Vector3 b = ScreenToWorld(to);
-			WorldDeltaPosition = b - a;
 			Transform parent = transform.parent;
-			LocalDeltaPosition = parent == null ? WorldDeltaPosition : parent.InverseTransformPoint(b) - parent.InverseTransformPoint(a);
+			LocalDeltaPosition = parent == null ? b - a : parent.InverseTransformPoint(b) - parent.InverseTransformPoint(a);
 		}
 	}
 }

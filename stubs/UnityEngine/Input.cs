@@ -12,9 +12,7 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -50,9 +48,7 @@ namespace UnityEngine
 		{
 			Touch t = new Touch();
 			t.position = pos;
-			t.deltaPosition = wasDown ? pos - lastPos : Vector2.zero;
 			t.deltaTime = Time.deltaTime;
-			t.tapCount = 1;
 			if (down && !wasDown) t.phase = TouchPhase.Began;
 			else if (!down) t.phase = TouchPhase.Ended;
 			else if (pos != lastPos) t.phase = TouchPhase.Moved;

@@ -83,14 +83,6 @@ namespace UnityEngine
 		// The nearest enabled collider of an active object on a layer in the mask.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
-			RaycastHit[] all = RaycastAll(ray, distance, layerMask);
-			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
-			return all.Length > 0;
-		}
-
-		// All hits, nearest first.
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
-		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Object o in Engine.FindAll(typeof(Collider)))
 			{
@@ -100,7 +92,8 @@ namespace UnityEngine
 				if (c.Raycast(ray, out h, distance)) hits.Add(h);
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-			return hits.ToArray();
+			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+			return hits.Count > 0;
 		}
 	}
 }

@@ -7,8 +7,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
-
 	public sealed class PhysicsMaterial2D : Object
 	{
 		public float friction { get; set; } = 0.4f;
@@ -39,24 +37,6 @@ namespace UnityEngine
 
 		public Vector2 position { get { return transform.position; } set { Physics2D.SetPosition(transform, value); } }
 		public float rotation { get { return transform.eulerAngles.z; } set { Vector3 e = transform.eulerAngles; e.z = value; transform.eulerAngles = e; } }
-
-		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-		public void AddForce(Vector2 force, ForceMode2D mode)
-		{
-			if (kinematic || mass <= 0f) return;
-			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-		}
-		public void AddTorque(float torque)
-		{
-			if (kinematic || mass <= 0f) return;
-			angularVelocity += torque / mass * Time.fixedDeltaTime * Mathf.Rad2Deg;
-		}
-		public void MovePosition(Vector2 p) { position = p; }
-		public void MoveRotation(float angle) { rotation = angle; }
-		public bool IsSleeping() { return false; }
-		public bool IsAwake() { return true; }
-		public void Sleep() { }
-		public void WakeUp() { }
 	}
 
 	public class Collider2D : Behaviour
@@ -73,13 +53,6 @@ namespace UnityEngine
 					: new Vector3(Mathf.Abs(s.ux.x) * s.hx + Mathf.Abs(s.uy.x) * s.hy, Mathf.Abs(s.ux.y) * s.hx + Mathf.Abs(s.uy.y) * s.hy, 0f);
 				return new Bounds(new Vector3(s.c.x, s.c.y, transform.position.z), ext * 2f);
 			}
-		}
-		public bool OverlapPoint(Vector2 point)
-		{
-			Physics2D.Shape s = Physics2D.ShapeOf(this);
-			Vector2 d = point - s.c;
-			if (s.circle) return d.sqrMagnitude <= s.r * s.r;
-			return Mathf.Abs(Vector2.Dot(d, s.ux)) <= s.hx && Mathf.Abs(Vector2.Dot(d, s.uy)) <= s.hy;
 		}
 	}
 
@@ -102,7 +75,6 @@ namespace UnityEngine
 		public Vector2 point;
 		public Vector2 normal;
 		public Collider2D collider;
-		public Collider2D otherCollider;
 	}
 
 	public class Collision2D
@@ -122,9 +94,7 @@ namespace UnityEngine
 		public static int velocityIterations { get; set; } = 8;
 		public static int positionIterations { get; set; } = 3;
 		public static float velocityThreshold { get; set; } = 1f;
-		public static bool raycastsHitTriggers { get; set; } = true;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 #pragma warning disable CA2255
 		[ModuleInitializer]
@@ -469,19 +439,8 @@ namespace UnityEngine
 			c.collider = other;
 			c.rigidbody = other.attachedRigidbody;
 			c.relativeVelocity = relVel;
-			c.contacts = new ContactPoint2D[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self } };
+			c.contacts = new ContactPoint2D[] { new ContactPoint2D { point = point, normal = normal, collider = other } };
 			Targets(self, g => g.SendMessage("OnCollisionEnter2D", c, SendMessageOptions.DontRequireReceiver));
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, AllLayers); }
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-		{
-			foreach (Object o in Engine.FindAll(typeof(Collider2D)))
-			{
-				Collider2D c = (Collider2D)o;
-				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapPoint(point)) return c;
-			}
-			return null;
 		}
 	}
 }

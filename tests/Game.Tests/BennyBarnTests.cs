@@ -1,22 +1,14 @@
 // Benny's Barn from the player, with a profile (the game saves its progress in it). With seed 1 the first round after the tutorial
 // has one stall, the mother pig EN, and piglets TEN, DUG (the distractor), MEN, PEN, DEN; played as below (one mistake), the second round
 // has UN with SUN, RUN, NAP (the distractor), BUN, FUN.
-using System;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
+using static PlayerRun;
 
 public class BennyBarnTests
 {
-	const string ToProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype Sam\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
-	const string FirstVisit = ToProfile + "load Benny Barn Mini Game\nwait 55\n";
+	const string FirstVisit = NewProfile + "load Benny Barn Mini Game\nwait 55\n";
 	const string Reveal = "click Piglet1\nwait 3\nclick Piglet2\nwait 3\nclick Piglet3\nwait 3\nclick Piglet4\nwait 3\nclick Piglet5\nwait 5\n";
 	const string FirstRound = "drag Piglet1 Mamma1\nwait 4\ndrag Piglet3 Mamma1\nwait 4\ndrag Piglet4 Mamma1\nwait 4\ndrag Piglet5 Mamma1\nwait 20\n";
-
-	static string LastShow(string output)
-	{
-		return output.Substring(output.LastIndexOf("[show]\n"));
-	}
 
 	[Fact]
 	public void TheFirstVisitPlaysTheTutorialAndALaterVisitStartsAtOnce()
@@ -30,7 +22,7 @@ public class BennyBarnTests
 		Assert.Contains("label=\"EN\"", LastShow(first));
 		Assert.Contains("Piglet5", LastShow(first));
 
-		string later = PlayerRun.Run("wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\nload Benny Barn Mini Game\nwait 15", data);
+		string later = PlayerRun.Run(ToProfile + "load Benny Barn Mini Game\nwait 15", data);
 		Assert.Matches(@"\[sound\] GBW_WH_07(_ALT)?\n", later);
 		Assert.DoesNotContain("GBW_WH_04", later);
 	}
@@ -85,20 +77,4 @@ public class BennyBarnTests
 		Assert.Equal("2", saved.bennyBarnData["NUMBER_OF_ROUNDS"]);
 	}
 
-	// the profile the player saved: PlayerPrefs key profile0, Base64 of the BinaryFormatter UserData
-	static UserData Saved(string dataDir)
-	{
-		foreach (string line in File.ReadAllLines(Path.Combine(dataDir, "playerprefs.txt")))
-		{
-			string[] parts = line.Split('\t');
-			if (parts.Length == 3 && parts[1] == "profile0")
-			{
-#pragma warning disable SYSLIB0011
-				using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(parts[2])))
-					return (UserData)new BinaryFormatter().Deserialize(ms);
-#pragma warning restore SYSLIB0011
-			}
-		}
-		return null;
-	}
 }

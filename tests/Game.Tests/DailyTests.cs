@@ -1,19 +1,12 @@
 // Issue 6 from the player: Start leads through the "Intro" level (movie, daily reward) to the Map.
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class DailyTests
 {
-	// a new profile "ANNA" in slot 1, then Start
-	public const string ToIntro = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype ANNA\n"
-		+ "click ProfilePopup/Window/DoneButton\nwait 1\nclick UI Root/PlayerSelect/StartButton\n";
-
-	static string After(string output, string mark)
-	{
-		int at = output.IndexOf(mark);
-		Assert.True(at >= 0, "missing " + mark + " in:\n" + output);
-		return output.Substring(at);
-	}
+	// a new profile in slot 1, then Start
+	public const string ToIntro = NewProfile + "click UI Root/PlayerSelect/StartButton\n";
 
 	[Fact]
 	public void StartSavesTheFirstTimeFlagPlaysTheMovieThenTheDailyScene()

@@ -4,10 +4,10 @@
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class FireFliesTests
 {
-	internal const string NewProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype ANNA\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
 	const string Enter = "load Fire Flies Mini Game\nwait 25\n";
 	const string Lanterns = "wait 5\nclick LeftLantern\nwait 1\nclick RightLantern\nwait 3\nclick DoneButton\n";
 
@@ -19,16 +19,6 @@ public class FireFliesTests
 		return s.Append(Lanterns).Append("wait 25\n").ToString();
 	}
 
-	static int Count(string output, string line)
-	{
-		return Regex.Matches(output, Regex.Escape(line) + "\n").Count;
-	}
-
-	static string LastShow(string output)
-	{
-		return output.Substring(output.LastIndexOf("[show]\n"));
-	}
-
 	[Fact]
 	public void TheFirstTimeTheTutorialLeadsIntoTwoRoundsAndLanternsEarningThreeStars()
 	{
@@ -36,8 +26,8 @@ public class FireFliesTests
 		int tutorial = output.IndexOf("[sound] GBW_BB_01");
 		Assert.True(tutorial >= 0 && tutorial < output.IndexOf("[sound] BB_BeeBuzz_02"));
 		Assert.Contains("[sound] GBW_BB_06", output);
-		Assert.Equal(10, Count(output, "[sound] BB_bugga_lightup"));
-		Assert.Equal(4, Count(output, "[sound] BB_light_lantern"));
+		Assert.Equal(10, Count(output, "[sound] BB_bugga_lightup\n"));
+		Assert.Equal(4, Count(output, "[sound] BB_light_lantern\n"));
 		Assert.Contains("[sound] GBW_BB_116", output);
 		Assert.Contains("[sound] fiesta_trio", output);
 		Assert.Contains("[sound] GBW_SC_03", output);
@@ -49,9 +39,9 @@ public class FireFliesTests
 		string fast = "";
 		for (int i = 1; i < 8; i += 2) fast += "drag Bug" + i + " Bug" + (i + 1) + "\nwait 1\n";
 		string output = PlayerRun.Run(NewProfile + Enter + fast + "wait 8\n" + Round(4));
-		Assert.Equal(4, Count(output, "[sound] BB_bugga_lightup"));
+		Assert.Equal(4, Count(output, "[sound] BB_bugga_lightup\n"));
 		Assert.Contains("[sound] GBW_BB_07", output);
-		Assert.Equal(2, Count(output, "[sound] BB_light_lantern"));
+		Assert.Equal(2, Count(output, "[sound] BB_light_lantern\n"));
 	}
 
 	[Fact]
@@ -70,7 +60,7 @@ public class FireFliesTests
 	{
 		string wrong = "drag Bug1 Bug3\nwait 6\n";
 		string output = PlayerRun.Run(NewProfile + Enter + wrong + wrong + wrong + "wait 2\nshow\n" + wrong + Round(4) + Round(6) + "wait 5");
-		Assert.Equal(4, Count(output, "[sound] GBW_BB_122"));
+		Assert.Equal(4, Count(output, "[sound] GBW_BB_122\n"));
 		int first = output.IndexOf("[sound] GBW_BB_118");
 		int second = output.IndexOf("[sound] GBW_BB_119");
 		int third = output.IndexOf("[sound] GBW_BB_121");

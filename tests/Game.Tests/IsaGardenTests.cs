@@ -5,18 +5,13 @@ using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class IsaGardenTests
 {
-	const string NewProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype ANNA\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
 	const string Enter = "load Isa Garden Mini Game\nwait 12\n";
 	// where a grown flower can be: it is renamed after its render queue (4000 - its height in the garden)
 	static readonly string[] FlowerNames = { "3900", "3912", "3924", "3936", "3948", "4050", "4062", "4074", "4086", "4098" };
-
-	static string LastShow(string output)
-	{
-		return output.Substring(output.LastIndexOf("[show]\n"));
-	}
 
 	static int Asked(string output)
 	{

@@ -2,6 +2,7 @@
 using System;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class MapTests
 {
@@ -11,13 +12,6 @@ public class MapTests
 	const string ToNuttyPurchase = ToMap + "drag " + Worlds + "RainForest 1240 400\nwait 2\nclick " + Worlds + "Nutty\nwait 1\n"
 		+ "click IAPPopup/Window/BuyButton\nwait 1\nshow\n";
 	static readonly string[] Words = { "Zero", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
-
-	static string After(string output, string mark)
-	{
-		int at = output.IndexOf(mark);
-		Assert.True(at >= 0, "missing " + mark + " in:\n" + output);
-		return output.Substring(at + mark.Length);
-	}
 
 	[Fact]
 	public void TheMapShowsStarsAndItsTutorial_TheRingTurnsAndTheCentredWorldOpensItsPage()
@@ -42,11 +36,9 @@ public class MapTests
 		Assert.Contains("[popup] ChildLockPopup shown", output);
 		string first = Regex.Match(output, "Numbers  label=\"([^\"]*)\"").Groups[1].Value;
 		string after = output.Substring(output.LastIndexOf("[show]\n"));
-		if (first != "Zero, Zero, Zero")
-		{
-			Assert.Contains("Input  label=\"Incorrect\"", after);
-			Assert.DoesNotContain("Numbers  label=\"" + first + "\"", after);
-		}
+		Assert.Equal("One, Four, Seven", first);
+		Assert.Contains("Input  label=\"Incorrect\"", after);
+		Assert.DoesNotContain("Numbers  label=\"" + first + "\"", after);
 		Assert.DoesNotContain("[store]", output);
 	}
 

@@ -2,20 +2,13 @@
 // Backpack, the exit popup's pause; a finished game's fiesta trio and star popup, each tapped star added to the profile and saved, Play again.
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class MiniGameFrameTests
 {
-	const string ToGame = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype ANNA\nclick ProfilePopup/Window/DoneButton\nwait 1\n"
-		+ "click UI Root/PlayerSelect/StartButton\nwait 40\nclick RainForest\nwait 10\nclick MinigameButton\nwait 30\n";
+	const string ToGame = DailyTests.ToIntro + "wait 40\nclick RainForest\nwait 10\nclick MinigameButton\nwait 30\n";
 	static readonly string Session = FireFliesTests.Round(4) + FireFliesTests.Round(6) + "wait 5\n";
 	const string Stars = "click Star1\nwait 2\nclick Star2\nwait 2\nclick Star3\nwait 6\n";
-
-	static string After(string output, string mark)
-	{
-		int at = output.IndexOf(mark);
-		Assert.True(at >= 0, "missing " + mark);
-		return output.Substring(at + mark.Length);
-	}
 
 	static string StarLabel(string output)
 	{
@@ -63,7 +56,7 @@ public class MiniGameFrameTests
 	{
 		string data = PlayerRun.NewDataDir();
 		string enter = "load Fire Flies Mini Game\nwait 25\n";
-		string output = PlayerRun.Run(FireFliesTests.NewProfile + enter + Session + "show\nclick Star1\nwait 2\nshow\nclick Star2\nwait 2\nclick Star3\nwait 6\nshow\nclick PlayAgainButton\nwait 3\nshow", data);
+		string output = PlayerRun.Run(NewProfile + enter + Session + "show\nclick Star1\nwait 2\nshow\nclick Star2\nwait 2\nclick Star3\nwait 6\nshow\nclick PlayAgainButton\nwait 3\nshow", data);
 		MatchCollection shows = Regex.Matches(After(output, "[sound] fiesta_trio"), @"\[show\]\n(.*?)\[show\] popups", RegexOptions.Singleline);
 		Assert.Contains("Star3  sprite=star_big", shows[0].Value);
 		Assert.Equal("1", StarLabel(shows[1].Value));
@@ -79,7 +72,7 @@ public class MiniGameFrameTests
 	[Fact]
 	public void CloseWhileTheStarPopupIsOpenGivesTheRemainingStars()
 	{
-		string output = PlayerRun.Run(FireFliesTests.NewProfile + "load Fire Flies Mini Game\nwait 25\n" + Session + "click Star1\nwait 2\nclick CloseButton\nwait 6\nshow");
+		string output = PlayerRun.Run(NewProfile + "load Fire Flies Mini Game\nwait 25\n" + Session + "click Star1\nwait 2\nclick CloseButton\nwait 6\nshow");
 		string shown = After(After(output, "[sound] Tapping the Star_SFX_01"), "[show]");
 		Assert.Equal("3", StarLabel(shown));
 		Assert.Contains("PlayAgainButton", shown);

@@ -2,11 +2,11 @@
 // the tutorial has waterspout, hamstertube, two empty slots (2, 3) and the car; the toolbox holds elevatedbelt, escalator and wheel.
 // The nut comes out of the hamstertube low: wheel (low to low) then escalator (low to high) bring it to the car; elevatedbelt needs it high.
 using Xunit;
+using static PlayerRun;
 
 public class NutMachineTests
 {
 	const string Load = "load Nut Machine Mini Game\nwait 30\n";
-	const string ToProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype Sam\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
 	const string Build = "drag Toolbox Grid/wheel(Clone) Machine Grid/2\ndrag Toolbox Grid/escalator(Clone) Machine Grid/3\nwait 2\nclick MainTree\nwait 10\n";
 
 	static string FillTheCar()
@@ -14,17 +14,6 @@ public class NutMachineTests
 		string taps = "";
 		for (int i = 0; i < 10; i++) taps += "click MainTree\nwait 4\n";
 		return taps + "wait 30\n";
-	}
-
-	static string LastShow(string output)
-	{
-		return output.Substring(output.LastIndexOf("[show]\n"));
-	}
-
-	static string Between(string text, string from, string to)
-	{
-		int a = text.IndexOf(from);
-		return text.Substring(a, text.IndexOf(to, a) - a);
 	}
 
 	[Fact]
@@ -89,7 +78,7 @@ public class NutMachineTests
 		string data = PlayerRun.NewDataDir();
 		// round 2: slide (high to low), empty, groundconveyor (low to low), empty, car; platform and springboard take a low nut up
 		string secondRound = "drag Toolbox Grid/platform(Clone) Machine Grid/1\ndrag Toolbox Grid/springboard(Clone) Machine Grid/3\nwait 2\nclick MainTree\nwait 10\n";
-		string output = PlayerRun.Run(ToProfile + Load + Build + FillTheCar() + "click DoneButton\nwait 40\n" + secondRound + FillTheCar()
+		string output = PlayerRun.Run(NewProfile + Load + Build + FillTheCar() + "click DoneButton\nwait 40\n" + secondRound + FillTheCar()
 			+ "click DoneButton\nwait 20\nshow\nclick Star1\nwait 2\nclick Star2\nwait 2\nclick Star3\nwait 10\nclick PlayAgainButton\nwait 40\nshow", data);
 		// the first Done starts the next round at once; the second gives three stars (no mistakes)
 		int done = output.IndexOf("Click Done Button");
@@ -101,7 +90,7 @@ public class NutMachineTests
 		Assert.Contains("[saved] profile0", output.Substring(output.IndexOf("Click Playagain Button")));
 		Assert.Contains("          5\n", LastShow(output));
 
-		string again = PlayerRun.Run("wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\n" + Load + "show", data);
+		string again = PlayerRun.Run(ToProfile + Load + "show", data);
 		Assert.DoesNotContain("GBW_TN_01", again);
 		Assert.Contains("[sound] GBW_TN_05", again);
 		Assert.Contains("          5\n", LastShow(again));

@@ -1,11 +1,10 @@
 // Purple Planet (pinball) from the player: a level starts with its pieces and hint path, play (paddles, drops, misses and their help),
 // the tutorial, three launches for three stars, the saved level and Play again, the space friends.
 using Xunit;
+using static PlayerRun;
 
 public class PurplePlanetTests
 {
-	const string NewProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\ntype Sam\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
-	const string SameProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\n";
 	const string Load = "load Purple Pinball Mini Game\n";
 	const string Lever = "UI Root/PurplePlanetGame/DropView/LevelObjects/Paddle(Clone)/Pivot/Lever";
 	const string Drop = "click UI Root/PurplePlanetGame/DropView/Pritevio\n";
@@ -14,15 +13,6 @@ public class PurplePlanetTests
 
 	// turns the first paddle of the level to its right way (screen point to drag its lever to), drops the ball and follows the launch to space
 	static string Solve(string screenPoint) { return "drag " + Lever + " " + screenPoint + "\n" + Drop + "wait 9\n"; }
-
-	static string LastShow(string output) { return output.Substring(output.LastIndexOf("[show]\n")); }
-
-	static int Count(string text, string part)
-	{
-		int n = 0;
-		for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + 1)) n++;
-		return n;
-	}
 
 	[Fact]
 	public void ALevelStartsWithItsPiecesAndHintPathThenScrollsDownToPritevio()
@@ -75,7 +65,7 @@ public class PurplePlanetTests
 		Assert.Contains("[sound] GBW_PP_03", output.Substring(output.IndexOf("Click Playagain Button")));
 
 		// the next visit starts on the saved level 4 (a rock, a paddle to turn right, a straight one), no tutorial
-		string again = PlayerRun.Run(SameProfile + Load + "wait 3\nshow", data);
+		string again = PlayerRun.Run(ToProfile + Load + "wait 3\nshow", data);
 		Assert.DoesNotContain("[sound] GBW_PP_01", again);
 		string shown = LastShow(again);
 		Assert.Contains("Rock(Clone)", shown);
@@ -88,7 +78,7 @@ public class PurplePlanetTests
 	{
 		string data = PlayerRun.NewDataDir();
 		PlayerRun.Run(NewProfile + Load + "wait 3", data);
-		string output = PlayerRun.Run(SameProfile + Load + "wait 3\n" + Drop + "wait 12\nshow", data);
+		string output = PlayerRun.Run(ToProfile + Load + "wait 3\n" + Drop + "wait 12\nshow", data);
 		Assert.DoesNotContain("[sound] GBW_PP_01", output);
 		Assert.Contains("[sound] GBW_PP_03", output);
 		string shown = LastShow(output);

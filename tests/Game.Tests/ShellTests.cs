@@ -1,5 +1,4 @@
 // The app shell from the player: start (loading, Splash, Title), player select and its profiles, parent guide, credits, privacy pages and the exit popup.
-using System.Collections.Generic;
 using Xunit;
 
 public class ShellTests
@@ -73,13 +72,6 @@ public class ShellTests
 	}
 
 	[Fact]
-	public void StartLoadsTheIntro()
-	{
-		string output = PlayerRun.Run(ToPlayerSelect + CreateProfile("Profile1", "Sam") + "click UI Root/PlayerSelect/StartButton\nwait 2");
-		Assert.Contains("[scene] Intro loaded", output);
-	}
-
-	[Fact]
 	public void TheParentGuideOpensAndClosesBackToWorkingButtons()
 	{
 		string output = PlayerRun.Run("wait 3\nclick UI Root/Title/ParentGuideButton\nwait 1\nclick ParentGuidePopup/Window/CloseButton\nwait 1\nclick UI Root/Title/PlayButton\nwait 2");
@@ -123,16 +115,4 @@ public class ShellTests
 		Assert.EndsWith("[quit]", output.Trim());
 	}
 
-	[Fact]
-	public void TheDailyStickerStaysTheSameAllDayAndIsEmptyOnceFound()
-	{
-		DailyData daily = new DailyData();
-		List<string> candidates = new List<string> { "a", "b", "c" };
-		string pick = daily.GetSticker(candidates);
-		Assert.Contains(pick, candidates);
-		Assert.Equal(pick, daily.GetSticker(candidates));
-		daily.PickupDailySticker();
-		Assert.Equal(string.Empty, daily.GetSticker(candidates));
-		Assert.Equal(string.Empty, daily.stickerName);
-	}
 }

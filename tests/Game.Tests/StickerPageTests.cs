@@ -2,14 +2,11 @@
 // per profile and world, the item of the day, the camera's high-five, the idle pinata and swiper, the Sticker tutorial's hints.
 using System;
 using System.IO;
-using System.Reflection;
-using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class StickerPageTests
 {
-	const string ToProfile = "wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\n";
-	const string NewProfile = ToProfile + "type Sam\nclick ProfilePopup/Window/DoneButton\nwait 1\n";
 	const string ToPage = ToProfile + "load Sticker\nwait 3\n";
 	const string Pinata = "click Events/Pinata\nwait 1\nclick Events/Pinata\nwait 1\nclick Events/Pinata\nwait 1\nclick Events/Pinata\nwait 6\n";
 	const string Place = "click StickerBar/BarButton\nwait 1\ndrag Grid/01butterfly 220 600\nwait 1\n";
@@ -44,35 +41,6 @@ public class StickerPageTests
 	static string OwnerCopy()
 	{
 		return Copy(Owner.Value);
-	}
-
-	static string After(string output, string mark)
-	{
-		int at = output.IndexOf(mark);
-		Assert.True(at >= 0, "missing " + mark + " in:\n" + output);
-		return output.Substring(at + mark.Length);
-	}
-
-	static string LastShow(string output)
-	{
-		return output.Substring(output.LastIndexOf("[show]\n"));
-	}
-
-	static int Count(string text, string part)
-	{
-		return Regex.Matches(text, Regex.Escape(part)).Count;
-	}
-
-	// the profile as saved (UserData, Base64 of BinaryFormatter under its PlayerPrefs key)
-	static UserData Saved(string data, string key = "profile0")
-	{
-		foreach (string line in File.ReadAllLines(Path.Combine(data, "playerprefs.txt")))
-		{
-			string[] parts = line.Split('\t');
-			if (parts.Length == 3 && parts[1] == key)
-				return (UserData)typeof(SaveLoadData).GetMethod("Deserialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { parts[2] });
-		}
-		return null;
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Issue 8 from the player: the sticker store (stars for stickers, per profile), a tier's completion and its photo star.
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class StoreTests
 {
@@ -18,19 +19,6 @@ public class StoreTests
 	const string PhotoStar = "click StickerPopup/Window/StarCount\nwait 12\nclick PhotoViewPopup/Window/AddPhoto/CameraButton\nwait 6\n"
 		+ "click PhotoViewPopup/Window/ShowPhoto/DoneButton\nwait 4\nclick StickerPopup/Window/CloseButton\nwait 3\nshow\n";
 	static readonly string CompleteJunior = ToPage + FindDaily + EarnStar + BuyFrog + PhotoStar;
-
-	static string After(string output, string mark)
-	{
-		int at = output.IndexOf(mark);
-		Assert.True(at >= 0, "missing " + mark + " in:\n" + output);
-		return output.Substring(at + mark.Length);
-	}
-
-	static string Between(string output, string from, string to)
-	{
-		string rest = After(output, from);
-		return rest.Substring(0, rest.IndexOf(to) < 0 ? rest.Length : rest.IndexOf(to));
-	}
 
 	[Fact]
 	public void TheStoreShowsThreeTiersWithPrices_AndTooFewStarsOrAFarTierOnlyGiveAVoiceLine()
@@ -101,8 +89,7 @@ public class StoreTests
 		PlayerRun.Run(CompleteJunior, data);
 
 		const string ToStore = "wait 36\nclick UI Root/Map/Content/StickerButton\nwait 3\nshow\n";
-		string same = PlayerRun.Run("wait 3\nclick UI Root/Title/PlayButton\nwait 2\nclick UI Root/PlayerSelect/Profile1\nwait 1\n"
-			+ "click UI Root/PlayerSelect/StartButton\n" + ToStore + "click " + Store + "Junior/butterfly\nwait 2", data, 3);
+		string same = PlayerRun.Run(ToProfile + "click UI Root/PlayerSelect/StartButton\n" + ToStore + "click " + Store + "Junior/butterfly\nwait 2", data, 3);
 		Assert.Contains("[sound] Pritevio_ExtraLines_8", same);
 		string store = After(same, "[popup] StickerPopup shown");
 		Assert.Contains("[sound] butterfly_04", After(store, "[show] popups"));

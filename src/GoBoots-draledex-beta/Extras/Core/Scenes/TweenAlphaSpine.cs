@@ -32,10 +32,7 @@ public class TweenAlphaSpine : UITweener {
         TweenAlphaSpine comp = UITweener.Begin<TweenAlphaSpine>(go, duration);
         comp.from = comp.value;
         comp.to = alpha;
-        if (duration <= 0f) {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.EndIfInstant();
         return comp;
     }
 }

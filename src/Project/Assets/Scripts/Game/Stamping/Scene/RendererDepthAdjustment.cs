@@ -1,25 +1,4 @@
-using UnityEngine;
-
-// Gives a renderer its own material and sets its render queue.
-public class RendererDepthAdjustment : MonoBehaviour
+// Gives a renderer its own material and sets its render queue: DepthAdjustment as such (the name the renderer-only callers use).
+public class RendererDepthAdjustment : DepthAdjustment
 {
-	private Renderer _renderer;
-
-	public void Initialize()
-	{
-		_renderer = GetComponent<Renderer>();
-		if (_renderer != null && _renderer.sharedMaterial != null)
-		{
-			_renderer.sharedMaterial = new Material(_renderer.sharedMaterial);
-		}
-	}
-
-	public void SetDefaultQueue(int queue)
-	{
-		if (_renderer == null) Initialize();
-		if (_renderer != null && _renderer.sharedMaterial != null)
-		{
-			_renderer.sharedMaterial.renderQueue = queue;
-		}
-	}
 }
