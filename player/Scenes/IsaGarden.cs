@@ -60,8 +60,7 @@ namespace Scenes
 			Build.Sprite(tutorial, "TutorialHand", "tutorial_hand", 0, -300);
 			UISprite skipper = Build.Sprite(gameObj, "TutorialSkipper", "skip_button", 540, -330);
 			Build.Box(skipper.gameObject, 160, 100);
-			Build.Add<UIButton>(skipper.gameObject);
-			EventDelegate.Add(Build.Add<UIEventTrigger>(skipper.gameObject).onClick, game.SkipTutorial);
+			EventDelegate.Add(Build.Add<UIButton>(skipper.gameObject).onClick, game.SkipTutorial);
 			game.tutorialSkipper = skipper.gameObject;
 
 			UITexture whiteout = Build.Texture(gameObj, "Whiteout", 0, 0);

@@ -114,6 +114,11 @@ namespace Scenes
 			whiteScreen.SetActive(false);
 			Build.Set(sceneManager, "hiFiveAnimation", hiFiveAnimation);
 
+			// the store's and the photo popup's tutorials: the popups start them, and they remind of nothing
+			Transform tutorials = GameObject.Find("TutorialManager").transform;
+			Build.Add<TutorialClass>(Build.Obj("StickerStoreTutorial", tutorials)).type = TUTORIAL.STICKER_STORE;
+			Build.Add<TutorialClass>(Build.Obj("PhotoViewTutorial", tutorials)).type = TUTORIAL.PHOTO_VIEW;
+
 			// the photo popup: camera / gallery, then the photo under the star mask
 			GameObject photo = Build.Popup<PhotoViewPopup>("PhotoViewPopup", root, 60, false);
 			PhotoViewPopup photoView = photo.GetComponent<PhotoViewPopup>();

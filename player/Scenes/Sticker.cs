@@ -180,6 +180,8 @@ namespace Scenes
 			StickerTutorial tutorial = Build.Add<StickerTutorial>(Build.Obj("StickerTutorial", GameObject.Find("TutorialManager").transform));
 			tutorial.type = TUTORIAL.STICKER;
 			tutorial.controller = controller;
+			// a reminder comes no sooner than the longest hint (the pinch, 9.9 s) has ended
+			tutorial.repeatTime = 12f;
 		}
 
 		// a tray item: the sticker's sprite (a photo star's texture), dragged onto the page

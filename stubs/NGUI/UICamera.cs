@@ -132,7 +132,7 @@ public class UICamera : MonoBehaviour
 		mWasDown = down;
 	}
 
-	// PointerTarget when set (and not the dragged object itself) unless its collider is off or on a layer no camera sees, else the hit-test
+	// PointerTarget when set (and not the dragged object itself) unless its collider is off, on a layer no camera sees or not visible, else the hit-test
 	static GameObject Under(GameObject exclude)
 	{
 		GameObject target = Engine.PointerTarget;
@@ -143,10 +143,20 @@ public class UICamera : MonoBehaviour
 	static bool Touchable(GameObject go)
 	{
 		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (!Visible(go)) return false;
 		if (box == null) return true;
 		if (!box.enabled) return false;
 		foreach (UICamera uc in list) if (uc.Sees(go.layer)) return true;
 		return false;
+	}
+
+	// a widget that is not drawn (alpha 0, itself or its panel) takes no touch; an object without one goes by the rect it is under
+	static bool Visible(GameObject go)
+	{
+		UIWidget w = go.GetComponent<UIWidget>();
+		if (w != null) return w.isVisible;
+		UIRect r = NGUITools.FindInParents<UIRect>(go);
+		return r == null || r.finalAlpha >= 0.001f;
 	}
 
 	static void Notify(GameObject go, string message, object arg)
@@ -173,13 +183,7 @@ public class UICamera : MonoBehaviour
 				if (!box.enabled || go == exclude || !uc.Sees(go.layer)) continue;
 				Vector3 local = box.transform.InverseTransformPoint(world) - box.center;
 				if (Mathf.Abs(local.x) > box.size.x * 0.5f || Mathf.Abs(local.y) > box.size.y * 0.5f) continue;
-				UIWidget w = go.GetComponent<UIWidget>();
-				if (w != null && !w.isVisible) continue;
-				if (w == null)
-				{
-					UIRect r = NGUITools.FindInParents<UIRect>(go);
-					if (r != null && r.finalAlpha < 0.001f) continue;
-				}
+				if (!Visible(go)) continue;
 				int depth = RaycastDepth(go);
 				float z = box.transform.position.z;
 				if (depth > bestDepth || (depth == bestDepth && z < bestZ))

@@ -345,13 +345,13 @@ namespace UnityEngine
 
 		static void DestroyTree(GameObject g)
 		{
-			foreach (Transform t in g.transform.children.ToArray()) DestroyTree(t.gameObject);
 			foreach (Component c in g.components.ToArray())
 			{
 				Behaviour b = c as Behaviour;
 				if (b is MonoBehaviour) { StopCoroutines((MonoBehaviour)b, null, null); CancelInvoke((MonoBehaviour)b, null); }
 				if (b != null && L(b).awoken) Call(b, "OnDestroy");
 			}
+			foreach (Transform t in g.transform.children.ToArray()) DestroyTree(t.gameObject);
 			foreach (Component c in g.components) c.destroyed = true;
 			g.destroyed = true;
 			all.Remove(g);

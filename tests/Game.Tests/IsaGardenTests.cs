@@ -57,13 +57,13 @@ public class IsaGardenTests
 	}
 
 	[Fact]
-	public void TheTutorialCanBeSkipped()
+	public void TheFirstTutorialCannotBeSkippedAndLeavingTheGardenIsClean()
 	{
-		string output = PlayerRun.Run(NewProfile + "load Isa Garden Mini Game\nwait 1\nclick TutorialSkipper\nwait 3\nshow");
-		Assert.Contains("[sound] GBW_IG_01", output);
-		Assert.DoesNotContain("[sound] GBW_IG_02", output);
-		Assert.Contains("[sound] GBW_IG_" + (4 + Asked(output)).ToString("00"), output);
-		Assert.DoesNotContain("TutorialHand", LastShow(output));
+		string output = PlayerRun.Run(NewProfile + "load Isa Garden Mini Game\nwait 1\nclick TutorialSkipper\nwait 20\nshow\nclick CloseButton\nwait 3");
+		int skip = output.IndexOf("[sound] GBW_IG_01"), told = output.IndexOf("[sound] GBW_IG_02");
+		Assert.True(skip > 0 && told > skip && output.IndexOf("[sound] GBW_IG_" + (4 + Asked(output)).ToString("00")) > told, output);
+		Assert.Contains("[scene] Sticker loaded", output);
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]

@@ -44,11 +44,14 @@ public class MiniGameFrameTests
 	}
 
 	[Fact]
-	public void AtTheEndTheBackpackGoesToTheStickerPageWithTheStoreOpen()
+	public void AtTheEndTheBackpackGoesToTheStickerPageWithTheStoreOpenWhereTheStarsBuyASticker()
 	{
-		string output = PlayerRun.Run(ToGame + Session + Stars + "click BackpackButton\nwait 10");
+		string output = PlayerRun.Run(ToGame + Session + Stars + "click BackpackButton\nwait 10\nclick Junior/frog\nwait 1\nclick UnlockPopup/Window/YesButton\nwait 12\nshow");
 		string back = After(After(output, "[sound] GBW_SC_04"), "[scene] Sticker loaded");
-		Assert.Contains("[popup] StickerPopup shown", back);
+		Assert.Contains("[saved] profile0", After(back, "[popup] StickerPopup shown"));
+		Assert.DoesNotContain("Exception", back);
+		Assert.DoesNotContain("GBW_ST_", back);
+		Assert.Matches("StarCount  sprite=starCount_HD\\n *Label  label=\"2\"", LastShow(back));
 	}
 
 	[Fact]

@@ -11,9 +11,11 @@ public class ShellTests
 	}
 
 	[Fact]
-	public void StartShowsTheLoadingScreenThenTitleWithItsMusic()
+	public void StartShowsTheLoadingScreenThenTitleWithItsMusicAndTheUnseenTitleTakesNoTap()
 	{
-		string output = PlayerRun.Run("show\nwait 3\nshow");
+		string output = PlayerRun.Run("show\nclick UI Root/Title/PlayButton\nwait 3\nshow");
+		Assert.DoesNotContain("Exception", output);
+		Assert.DoesNotContain("[sound] intro_menu", output);
 		int first = output.IndexOf("[show]");
 		Assert.Contains("UILoading(Clone)", output.Substring(first, output.IndexOf("[show] popups") - first));
 		Assert.Contains("[sound] title screen", output);

@@ -203,11 +203,12 @@ public class StickerPageTests
 	[Fact]
 	public void TheTutorialHintsFollowTheirFlagsAndStopOnATouch()
 	{
-		// a tray sticker and a placed one: the drag hint, then resize and trash can hints
-		string hints = PlayerRun.Run(ToPage + Place + "wait 30", OwnerCopy());
+		// a tray sticker and a placed one: the drag hint, then resize and trash can hints, in turn while nobody touches
+		string hints = PlayerRun.Run(ToPage + Place + "wait 70", OwnerCopy());
 		string page = After(hints, "[scene] Sticker loaded");
 		Assert.Contains("[sound] GBW_ST_41", page);
-		Assert.Matches("GBW_ST_07(.|\n)*GBW_ST_08(.|\n)*GBW_ST_10", After(page, "[sound] SP_tray_slide"));
+		string idle = After(After(page, "[sound] SP_tray_slide"), "[sound] GBW_ST_10");
+		Assert.Matches("GBW_ST_41(.|\n)*GBW_ST_07(.|\n)*GBW_ST_08(.|\n)*GBW_ST_10", idle);
 
 		// an empty tray and page: no hint
 		string none = PlayerRun.Run(NewProfile + "load Sticker\nwait 15");

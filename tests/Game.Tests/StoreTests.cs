@@ -24,8 +24,9 @@ public class StoreTests
 	public void TheStoreShowsThreeTiersWithPrices_AndTooFewStarsOrAFarTierOnlyGiveAVoiceLine()
 	{
 		string output = PlayerRun.Run(MapTests.ToMap + "click UI Root/Map/Content/StickerButton\nwait 3\nshow\n"
-			+ "click " + Store + "Junior/butterfly\nwait 2\nclick " + Store + "Great/cow\nwait 2");
+			+ "click " + Store + "Junior/butterfly\nwait 2\nclick " + Store + "Great/cow\nwait 20");
 		string store = After(output, "[popup] StickerPopup shown");
+		Assert.DoesNotContain("GBW_MN_", store);
 		Assert.Matches("butterfly  sprite=butterfly\\n *Star  sprite=priceStar\\n *Price  label=\"1\"", store);
 		Assert.Matches("cow  sprite=cow\\n *Great|cow  sprite=cow\\n *pig", store);
 		Assert.Contains("Super", store);
@@ -59,6 +60,7 @@ public class StoreTests
 		Assert.Contains("[sound] GBW_HF_01", complete);
 		string photo = After(complete, "[popup] PhotoViewPopup shown");
 		Assert.Contains("LaunchCamera()", photo);
+		Assert.DoesNotContain("GBW_ST_", Between(photo, "", "[popup] PhotoViewPopup hidden"));
 		Assert.Contains("[saved] profile0", After(photo, "[sound] GBW_PG_07"));
 		Assert.Contains("001starJunior", After(photo, "[show]"));
 	}
