@@ -1,5 +1,9 @@
 // Purple Planet (pinball) from the player: a level starts with its pieces and hint path, play (paddles, drops, misses and their help),
-// the tutorial, three launches for three stars, the saved level and Play again, the space friends.
+// the tutorial, three launches for three stars, the saved level and Play again, the later levels' own puzzles, the space friends.
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 using static PlayerRun;
 
@@ -84,6 +88,43 @@ public class PurplePlanetTests
 		string shown = LastShow(output);
 		Assert.DoesNotContain("lever_hi_45_right", shown);
 		Assert.Contains("sprite=path_star", shown);
+	}
+
+	// the saved profile moved on to a level, as the game saves it (PP_STARTING_LEVEL in its Purple Planet data)
+	static void SaveAtLevel(string data, int level)
+	{
+		UserData user = Saved(data);
+		user.purplePlanetData["PP_STARTING_LEVEL"] = level.ToString();
+		MemoryStream stream = new MemoryStream();
+		new BinaryFormatter().Serialize(stream, user);
+		string prefs = Path.Combine(data, "playerprefs.txt");
+		File.WriteAllLines(prefs, File.ReadAllLines(prefs).Select(l => l.Contains("\tprofile0\t") ? "s\tprofile0\t" + Convert.ToBase64String(stream.ToArray()) : l));
+	}
+
+	[Fact]
+	public void LaterLevelsHaveTheirOwnPuzzles()
+	{
+		string data = PlayerRun.NewDataDir();
+		PlayerRun.Run(NewProfile + Load + "wait 3", data);
+		// level 6: its own rock; the straight paddles send the ball into it and miss, its two turned paddles land it
+		SaveAtLevel(data, 6);
+		string six = PlayerRun.Run(ToProfile + Load + "wait 10\nshow\n" + Drop + "wait 8\ndrag " + Lever + " 524 316\ndrag " + Lever + "#2 925 492\n" + Drop + "wait 8", data);
+		// level 20: straight into its spike, the first paddle turned right (the others still straight) into its rock, then all three right land
+		SaveAtLevel(data, 20);
+		string twenty = PlayerRun.Run(ToProfile + Load + "wait 10\nshow\n" + Drop + "wait 8\ndrag " + Lever + " 368 543\n" + Drop + "wait 8\n"
+			+ "drag " + Lever + "#2 682 352\ndrag " + Lever + "#3 882 234\n" + Drop + "wait 8", data);
+		foreach (string level in new[] { six, twenty })
+		{
+			Assert.DoesNotContain("[sound] GBW_PP_01", level);
+			Assert.Contains("Rock(Clone)", LastShow(level));
+		}
+		Assert.Equal(2, Count(LastShow(six), "Paddle(Clone)"));
+		int rock = six.IndexOf("[sound] PP_Rock_Hit_01"), miss = six.IndexOf("[sound] GBW_PP_05");
+		Assert.True(rock > 0 && miss > rock && six.IndexOf("[sound] PP_Rock_Lands_in_Hole_0") > miss, six);
+		Assert.Equal(3, Count(LastShow(twenty), "Paddle(Clone)"));
+		int spike = twenty.IndexOf("[sound] PP_Spike_Hit_01"), miss1 = twenty.IndexOf("[sound] GBW_PP_05"), rock2 = twenty.IndexOf("[sound] PP_Rock_Hit_01");
+		int miss2 = twenty.IndexOf("[sound] GBW_PP_06"), landed = twenty.IndexOf("[sound] PP_Rock_Lands_in_Hole_0");
+		Assert.True(spike > 0 && miss1 > spike && rock2 > miss1 && miss2 > rock2 && landed > miss2, twenty);
 	}
 
 	[Fact]
