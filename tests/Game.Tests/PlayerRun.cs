@@ -94,4 +94,19 @@ public static class PlayerRun
 		}
 		return null;
 	}
+
+	/// <summary>Writes the profile in slot 1 back where Saved reads it, as the player saves it.</summary>
+	public static void Save(string dataDir, UserData user)
+	{
+		MemoryStream stream = new MemoryStream();
+		new BinaryFormatter().Serialize(stream, user);
+		string prefs = Path.Combine(dataDir, "playerprefs.txt");
+		string[] lines = File.ReadAllLines(prefs);
+		for (int i = 0; i < lines.Length; i++)
+		{
+			string[] parts = lines[i].Split('\t');
+			if (parts.Length == 3 && parts[1] == "profile0") lines[i] = parts[0] + "\tprofile0\t" + Convert.ToBase64String(stream.ToArray());
+		}
+		File.WriteAllLines(prefs, lines);
+	}
 }

@@ -1,9 +1,5 @@
 // Purple Planet (pinball) from the player: a level starts with its pieces and hint path, play (paddles, drops, misses and their help),
 // the tutorial, three launches for three stars, the saved level and Play again, the later levels' own puzzles, the space friends.
-using System;
-using System.IO;
-using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 using static PlayerRun;
 
@@ -95,10 +91,7 @@ public class PurplePlanetTests
 	{
 		UserData user = Saved(data);
 		user.purplePlanetData["PP_STARTING_LEVEL"] = level.ToString();
-		MemoryStream stream = new MemoryStream();
-		new BinaryFormatter().Serialize(stream, user);
-		string prefs = Path.Combine(data, "playerprefs.txt");
-		File.WriteAllLines(prefs, File.ReadAllLines(prefs).Select(l => l.Contains("\tprofile0\t") ? "s\tprofile0\t" + Convert.ToBase64String(stream.ToArray()) : l));
+		Save(data, user);
 	}
 
 	[Fact]
