@@ -100,6 +100,7 @@ namespace IsaGarden {
 			if (CurrentAnimation() != animation) {
 				Instance.isaSkeleton.skeleton.SetToSetupPose();
 				Instance.isaSkeleton.state.SetAnimation(0, AnimationNames[animation], loop);
+				Instance.isaSkeleton.state.Complete -= Instance.IsaAnimationComplete;
 				Instance.isaSkeleton.state.Complete += Instance.IsaAnimationComplete;
 			}
 		}

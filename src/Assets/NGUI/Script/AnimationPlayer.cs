@@ -202,7 +202,8 @@ public class AnimationPlayer : MonoBehaviour {
 				
 				// We never need rotation around x and y axis in this project, so only the
 				// z component of the rotation is set.
-	            currentItem.cachedTransform.rotation = new Quaternion(0, 0, (float)rotate_mc, (float)rotate_md);
+	            double angle = Math.Atan2(rotate_mc, rotate_md) / 2;
+	            currentItem.cachedTransform.rotation = new Quaternion(0, 0, (float)Math.Sin(angle), (float)Math.Cos(angle));
 			}
 		}
 		else if ((string)frameAction["type"] == "sound") {
@@ -235,12 +236,14 @@ public class AnimationPlayer : MonoBehaviour {
 	}
 	
 	public void Play() {
+		CancelInvoke("Pause");
 		currentFrame = -1;
 		nextFrameTimer = 0;
 		playing = true;
 	}
 	
 	public void Stop() {
+		CancelInvoke("Pause");
 		this.playing = false;
 		nextFrameTimer = 0;
 		currentFrame = -1;

@@ -241,6 +241,10 @@ public class FireFliesGame : MonoBehaviour
 			}
 		}
 	}
+
+	void OnDestroy() {
+		UIFullScreenSkip.onTouchScreen -= SkipTutorial;
+	}
 	
 	void OnClickButton(MINIGAME_BUTTON button) {
 		switch(button) {

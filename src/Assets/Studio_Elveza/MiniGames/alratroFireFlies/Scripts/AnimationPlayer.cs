@@ -226,7 +226,8 @@ namespace FireFlies
 					float c = (float)(double)transform[ 2 ];
 					float d = (float)(double)transform[ 3 ];
 					
-					sceneItem.cachedTransform.rotation = new Quaternion( 0, 0, c, d );
+					float angle = (float)System.Math.Atan2( c, d ) / 2f;
+					sceneItem.cachedTransform.rotation = new Quaternion( 0, 0, Mathf.Sin( angle ), Mathf.Cos( angle ) );
 					
 				}
 			}
@@ -271,6 +272,7 @@ namespace FireFlies
 		
 		public void Play()
 		{
+			CancelInvoke( "Pause" );
 			currentFrame = -1;
 			nextFrameTimer = 0f;
 			playing = true;
@@ -278,6 +280,7 @@ namespace FireFlies
 		
 		public void Stop()
 		{
+			CancelInvoke( "Pause" );
 			playing = false;
 			nextFrameTimer = 0f;
 			currentFrame = -1;

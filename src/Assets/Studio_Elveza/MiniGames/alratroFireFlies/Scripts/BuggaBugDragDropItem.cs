@@ -46,7 +46,7 @@ namespace FireFlies
 					assignedBug.moveOverride = true;
 					assignedBug.moveOverrideSelfCancel = true;
 					
-					if ( ( closest.transform.localPosition - assignedBug.transform.localPosition ).magnitude < 10f )
+					if ( ( assignedBug.startLocation - (Vector2)assignedBug.transform.localPosition ).magnitude < 10f )
 					{
 						assignedBug.manager.StopVoice();
 						assignedBug.manager.PlayVoice( FireFliesGame.LetterSounds[ assignedBug.letter.ToLower() ] );
