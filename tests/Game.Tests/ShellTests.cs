@@ -104,6 +104,15 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void ThePrivacyPopupOpensOnTheTitleBeforeItsTutorialStarts()
+	{
+		string output = PlayerRun.Run("wait 2\nclick UI Root/Title/PrivacyButton\nwait 1\nclick PrivacyPopup/Window/PrivacyPolicyButton\nwait 1");
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("[popup] PrivacyPopup shown", output);
+		Assert.Contains("[web] PRIVACY POLICY", output);
+	}
+
+	[Fact]
 	public void TheBackKeyPausesUntilNoAndQuitsOnYes()
 	{
 		// on player select the tutorial stays silent while the exit popup is up

@@ -114,7 +114,7 @@ public class AmazonGameCircleManager : MonoBehaviour {
 				
 				bf.Serialize(ms, new UserData());
 							
-				string result = System.Convert.ToBase64String(ms.GetBuffer());
+				string result = System.Convert.ToBase64String(ms.ToArray());
 				string1.setValue(result);
 				AGSWhispersyncClient.Synchronize();
 			}

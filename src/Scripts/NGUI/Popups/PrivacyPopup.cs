@@ -40,10 +40,12 @@ public class PrivacyPopup : PopupClass
 
 	public override void ShowPopup()
 	{
-		if(SceneManager.Instance.currentScene.type == SCENE.PLAYER_SELECT){
-			TutorialManager.Instance.currentTutorial.StopTutorial();
-		}else{
-			TutorialManager.Instance.currentTutorial.PauseTutorial();
+		if (TutorialManager.Instance.currentTutorial != null) {
+			if(SceneManager.Instance.currentScene.type == SCENE.PLAYER_SELECT){
+				TutorialManager.Instance.currentTutorial.StopTutorial();
+			}else{
+				TutorialManager.Instance.currentTutorial.PauseTutorial();
+			}
 		}
 		_isClose = false;
 		SetTransitionIn(false);

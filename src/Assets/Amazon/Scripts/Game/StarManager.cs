@@ -30,7 +30,7 @@ public static class StarManager {
 	
 	public static void UpdateStar(int starToIncrement)
 	{
-		_currentStar += starToIncrement;
+		_currentStar = Constants.CurrentUserData().stars + starToIncrement;
 		_currentStar = Mathf.Min(_currentStar, MAX_STARS);
 		
 		Constants.CurrentUserData().stars = _currentStar;

@@ -56,6 +56,9 @@ public static class SaveLoadData {
 		string result = local;
 		if (localData == null || (cloudData != null && !localData.CompareFile(cloudData))) {
 			result = cloud;
+			for (int i = 0; Constants.usersData != null && i < Constants.usersData.Length; i++) {
+				if (Constants.ProfileKey(i) == key) Constants.usersData[i] = cloudData;
+			}
 		}
 		PlayerPrefs.SetString(key, result);
 		PlayerPrefs.Save();

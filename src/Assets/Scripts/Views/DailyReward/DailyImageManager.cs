@@ -118,9 +118,11 @@ public class DailyImageManager : MonoBehaviour {
     public void PlayOuttro()
     {
         StopAllCoroutines();
-        EventDelegate.Remove(_tweenAlpha.onFinished, OnCompleteLoop);
-        EventDelegate.Remove(_tweenAlpha.onFinished, OnCompleteWhiteGlow);
-        EventDelegate.Remove(_tweenAlpha.onFinished, OnCompleteLoopWhiteGlow);
+        if (_tweenAlpha != null) {
+            EventDelegate.Remove(_tweenAlpha.onFinished, OnCompleteLoop);
+            EventDelegate.Remove(_tweenAlpha.onFinished, OnCompleteLoopWhiteGlow);
+        }
+        EventDelegate.Remove(_tweenScale.onFinished, OnCompleteWhiteGlow);
         _dailyStar.StopAnimations();
         TweenAlpha.Begin(center.gameObject, 0.1f, 1f);
         _tweenAlpha = TweenAlpha.Begin(whiteGlow.gameObject, 0.1f, 0f);
