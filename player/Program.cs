@@ -181,15 +181,15 @@ static class Pointer
 	{
 		path = path.Trim().Trim('/');
 		// PATH#N: the N-th of the objects that share the path
-		int hash = path.LastIndexOf('#'), nth = 1;
+		int hash = path.LastIndexOf('#'), nth = 0;
 		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
-		else nth = 1;
+		else nth = 0;
 		GameObject tail = null;
 		foreach (GameObject g in Engine.SceneObjects())
 		{
 			if (!g.activeInHierarchy) continue;
 			string p = PathOf(g);
-			if (nth > 1)
+			if (nth > 0)
 			{
 				if ((p == path || p.EndsWith("/" + path)) && --nth == 0) return g;
 				continue;

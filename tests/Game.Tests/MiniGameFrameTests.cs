@@ -81,4 +81,13 @@ public class MiniGameFrameTests
 		Assert.Contains("PlayAgainButton", shown);
 		Assert.DoesNotContain("[scene] Sticker loaded", output);
 	}
+
+	[Fact]
+	public void AStarTappedAgainWhileItFliesIsCountedOnce()
+	{
+		string output = PlayerRun.Run(NewProfile + "load Fire Flies Mini Game\nwait 25\n" + Session + "click Star1\nclick Star1\nwait 2\nclick Star2\nwait 2");
+		string tapped = After(output, "[sound] Tapping the Star_SFX_01");
+		Assert.Contains("[sound] Tapping the Star_SFX_02", tapped);
+		Assert.DoesNotContain("Tapping the Star_SFX_03", tapped);
+	}
 }

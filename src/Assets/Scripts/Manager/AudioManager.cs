@@ -100,7 +100,10 @@ public static class AudioManager {
 
 	public static void StopAndClearQueueByType(SoundType type) {
 		_queue.RemoveAll(s => s.type == type);
-		if (_queuePlaying != null && _queuePlaying.type == type) Stop(_queuePlaying);
+		if (_queuePlaying != null && _queuePlaying.type == type) {
+			Stop(_queuePlaying);
+			PlayNextInQueue();
+		}
 	}
 
 	public static void StopAllAudioImmediately() {

@@ -42,7 +42,7 @@ public class UICameraButton : UIButtonReceiver {
         if (!_isSetUp) {
             _isSetUp = true;
             _normalColor = _uiButton.defaultColor;
-            _normalScale = _uiButtonScale.hover;
+            _normalScale = transform.localScale;
             _frameColor = frame.color;
         }
     }

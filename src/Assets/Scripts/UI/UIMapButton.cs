@@ -45,7 +45,7 @@ public class UIMapButton : UIButtonReceiver {
         if (!_isSetUp) {
             _isSetUp = true;
             _normalColor = _uiButton.defaultColor;
-            _normalScale = _uiButtonScale.hover;
+            _normalScale = transform.localScale;
             _frameColor = frame.color;
             ListAnimationData.Instance.Clear();
         }

@@ -72,6 +72,6 @@ public class TutorialManager : MonoBehaviour
                 return this._allTutorials[i];
             }
         }
-        return this._currentTutorial;
+        return null;
     }
 }

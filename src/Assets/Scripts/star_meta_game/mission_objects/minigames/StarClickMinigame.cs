@@ -18,12 +18,14 @@ public class StarClickMinigame : MonoBehaviour
 	private TweenAlpha _tweenAlpha;
 	private UISprite _uiSprite;
 	private bool _startRotation = false;
+	private bool _isClicked = false;
 	private Vector3 _targetPosition;
 
 	void OnEnable()
 	{
 		_uiSprite.alpha = 1f;
 		_startRotation = false;
+		_isClicked = false;
 	}
 
 	void OnFinishedPosition()
@@ -45,8 +47,9 @@ public class StarClickMinigame : MonoBehaviour
 	
 	void OnClick()
 	{
-		if(enabled)
+		if(enabled && !_isClicked)
 		{
+			_isClicked = true;
 			Constants.STAR_COUNT--;
 			
 			if(Constants.STAR_COUNT == 2)
