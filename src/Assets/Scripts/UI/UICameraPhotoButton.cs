@@ -65,7 +65,7 @@ public class UICameraPhotoButton : UIButtonReceiver {
         if (!_isSetUp) {
             _isSetUp = true;
             _normalColor = _uiButton.defaultColor;
-            _normalScale = _uiButtonScale.hover;
+            _normalScale = transform.localScale;
             _frameColor = frame.color;
         }
     }

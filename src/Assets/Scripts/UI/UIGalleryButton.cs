@@ -62,7 +62,7 @@ public class UIGalleryButton : UIButtonReceiver {
         if (!_isSetUp) {
             _isSetUp = true;
             _normalColor = _uiButton.defaultColor;
-            _normalScale = _uiButtonScale.hover;
+            _normalScale = transform.localScale;
             _frameColor = frame.color;
         }
     }

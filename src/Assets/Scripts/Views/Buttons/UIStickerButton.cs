@@ -34,7 +34,7 @@ public class UIStickerButton : UIButtonReceiver {
         {
             _isSetUp = true;
             _normalColor = _uiButton.defaultColor;
-            _normalScale = _uiButtonScale.hover;
+            _normalScale = transform.localScale;
             _frameColor = frame.color;
         }
     }

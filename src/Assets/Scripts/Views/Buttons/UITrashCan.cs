@@ -27,7 +27,7 @@ public class UITrashCan : UIButtonReceiver {
 		if(!_isSetUp){
 			_isSetUp = true;
 			_normalColor = _uiButton.defaultColor;
-			_normalScale = _uiButtonScale.hover;
+			_normalScale = transform.localScale;
 		}
 	}
 

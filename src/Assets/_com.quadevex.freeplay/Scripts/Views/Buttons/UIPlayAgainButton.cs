@@ -26,7 +26,7 @@ public class UIPlayAgainButton : UIButtonReceiver {
         if(!_isSetUp){
             _isSetUp = true;
             _normalColor = _uiButton.defaultColor;
-            _normalScale = _uiButtonScale.hover;
+            _normalScale = transform.localScale;
             _frameColor = frame.color;
         }
     }
