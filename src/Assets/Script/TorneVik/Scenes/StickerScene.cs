@@ -358,7 +358,7 @@ public class StickerScene : SceneClass
 					}
 				}
 
-				StickerAniData stickerAniData = loadedStickersData[spriteName];
+				StickerAniData stickerAniData = loadedStickersData[loadedStickerKeys[i]];
 				
 				GameObject obj = null;
 				if (stickerAniData.name != "starJunior" && stickerAniData.name != "starGreat" && stickerAniData.name != "starSuper" )
@@ -825,6 +825,12 @@ public class StickerScene : SceneClass
 			}
 			
 			_level = level;
+			minigameButtonBg.enabled = true;
+			UITexture buttonTexture = minigameButtonBg.GetComponent<UITexture>();
+			if (buttonTexture != null)
+			{
+				buttonTexture.enabled = false;
+			}
 			
 			switch (_level)
 			{
@@ -844,8 +850,9 @@ public class StickerScene : SceneClass
 					uITexture.depth = minigameButtonBg.depth;
 					uITexture.width = minigameButtonBg.width;
 					uITexture.height = minigameButtonBg.height;
+					uITexture.enabled = true;
 
-					Destroy(minigameButtonBg);
+					minigameButtonBg.enabled = false;
 
 					break;
 				case LEVEL.Garden :
@@ -960,7 +967,7 @@ public class StickerScene : SceneClass
 		
 		if (_placeStickers == null)
 		{
-			_placeStickers = new List<PlaceSticker>(GetComponentsInChildren<PlaceSticker>());
+			_placeStickers = new List<PlaceSticker>(GetComponentsInChildren<PlaceSticker>(true));
 		}
 		else
 		{

@@ -47,6 +47,7 @@ public class StickerTutorialController : MonoBehaviour
 		pinch.loop = false;
 		pinch.enabled = false;
 		pinch.gameObject.SetActive(false);
+		_finger.gameObject.SetActive(false);
 		_isRunTutorial = false;
 		_uiFullScreenSkip.isReady = false;
 		stickerBar.ResetChangeFrame();
@@ -223,7 +224,7 @@ public class StickerTutorialController : MonoBehaviour
 			AudioManager.StopSoundOfType(SoundType.VO);
 			AudioManager.Play("StickerPages/GBW_ST_07",SoundType.VO);
 			#endregion
-			int random = Mathf.FloorToInt((Random.value * num));
+			int random = Random.Range(0, num);
 			StickerAnimation stickerAnimation = ListAnimationData.Instance.Data(Constants.CURRENT_LEVEL, random);
 
 			Vector3 localPosition = stickerAnimation.transform.localPosition;

@@ -207,7 +207,9 @@ public class StickerStore : MonoBehaviour {
     }
 
 	private void UpdateNextStickerLevel () {
-		onUpdateStore (Constants.CurrentUserData ().level);
+		if (onUpdateStore != null) {
+			onUpdateStore (Constants.CurrentUserData ().level);
+		}
     }
 
     public void ShowHideStar () {

@@ -226,6 +226,8 @@ public class PlaceSticker : MonoBehaviour, System.IComparable<PlaceSticker>
 						Destroy(_sticker);
 						_stickerScene.EnableStickerInScene();
 						_sticker = null;
+						_uiDragScrollView.enabled = true;
+						mouseOrTouch = null;
 						AudioManager.Play("StickerPages/ClearScreenCrumple_SFX_01", SoundType.SFX);
 						return;
 					}

@@ -9,6 +9,7 @@ public class DepthAdjustment : MonoBehaviour
 	private SkeletonAnimation _skeletonAnimation;
 	private Renderer _renderer;
 	private int _defaultQueue = 3000;
+	private Material _material;
 
 	public void Initialize()
 	{
@@ -21,13 +22,21 @@ public class DepthAdjustment : MonoBehaviour
 		_renderer = GetComponent<Renderer>();
 		if (_renderer != null && _renderer.sharedMaterial != null)
 		{
-			_renderer.sharedMaterial = new Material(_renderer.sharedMaterial);
+			Destroy(_material);
+			_material = new Material(_renderer.sharedMaterial);
+			_renderer.sharedMaterial = _material;
 			_defaultQueue = _renderer.sharedMaterial.renderQueue;
 		}
 	}
 
+	void OnDestroy()
+	{
+		Destroy(_material);
+	}
+
 	public void SetDefaultQueue(int queue)
 	{
+		if (_renderer == null) Initialize();
 		_defaultQueue = queue;
 		ResetRenderQueue();
 	}

@@ -652,13 +652,13 @@ public class StickerAnimation : MonoBehaviour, System.IComparable<StickerAnimati
 
 	private void SetCollider()
 	{
-		_boxCollider = gameObject.AddComponent<BoxCollider>();
+		_boxCollider = GetComponent<BoxCollider>();
 		_boxCollider.isTrigger = true;
 
-		Vector3 center = _boxCollider.center;
+		Vector3 center = _mesh.bounds.center;
 		center.z = 0.0f;
 
-		Vector3 size = _boxCollider.size;
+		Vector3 size = _mesh.bounds.size;
 		size.z = 2.0f;
 
 		if (_skeletonAnimation == null)
