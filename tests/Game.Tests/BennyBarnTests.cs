@@ -58,6 +58,14 @@ public class BennyBarnTests
 	}
 
 	[Fact]
+	public void APigletTappedWhileTheExitPopupIsOpenStandsUpWithItsWordAfterNo()
+	{
+		string output = PlayerRun.Run(FirstVisit + "key escape\nwait 2\nclick Piglet1\nwait 2\nclick NoButton\nwait 5\nshow");
+		string piglet = LastShow(output).Substring(LastShow(output).IndexOf("Piglet1"));
+		Assert.Contains("label=\"TEN\"", piglet.Substring(0, piglet.IndexOf("Piglet2")));
+	}
+
+	[Fact]
 	public void EverySecondRoundGivesStarsAndTheLevelGoesUpAndIsSaved()
 	{
 		string data = PlayerRun.NewDataDir();

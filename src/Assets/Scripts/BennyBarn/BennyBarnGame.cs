@@ -757,6 +757,7 @@ namespace BennyBarn
 			gameState = GameState.OFF;
 			
 			StopAllCoroutines();
+			UIFullScreenSkip.onTouchScreen -= SkipTutorial;
 			
 			// Save details
 			SaveLevel();
@@ -1221,7 +1222,7 @@ namespace BennyBarn
 			{
 				gameState = GameState.PLAY_ROLL;
 				
-				StartCoroutine(TimeoutRepeat());
+				StartCoroutine("TimeoutRepeat");
 				
 				foreach (Piggy s in mudPiggies)
 				{
@@ -1254,10 +1255,16 @@ namespace BennyBarn
 						}
 					}
 					
-					StartCoroutine(TimeoutRepeat());
+					StartCoroutine("TimeoutRepeat");
 					
 					playerIdle = true;
 				}
+			}
+			
+			if (whatToPlay == "TIMEOUT_RESET")
+			{
+				StopCoroutine("TimeoutReset");
+				StartCoroutine("TimeoutReset");
 			}
 			
 			if (whatToPlay == "GAME_START")		// called when player touches or drags any pig. Game starts after this
@@ -1289,12 +1296,14 @@ namespace BennyBarn
 		        List<Piggy> shuffledPigs = new List<Piggy>();
 		        List<Piggy> shuffledMammaPigs = new List<Piggy>();
 		        
+		        index1 = 0;
 		        foreach (int i in indexList)
 		        {
 		            if (i != -1) // not a distractor
 		            {
 						shuffledPigs.AddRange(mudPiggies.GetRange(index1, mudPigsCountBreakUp[i]));
 						shuffledMammaPigs.Add(mammaPiggies[i]);
+						index1 = index1 + mudPigsCountBreakUp[i];
 		            }
 		            else // it is a distractor piggy
 		            {

@@ -120,7 +120,7 @@ namespace BennyBarn
 		{
 			if (player != null)
 			{
-				player.Pause();
+				player.enabled = false;
 			}
 			spriteAnimationFPS = spriteAnimation.framesPerSecond;
 			spriteAnimation.framesPerSecond = 0;
@@ -130,7 +130,7 @@ namespace BennyBarn
 		{
 			if (player != null)
 			{
-				player.Pause();
+				player.enabled = true;
 			}
 			spriteAnimation.framesPerSecond = spriteAnimationFPS;
 		}

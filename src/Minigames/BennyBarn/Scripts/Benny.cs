@@ -238,7 +238,7 @@ public class Benny : MonoBehaviour {
 			AudioManager.Enqueue ("GBW_WH_186" + (Utilities.RandomBool() ? "_ALT" : Utilities.RandomBool() ? string.Empty : "_ALT2"), SoundType.VO, 1.0f, new OnDonePlaying (this.EndGamePayoff));
 			
 		} else if (whatToPlay == "TYPE6") { 
-			AudioManager.Enqueue ("GBW_WH_187" + (Utilities.RandomBool() ? "_ALT" : string.Empty), SoundType.VO);
+			AudioManager.Enqueue ("GBW_WH_187" + (Utilities.RandomBool() ? "_ALT" : string.Empty), SoundType.VO, 1.0f, new OnDonePlaying (this.EndGamePayoff));
 			
 		} else if (whatToPlay == "TYPE7") {
 			AudioManager.Enqueue ("GBW_WH_188", SoundType.VO, 1.0f, new OnDonePlaying (this.EndGamePayoff));
