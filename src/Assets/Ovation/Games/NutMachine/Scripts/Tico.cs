@@ -195,7 +195,7 @@ namespace NutMachine
 				skeletonAnimation.state.SetAnimation(0, animationDictionary[Animation.WALK], true);
 			}
 			else if(whatToDo == "RIGHT") {
-				transform.localScale = new Vector3(-1, 1);
+				transform.localScale = new Vector3(-1, 1, 1);
 				skeletonAnimation.state.SetAnimation(0, animationDictionary[Animation.WALK], true);
 			}
 			else {

@@ -42,7 +42,7 @@ namespace NutMachine
             
                 int oldSpotSave = -1;
                 for (int i = fixedToolCount; i > 0; i--) {
-                    int randomSpot = UnityEngine.Random.Range(oldSpotSave + 1, toolCount - (i - 1) - (oldSpotSave + 1));
+                    int randomSpot = UnityEngine.Random.Range(oldSpotSave + 1, toolCount - (i - 1));
                     toReturn[randomSpot] = GadgetType.FREE;
                     oldSpotSave = randomSpot;
                 }

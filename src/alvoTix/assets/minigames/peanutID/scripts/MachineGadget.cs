@@ -71,6 +71,7 @@ namespace NutMachine
         {
             //9/5/13 - Adding this to clean up, make sure we don't reinitialize a MachineGadget
             this.OnDestroy();
+            this.OnDisable();
 
             machineGrid = grid;
             machineGrid.onReposition += ApplyOffset;

@@ -1725,6 +1725,7 @@ namespace NutMachine {
 
 		private void ResetScrollConfiguration(String whatToDo) {
 			StopCoroutine("ScrollViewRoutine");
+			CancelInvoke("ScrollView");
 
 			// Reset the configuration back to default first
 			currScrollConfiguration["DELAY"] = 0f;

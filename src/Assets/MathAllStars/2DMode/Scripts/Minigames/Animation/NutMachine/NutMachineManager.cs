@@ -90,6 +90,7 @@ namespace NutMachine {
 				MinigameManager.Instance.ShowDoneButton();
 			} else {
 				Debug.Log("FAILED - WRONG HEIGHT SOMEWHERE");
+				numWrongAnswers++;
 			}
 		}
 		
@@ -181,8 +182,8 @@ namespace NutMachine {
 					int j = 0;
 					do {
 						i = UnityEngine.Random.Range(0,gadgetHH_names.Count);
+						j = 0;
 						if (gadgetNamesToolbox.Contains(gadgetHH_names[i])){
-							j = 0;
 							for (int k=0; k<gadgetNamesToolbox.Count; ++k){
 								if (gadgetNamesToolbox[k] == gadgetHH_names[i])
 									j += 1;
@@ -196,8 +197,8 @@ namespace NutMachine {
 					int j = 0;
 					do {
 						i = UnityEngine.Random.Range(0,gadgetHL_names.Count);
+						j = 0;
 						if (gadgetNamesToolbox.Contains(gadgetHL_names[i])){
-							j = 0;
 							for (int k=0; k<gadgetNamesToolbox.Count; ++k){
 								if (gadgetNamesToolbox[k] == gadgetHL_names[i])
 									j += 1;
@@ -211,8 +212,8 @@ namespace NutMachine {
 					int j = 0;
 					do {
 						i = UnityEngine.Random.Range(0,gadgetLH_names.Count);
+						j = 0;
 						if (gadgetNamesToolbox.Contains(gadgetLH_names[i])){
-							j = 0;
 							for (int k=0; k<gadgetNamesToolbox.Count; ++k){
 								if (gadgetNamesToolbox[k] == gadgetLH_names[i])
 									j += 1;
@@ -226,8 +227,8 @@ namespace NutMachine {
 					int j = 0;
 					do {
 						i = UnityEngine.Random.Range(0,gadgetLL_names.Count);
+						j = 0;
 						if (gadgetNamesToolbox.Contains(gadgetLL_names[i])){
-							j = 0;
 							for (int k=0; k<gadgetNamesToolbox.Count; ++k){
 								if (gadgetNamesToolbox[k] == gadgetLL_names[i])
 									j += 1;
