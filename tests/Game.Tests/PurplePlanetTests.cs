@@ -44,6 +44,8 @@ public class PurplePlanetTests
 		int miss1 = level1.IndexOf("[sound] GBW_PP_05"), miss2 = level1.IndexOf("[sound] GBW_PP_06"), answer = level1.IndexOf("[sound] Pritevio_ExtraLines_");
 		int landed = level1.IndexOf("[sound] PP_Rock_Lands_in_Hole_0");
 		Assert.True(miss1 > 0 && miss2 > miss1 && answer > miss2 && landed > answer, level1);
+		// only the paddle to turn left is wrong (the straight one stands right): the line for one paddle
+		Assert.Contains("[sound] Pritevio_ExtraLines_4", level1);
 		Assert.Contains("[sound] PP_SpaceFriend_ShootsOut_01", level1.Substring(landed));
 		Assert.Contains("[sound] GBW_PP_18", level1.Substring(landed));
 	}
@@ -121,6 +123,20 @@ public class PurplePlanetTests
 	}
 
 	[Fact]
+	public void TheAnswerRunsAgainOnALaterLevelWithAShorterPath()
+	{
+		string data = PlayerRun.NewDataDir();
+		PlayerRun.Run(NewProfile + Load + "wait 3", data);
+		// level 20's answer runs along its long path until the ball is dropped again; then level 1's three misses show its shorter one
+		SaveAtLevel(data, 20);
+		const string Misses = Drop + "wait 8\n" + Drop + "wait 8\n" + Drop + "wait 8\n";
+		string output = PlayerRun.Run(ToProfile + Load + "wait 10\n" + Misses + "wait 1.45\ndrag " + Lever + " 368 543\ndrag " + Lever + "#2 682 352\ndrag " + Lever + "#3 882 234\n"
+			+ Drop + "wait 12\nclick DoneButton\nwait 8\n" + Misses, data);
+		Assert.Equal(2, Count(output, "[sound] Pritevio_ExtraLines_"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
 	public void SpaceFriendsCanBeDraggedAndFlungAndBounce()
 	{
 		string output = PlayerRun.Run(NewProfile + Tutorial + Solve("428 328") + "drag SpaceMonster(Clone)/Skeleton 640 700\nwait 2");
@@ -130,5 +146,23 @@ public class PurplePlanetTests
 			if (flung.IndexOf("[sound] " + s) > 0) voice = flung.IndexOf("[sound] " + s);
 		Assert.True(voice > 0, flung);
 		Assert.Contains("[sound] PP_SpaceFriend_Bounce_01", flung.Substring(voice));
+	}
+
+	[Fact]
+	public void WithSixFriendsInSpaceTheThreeOldestMakeRoomForTheNext()
+	{
+		string data = PlayerRun.NewDataDir();
+		PlayerRun.Run(NewProfile + Load + "wait 3", data);
+		SaveAtLevel(data, 1);
+		const string Done = "click DoneButton\nwait 8\n";
+		const string PlayAgain = "click DoneButton\nwait 12\nclick Star1\nclick Star2\nclick Star3\nwait 6\nclick PlayAgainButton\nwait 8\n";
+		// levels 1 to 3, three stars and Play again, then levels 4 to 6, three stars and Play again
+		string output = PlayerRun.Run(ToProfile + Load + "wait 10\n" + Solve("428 328") + Done + Solve("467 485") + Done + Solve("475 574") + PlayAgain
+			+ Solve("452 503") + Done + "drag " + Lever + " 478 380\ndrag " + Lever + "#2 688 393\ndrag " + Lever + "#3 923 197\n" + Drop + "wait 9\n" + Done
+			+ "drag " + Lever + " 524 316\ndrag " + Lever + "#2 925 492\n" + Drop + "wait 9\nshow\n" + PlayAgain + "show", data);
+		string six = output.Substring(output.IndexOf("[show]\n"), output.LastIndexOf("[show]\n") - output.IndexOf("[show]\n"));
+		Assert.Equal(6, Count(six, "SpaceMonster(Clone)"));
+		// level 7 starts: the three oldest are let go, a new one waits for its launch
+		Assert.Equal(4, Count(LastShow(output), "SpaceMonster(Clone)"));
 	}
 }

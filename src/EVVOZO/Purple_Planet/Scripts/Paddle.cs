@@ -34,9 +34,9 @@ namespace PurplePlanet
 		public void SnapToCorrect (bool invisibly)
 		{
 			//adjust the bat
-			this.currentRotation = this.hintRotation;
+			this.currentRotation = this.hintRotation - this.flippedOffset;
 			Vector3 temp = base.transform.localRotation.eulerAngles;
-			temp.z = this.currentRotation + this.flippedOffset;
+			temp.z = this.currentRotation;
 			if (invisibly) {
 				this.collision.rotation = Quaternion.Euler (temp);
 			} else {
@@ -47,9 +47,9 @@ namespace PurplePlanet
 		
 		public void Reset ()
 		{
-			this.currentRotation = 270f;
+			this.currentRotation = 270f - this.flippedOffset;
 			Vector3 temp = base.transform.localRotation.eulerAngles;
-			temp.z = this.currentRotation + this.flippedOffset;
+			temp.z = this.currentRotation;
 			base.transform.parent.rotation = Quaternion.Euler (temp);
 			this.collision.rotation = Quaternion.Euler (temp);
 		}

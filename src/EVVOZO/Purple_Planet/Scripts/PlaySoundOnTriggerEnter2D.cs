@@ -14,7 +14,7 @@ namespace PurplePlanet{
 		void OnTriggerEnter2D(Collider2D other){
 			if(other.name.Contains(collisionTargetName)){
 				AudioManager.Play(this.soundName, SoundType.SFX, 1,null,false);
-				Destroy(this.collider);//removes the trigger
+				Destroy(this.GetComponent<Collider2D>());//removes the trigger
 			}
 		}
 	}

@@ -125,6 +125,7 @@ namespace PurplePlanet
                 Destroy(pathDot);
             }
             perfectPath.Clear();
+            clearPathDots = false;
 
             foreach(Paddle paddle in levelPaddles)
             {
@@ -176,7 +177,7 @@ namespace PurplePlanet
                 }
             }
 
-			if (perfectPath.Count > 200) {
+			if (pathBall != null && perfectPath.Count > 200) {
 				PathFinished();
 			}
         }
@@ -878,6 +879,7 @@ namespace PurplePlanet
         {
             CancelInvoke("AnswerRun");
             numWrong = 0;
+            dotFlashIndex = 0;
             ballDropped = true;
 
             switch (NumLaunched)

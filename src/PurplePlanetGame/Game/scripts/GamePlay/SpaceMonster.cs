@@ -66,7 +66,7 @@ namespace PurplePlanet
 						for (int i = 0; i < dragMovesMax; i++)
 						{
 							newVelocity += monsterVel.Last();
-							monsterVel.Remove(monsterVel.Last());
+							monsterVel.RemoveAt(monsterVel.Count - 1);
 						}
 						
 						newVelocity /= dragMovesMax;

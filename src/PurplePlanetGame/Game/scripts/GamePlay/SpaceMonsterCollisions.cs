@@ -10,7 +10,7 @@ namespace PurplePlanet
 		private void OnCollisionEnter2D(Collision2D col)
 		{
 			// If the red space monster is not glancing off, put spin on the space monster.
-			if (col.relativeVelocity.x < 1.0f || col.relativeVelocity.y < 1.0f)
+			if (Mathf.Abs(col.relativeVelocity.x) < 1.0f || Mathf.Abs(col.relativeVelocity.y) < 1.0f)
 			{
 				var normal = (Vector3)col.contacts[0].normal;
 				

@@ -89,7 +89,7 @@ namespace PurplePlanet
 				// Remove the top monster
 				for (int i = 0; i < 3; i++)
 				{
-					NGUITools.Destroy(Instance.spaceMonsters.First());
+					NGUITools.Destroy(Instance.spaceMonsters[i]);
 				}
 			}
 			
