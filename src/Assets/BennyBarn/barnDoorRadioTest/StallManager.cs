@@ -53,7 +53,7 @@ namespace BennyBarn
 		public int GetStallForLocation( Vector2 location )
 		{
 			float stallHeight = 0;
-			stallHeight = (float)this.stallRect.height / this.noOfStalls;
+			stallHeight = this.stallRect.height / this.noOfStalls;
 			
 			location.y *= -1f;
 			
@@ -75,8 +75,7 @@ namespace BennyBarn
 			foreach ( List<Piggy> stall in this.stallObjects )
 			{
 				stall.Sort( ( x, y ) => { 
-					Vector3 p1p = x.transform.localPosition;
-					return -p1p.y.CompareTo( y.transform.localPosition.y );
+					return -x.transform.localPosition.y.CompareTo( y.transform.localPosition.y );
 				} );
 			}
 		}

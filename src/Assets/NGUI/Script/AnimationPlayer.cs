@@ -49,8 +49,7 @@ public class AnimationPlayer : MonoBehaviour {
 	public static AnimationPlayer New() {
 		GameObject animationPlayerContainer = new GameObject();	
 		animationPlayerContainer.name = "AnimationPlayer";				
-		AnimationPlayer animationPlayer = animationPlayerContainer.AddComponent<AnimationPlayer>();
-		return animationPlayer;
+		return animationPlayerContainer.AddComponent<AnimationPlayer>();
 	}
 	
 	public void LoadPlist(string filePath) {
@@ -180,7 +179,7 @@ public class AnimationPlayer : MonoBehaviour {
 					currentItem.alpha = (float)((double)frameAction["setAlpha"]);
 				}
 				else if (frameAction["setAlpha"].GetType().Equals(typeof(System.Int32))) {
-					currentItem.alpha = (float)((int)frameAction["setAlpha"]);
+					currentItem.alpha = (int)frameAction["setAlpha"];
 				}
 			}
 			
@@ -263,7 +262,7 @@ public class AnimationPlayer : MonoBehaviour {
 			nextFrameTimer += Time.deltaTime;
 			
 			// If the time elapsed is greater than the next frame is ready to go
-			if (nextFrameTimer >= (1.0f / (float)frameRate)) {
+			if (nextFrameTimer >= (1.0f / frameRate)) {
 				// Reset timer.
 				nextFrameTimer = 0;
 				
@@ -277,7 +276,7 @@ public class AnimationPlayer : MonoBehaviour {
 				}
 
 				// If we've passed the last frame, then we should stop playback.
-				if (currentFrame >= (int)frameActions.Count) {
+				if (currentFrame >= frameActions.Count) {
 					Stop ();
 
 				}
