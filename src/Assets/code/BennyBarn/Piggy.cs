@@ -321,9 +321,9 @@ namespace BennyBarn
 			wordLabel.color = highlight ? highlightColor : textColor;
 		}
 
-		public void StopAllAnimationsAndPreventCallback(bool check)
+		public void StopAllAnimationsAndPreventCallback(bool preventCallback)
 		{
-			if (check)
+			if (preventCallback)
 			{
 				currentAnimationName = "STOP_" + currentAnimationName;
 			}
