@@ -1027,11 +1027,11 @@ namespace BennyBarn
 			
 			for (int m = 0; m < noOfMudPigs - 1; m++)
 			{
-			    int b = 0;
+			    int stall = 0;
 			    if (m < 3) 
-			        b = 0;
+			        stall = 0;
 			    else 
-			        b = 1;
+			        stall = 1;
 			    
 			    if (m == 0 || m == 3)
 			    {
@@ -1045,17 +1045,17 @@ namespace BennyBarn
 			        if (m == 0)
 			        {
 			            yield return new WaitForSeconds(0.0f);
-			            mammaPiggies[b].Highlight();
+			            mammaPiggies[stall].Highlight();
 			        }
 			        else 
 			        {
 			            yield return new WaitForSeconds(0f);
-			            mammaPiggies[b].Highlight();
+			            mammaPiggies[stall].Highlight();
 			        }
 	
 			        yield return new WaitForSeconds(2f);
 					
-			        mammaPiggies[b].DeHighlight();
+			        mammaPiggies[stall].DeHighlight();
 			        
 			        if (m == 3)
 			            yield return new WaitForSeconds(0.5f);
@@ -1148,11 +1148,11 @@ namespace BennyBarn
 				    fences[a].depth = a * 50;
 				}
 				
-				mudPiggies[i].SetRenderOrder(i * 3 + b * 50 + 1);
+				mudPiggies[i].SetRenderOrder(i * 3 + stall * 50 + 1);
 				mudPiggies[i].CorrectAnswer();// Depth appropriately
 				
-				mammaPiggies[b].SetRenderOrder(48 + b * 50);
-				mammaPiggies[b].CorrectAnswer();
+				mammaPiggies[stall].SetRenderOrder(48 + stall * 50);
+				mammaPiggies[stall].CorrectAnswer();
 
 				// Animating the hand
 				if (m < 4)
@@ -1188,14 +1188,14 @@ namespace BennyBarn
 				endPosition = new Vector2(UIRoot.GetPixelSizeAdjustment(uiRoot.gameObject) * Screen.width, uiRoot.manualHeight * -2);
 			}
 			
-			Dictionary<string, object> moveObjectInformation0 = new Dictionary<string, object>();
-			moveObjectInformation0["arrayOfPointsToMoveTo"] = new List<Vector2>(){beginPosition, endPosition};
-			moveObjectInformation0["createSmoothPath"] = true;
-			moveObjectInformation0["totalDuration"] = 3.00f;
-			moveObjectInformation0["objectToMove"] = mudPiggies[1].transform;
-			moveObjectInformation0["hideOnCompletion"] = "FALSE";
+			Dictionary<string, object> moveObjectInformation = new Dictionary<string, object>();
+			moveObjectInformation["arrayOfPointsToMoveTo"] = new List<Vector2>(){beginPosition, endPosition};
+			moveObjectInformation["createSmoothPath"] = true;
+			moveObjectInformation["totalDuration"] = 3.00f;
+			moveObjectInformation["objectToMove"] = mudPiggies[1].transform;
+			moveObjectInformation["hideOnCompletion"] = "FALSE";
 
-			MoveObject(moveObjectInformation0);
+			MoveObject(moveObjectInformation);
 			
 			yield return new WaitForSeconds(3.00f);
 			
@@ -1346,13 +1346,13 @@ namespace BennyBarn
 				    fences[i].depth = i * 50;
 				}
 				
-		        int b = 0;
+		        int stall = 0;
 				for (int i = 0; i < mudPiggies.Count; i++)
 				{
 				    if (i % 3 == 0 && i != 0) 
-				        b = b + 1;
+				        stall = stall + 1;
 				    
-				    mudPiggies[i].SetRenderOrder(i * 3 + b * 50 + 1); // Depth appropriately
+				    mudPiggies[i].SetRenderOrder(i * 3 + stall * 50 + 1); // Depth appropriately
 				    mudPiggies[i].CorrectAnswer();
 				}
 				
@@ -1528,16 +1528,16 @@ namespace BennyBarn
                	numOfRounds++;
                	
                 // ********* Calculate Stars ********* //
-                float success_percent = ((float)numWrongAnswers / (float)(numWrongAnswers + noOfMudPigs));
-                float success_score = (score_last_session + success_percent) / 2;
+                float error_percent = ((float)numWrongAnswers / (float)(numWrongAnswers + noOfMudPigs));
+                float error_score = (score_last_session + error_percent) / 2;
                 score_lastbutone_session = score_last_session;
-                score_last_session = success_percent;
+                score_last_session = error_percent;
                 
                 if (numOfRounds % 2 == 0)	// every even round will give stars
                 {
-	                if (success_score < 0.1f)
+	                if (error_score < 0.1f)
 	                    starsEarned = 3;
-	                else if (success_score < 0.3f)
+	                else if (error_score < 0.3f)
 	                    starsEarned = 2;
 	                else
 	                    starsEarned = 1;
@@ -1545,10 +1545,10 @@ namespace BennyBarn
 	                MinigameManager.Instance.EarnStar(starsEarned);
 	                starsEarned = 0;
 	                
-					// ********* Out of 1.0f, what is the Success Score. Level Up, Level Down, or Level Stay ********* //
-	                if (success_score < 0.5f)
+					// ********* Out of 1.0f, what is the Error Score. Level Up, Level Down, or Level Stay ********* //
+	                if (error_score < 0.5f)
 	                    gameLevel = Mathf.Min(gameLevel + 1, 6);
-	                else if (success_score > 0.8f)
+	                else if (error_score > 0.8f)
 	                    gameLevel = Mathf.Max(gameLevel - 1, 1);
 	                
             		gameState = GameState.OFF;
@@ -1680,16 +1680,16 @@ namespace BennyBarn
                	numOfRounds++;
                	
                 // ********* Calculate Stars ********* //
-                float success_percent = ((float)numWrongAnswers / (float)(numWrongAnswers + noOfMudPigs));
-                float success_score = (score_last_session + success_percent) / 2;
+                float error_percent = ((float)numWrongAnswers / (float)(numWrongAnswers + noOfMudPigs));
+                float error_score = (score_last_session + error_percent) / 2;
                 score_lastbutone_session = score_last_session;
-                score_last_session = success_percent;
+                score_last_session = error_percent;
                 
                 if (numOfRounds % 2 == 0)	// every even round will give stars
                 {
-	                if (success_score < 0.1f)
+	                if (error_score < 0.1f)
 	                    starsEarned = 3;
-	                else if (success_score < 0.3f)
+	                else if (error_score < 0.3f)
 	                    starsEarned = 2;
 	                else
 	                    starsEarned = 1;
@@ -1697,10 +1697,10 @@ namespace BennyBarn
 	                MinigameManager.Instance.EarnStar(starsEarned);
 	                starsEarned = 0;
 	                
-					// ********* Out of 1.0f, what is the Success Score. Level Up, Level Down, or Level Stay ********* //
-                	if (success_score < 0.5f)
+					// ********* Out of 1.0f, what is the Error Score. Level Up, Level Down, or Level Stay ********* //
+                	if (error_score < 0.5f)
                 	    gameLevel = Mathf.Min(gameLevel + 1, 6);
-                	else if (success_score > 0.8f)
+                	else if (error_score > 0.8f)
                 	    gameLevel = Mathf.Max(gameLevel - 1, 1);
 	                
             		gameState = GameState.OFF;
@@ -1726,17 +1726,17 @@ namespace BennyBarn
 		}
 
 		// Moving an object
-		private void MoveObject(Dictionary<string, object> dictionay)
+		private void MoveObject(Dictionary<string, object> dictionary)
 		{
-			StartCoroutine(MoveObjectRoutine(dictionay));
+			StartCoroutine(MoveObjectRoutine(dictionary));
 		}
 		
 		// Animate an UISprite/UITexture through a list of points
-		private IEnumerator MoveObjectRoutine(Dictionary<string, object> dictionay)
+		private IEnumerator MoveObjectRoutine(Dictionary<string, object> dictionary)
 		{
-			List<Vector2> arrayOfPointsToMoveTo = (List<Vector2>)dictionay["arrayOfPointsToMoveTo"];
-			float totalDuration = (float)dictionay["totalDuration"];
-			Transform objectToMove = (Transform)dictionay["objectToMove"];	// can be an UISprite/UITexture
+			List<Vector2> arrayOfPointsToMoveTo = (List<Vector2>)dictionary["arrayOfPointsToMoveTo"];
+			float totalDuration = (float)dictionary["totalDuration"];
+			Transform objectToMove = (Transform)dictionary["objectToMove"];	// can be an UISprite/UITexture
 			
             if (objectToMove == theHandThatIs.transform)
             {
@@ -1763,7 +1763,7 @@ namespace BennyBarn
 			
             if (objectToMove == theHandThatIs.transform)
             {
-            	string hideOnCompletion = (string)dictionay["hideOnCompletion"];
+            	string hideOnCompletion = (string)dictionary["hideOnCompletion"];
             	
             	if (hideOnCompletion == "TRUE")
 	            	theHandThatIs.alpha = 0;
@@ -1778,9 +1778,9 @@ namespace BennyBarn
 		}
 		
 		// After an object is moved
-		private void AfterMoveObject(Dictionary<string, object> dictionay)
+		private void AfterMoveObject(Dictionary<string, object> dictionary)
 		{
-			Transform objectMoved = (Transform)dictionay["objectMoved"];	// can be an UISprite/UITexture
+			Transform objectMoved = (Transform)dictionary["objectMoved"];	// can be an UISprite/UITexture
 			
 			Piggy piggy = objectMoved.GetComponent<Piggy>();
 			
