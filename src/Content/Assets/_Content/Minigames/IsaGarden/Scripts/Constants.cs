@@ -1,6 +1,6 @@
 namespace IsaGarden
 {
-	// The voice lines of Isa's Garden: clip names under Audio/VO (numbering inferred; GBW_IG_70 is the new-garden line Isa says herself).
+	// The voice lines of Isa's Garden: clip names under Audio/VO (GBW_IG_70 is the new-garden line Isa says herself).
 	public static class Constants
 	{
 		public static string VO_GenericIntro = "GBW_IG_03";
