@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalbeDor;
 
 public class UIClosePopup : UIButtonReceiver {
     public UIPanel maskingPanel;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalbeDor;
 
 public class UIDeleteButton : UIButtonReceiver {
     protected override void OnClick() {

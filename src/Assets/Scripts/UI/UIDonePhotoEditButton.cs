@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TalbeDor;
 
 public class UIDonePhotoEditButton : UIButtonReceiver {
     public List<Camera> cameras;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TalbeDor;
 
 public class UIGalleryButton : UIButtonReceiver {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TalbeDor;
 
 public class UIMapButton : UIButtonReceiver {
     public bool isMiniGame = false;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TalbeDor;
 
 public class UIMinigameButton : UIButtonReceiver {
     private const float FLASH_TIME = 0.5f;
