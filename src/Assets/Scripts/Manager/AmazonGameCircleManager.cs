@@ -84,9 +84,9 @@ public class AmazonGameCircleManager : MonoBehaviour {
 		}
 		
 		if (_dataMap != null) {
-			AGSSyncableDeveloperString string1 = _dataMap.getDeveloperString(key);
-			if (string1 != null && string1.getValue() != null) {
-				return string1.getValue();
+			AGSSyncableDeveloperString syncableStr = _dataMap.getDeveloperString(key);
+			if (syncableStr != null && syncableStr.getValue() != null) {
+				return syncableStr.getValue();
 				
 			} else {
 				return string.Empty;
@@ -107,15 +107,15 @@ public class AmazonGameCircleManager : MonoBehaviour {
 		}
 		
 		if (_dataMap != null) {
-			AGSSyncableDeveloperString string1 = _dataMap.getDeveloperString(key);
-			if (string1 != null) {
+			AGSSyncableDeveloperString syncableStr = _dataMap.getDeveloperString(key);
+			if (syncableStr != null) {
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter ();
 				System.IO.MemoryStream ms = new System.IO.MemoryStream();
 				
 				bf.Serialize(ms, new UserData());
 							
 				string result = System.Convert.ToBase64String(ms.ToArray());
-				string1.setValue(result);
+				syncableStr.setValue(result);
 				AGSWhispersyncClient.Synchronize();
 			}
 			
@@ -132,9 +132,9 @@ public class AmazonGameCircleManager : MonoBehaviour {
 		}
 		
 		if (_dataMap != null) {
-			AGSSyncableDeveloperString string1 = _dataMap.getDeveloperString(key);
-			if (string1 != null) {
-				string1.setValue(serializeData);
+			AGSSyncableDeveloperString syncableStr = _dataMap.getDeveloperString(key);
+			if (syncableStr != null) {
+				syncableStr.setValue(serializeData);
 				AGSWhispersyncClient.Synchronize();
 			}
 			
