@@ -13,7 +13,7 @@ public class MiniGameEndTutorial : TutorialClass
 
 	string _starVO = STAR_VO + "3";
 	bool _isEndPopup;
-	int _button;
+	int _buttonIndex;
 
 	public void SetStarVO(int stars)
 	{
@@ -24,7 +24,7 @@ public class MiniGameEndTutorial : TutorialClass
 	public void SetEndPopup()
 	{
 		_isEndPopup = true;
-		_button = 0;
+		_buttonIndex = 0;
 	}
 
 	public override void DoInvoke()
@@ -35,12 +35,12 @@ public class MiniGameEndTutorial : TutorialClass
 			return;
 		}
 
-		if (_button == 0)
+		if (_buttonIndex == 0)
 		{
 			playAgainButton.waitTime = AudioManager.Play(END_VO, SoundType.VO);
 			playAgainButton.OnSelected();
 		}
-		else if (_button == 1)
+		else if (_buttonIndex == 1)
 		{
 			mapButton.OnSelected();
 		}
@@ -48,6 +48,6 @@ public class MiniGameEndTutorial : TutorialClass
 		{
 			backpackButton.OnSelected();
 		}
-		_button = (_button + 1) % 3;
+		_buttonIndex = (_buttonIndex + 1) % 3;
 	}
 }
