@@ -25,14 +25,14 @@ public class LevelDraggableContent : MonoBehaviour {
 	private LEVEL _currentLevelName;
 
 	public void EnableContent() {
-		for(int i = 0; i < (int)_levelContents.Length; i++) {
+		for(int i = 0; i < _levelContents.Length; i++) {
 			_levelContents[i].enabled = true;
 			_levelContents[i].SetClickable(true);
 		}
 	}
 
 	public void DisableContent() {
-		for(int i = 0; i < (int)_levelContents.Length; i++) {
+		for(int i = 0; i < _levelContents.Length; i++) {
 			_levelContents[i].enabled = false;
 			_levelContents[i].SetClickable(false);
 		}
@@ -42,7 +42,7 @@ public class LevelDraggableContent : MonoBehaviour {
 		LevelContent levelContent = _uiCenterOnChildCustom.centeredObject.GetComponent<LevelContent>();
 
 		if(levelContent.enabled) {
-			for(int i = 0; i < (int)_levelContents.Length; i++) {
+			for(int i = 0; i < _levelContents.Length; i++) {
 				if(_levelContents[i] == levelContent) {
 					if(SceneManager.Instance.isReady && SceneManager.Instance.isCompleted && SceneManager.Instance.currentScene != null && !levelContent.isPlayAnimation) {
 						levelContent.PlayLoopAnimation();
@@ -57,7 +57,7 @@ public class LevelDraggableContent : MonoBehaviour {
 	}
 
 	public void StartAnimationLoop() {
-		for(int i = 0; i < (int)_levelContents.Length; i++) {
+		for(int i = 0; i < _levelContents.Length; i++) {
 			if(_levelContents[i].levelName == _currentLevelName) {
 				_levelContents[i].PlayLoopAnimation();
 				break;
@@ -137,7 +137,7 @@ public class LevelDraggableContent : MonoBehaviour {
 	
 	//call at frame before the first update is called
 	void Start() {
-		for(int i = 0; i < (int)_levelContents.Length; i++) {
+		for(int i = 0; i < _levelContents.Length; i++) {
 			Vector3 localPosition = Vector3.zero;
 			Vector3 localScale = Vector3.one;
 
@@ -177,7 +177,7 @@ public class LevelDraggableContent : MonoBehaviour {
 		_minLocalScale = new Vector3(MIN_SCALE, MIN_SCALE, 1.0f);
 		_scaleChange = MIN_SCALE;
 		_limitLeft = -VIEWPORT_LIMIT;
-		_limitRight = MAX_SCALE;
+		_limitRight = 1.0f + VIEWPORT_LIMIT;
 	}
 	
 	//call every frame
@@ -207,7 +207,7 @@ public class LevelDraggableContent : MonoBehaviour {
 			_leftIndex = GetNextIndex(_leftIndex);
 		}
 		
-		for(int i = 0; i < (int)_levelContents.Length; i++) {
+		for(int i = 0; i < _levelContents.Length; i++) {
 			Vector3	itemPosition = _levelContents[i].transform.position;
 			Vector3 itemPositionViewpoint = _uiCamera.WorldToViewportPoint(itemPosition);
 
