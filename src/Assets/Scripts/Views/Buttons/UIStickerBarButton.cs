@@ -108,7 +108,7 @@ public class UIStickerBarButton : UIButtonReceiver {
 			pos.y = START_Y;
 		} else {
 			AudioManager.Play("StickerPages/TraySlide-UP_SFX_01", SoundType.SFX);
-			arrow.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+			arrow.transform.eulerAngles = new Vector3(0f, 0f, END_Z_ANGLE);
 			pos.y = END_Y;
 		}
 

@@ -111,8 +111,8 @@ public class CreditPopup : PopupClass
 				float newHeight = Mathf.Abs(startY) + 200;
 
 				BoxCollider boxCollider = container.AddComponent<BoxCollider>();
-				boxCollider.center = new Vector3(0, -newHeight*0.5f + 210, 0);
-				boxCollider.size = new Vector3(900, newHeight, 0);
+				boxCollider.center = new Vector3(0, -newHeight*0.5f + START_Y, 0);
+				boxCollider.size = new Vector3(FIXED_WIDTH, newHeight, 0);
 				container.AddComponent<UIDragScrollView>();
 			}
 		}
