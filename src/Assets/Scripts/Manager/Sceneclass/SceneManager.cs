@@ -660,7 +660,6 @@ public class SceneManager : MonoBehaviour {
 				case GAME_SCENE.INTRO:
 				MinigameManager.Destroy();	
 				_isVideoReady = false;
-				int unlockedStickerCount = Constants.CurrentUserData().stickersUnlocked.Count;
 				Constants.CurrentUserData().isFirstTime = false;
 				SaveLoadData.SaveData();
 				
