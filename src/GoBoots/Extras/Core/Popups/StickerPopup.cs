@@ -264,8 +264,8 @@ public class StickerPopup : PopupClass {
     }
     #endregion
 
-    void StartMovingSticker(float endPosition) {
-        _stickerTween = TweenAlpha.Begin(_dragPanel.gameObject, 0.5f, endPosition);
+    void StartMovingSticker(float endAlpha) {
+        _stickerTween = TweenAlpha.Begin(_dragPanel.gameObject, 0.5f, endAlpha);
         EventDelegate.Add(_stickerTween.onFinished, OnStickerCompleted, true);
     }
     
