@@ -611,8 +611,7 @@ namespace NutMachine
 			}
 			List<List<GadgetType>> toolSets = GetAllToolSetsOfSize(size, configuration);
 			List<float> toolSetDifficulties = GetDifficultyArray(toolSets, configuration);
-			List<GadgetType> toReturn = PickToolSetOfApproximateDifficulty(difficulty, toolSets, toolSetDifficulties);
-			return toReturn;
+			return PickToolSetOfApproximateDifficulty(difficulty, toolSets, toolSetDifficulties);
 		}
     }
 }

@@ -640,7 +640,7 @@ namespace NutMachine {
 				int correctAnswer = -1;
 				int emptySlot = -1;
 				for (int i = 0; i < currMachineConfiguration.Count; i++) {
-					if ((int)currMachineConfiguration[i] == (int)GadgetConfiguration.GadgetType.NONE) {
+					if (currMachineConfiguration[i] == GadgetConfiguration.GadgetType.NONE) {
 						int toolIndex = GadgetConfiguration.GetIndexInToolset(currToolboxConfiguration, (int)GadgetConfiguration.MachineConfiguration.TRYAGAIN, currMachineConfiguration);
 						correctAnswer = toolIndex;
 						emptySlot = i;
@@ -746,7 +746,7 @@ namespace NutMachine {
 				int correctAnswer = -1;
 				int emptySlot = -1;
 				for (int i = 0; i < currMachineConfiguration.Count; i++) {
-					if ((int)currMachineConfiguration[i] == (int)GadgetConfiguration.GadgetType.NONE) {
+					if (currMachineConfiguration[i] == GadgetConfiguration.GadgetType.NONE) {
 						int toolIndex = GadgetConfiguration.GetIndexInToolset(currToolboxConfiguration, (int)GadgetConfiguration.MachineConfiguration.TRYAGAIN, currMachineConfiguration);
 						correctAnswer = toolIndex;
 						emptySlot = i;
@@ -1288,7 +1288,7 @@ namespace NutMachine {
 				numOfRounds ++;
 
 				// Update stars earned
-				float score_curr_session = (float)numWrongAnswers / (float)(numWrongAnswers + noOfToolsInMachine);
+				float score_curr_session = (float)numWrongAnswers / (numWrongAnswers + noOfToolsInMachine);
 				float average_score = (score_last_session + score_curr_session) / 2;
 
 				score_lastbutone_session = score_last_session;
@@ -1879,20 +1879,20 @@ namespace NutMachine {
 		}
 
 		private void SetGadgetNamesArray() {
-			List<GadgetConfiguration.GadgetType> pController = null;
+			List<GadgetConfiguration.GadgetType> patternArray = null;
 			List<GadgetConfiguration.GadgetType> tempMachineConfiguration = new List<GadgetConfiguration.GadgetType>();
 			List<GadgetConfiguration.GadgetType> tempToolSet = null;
 			while (tempToolSet == null) {
-				pController = GadgetConfiguration.RandomPatternArray(noOfToolsInMachine+1,noOfPrefixedSlots+1, true);
+				patternArray = GadgetConfiguration.RandomPatternArray(noOfToolsInMachine+1,noOfPrefixedSlots+1, true);
 
 				prefixedAnswerSlots.Clear();
-				for (int i = 0; i < pController.Count; i++) {
-					if (pController[i] == GadgetConfiguration.GadgetType.FREE) {
+				for (int i = 0; i < patternArray.Count; i++) {
+					if (patternArray[i] == GadgetConfiguration.GadgetType.FREE) {
 						prefixedAnswerSlots.Add(i);
 					}
 				}
 
-				tempMachineConfiguration = GadgetConfiguration.RandomPreFixedSlotConfigurationForPatternArray(pController, GadgetConfiguration.GadgetType.HH);
+				tempMachineConfiguration = GadgetConfiguration.RandomPreFixedSlotConfigurationForPatternArray(patternArray, GadgetConfiguration.GadgetType.HH);
 				tempToolSet = GadgetConfiguration.GetToolSet(noOfToolsInToolBox, difficulty, tempMachineConfiguration);
 			}
 
