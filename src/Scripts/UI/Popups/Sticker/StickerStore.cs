@@ -158,7 +158,7 @@ public class StickerStore : MonoBehaviour {
         TrackingManager.TrackUnlockedSticker (_stickerData.slot);
         if (Constants.dailyData.stickerName == _uiSprite.spriteName) {
             if (SceneManager.Instance.currentScene.type == SCENE.STICKER) {
-                (((SceneManager.Instance.currentScene) as StickerScene)).RemoveDailyStickerInScene (Constants.CURRENT_LEVEL);
+                (SceneManager.Instance.currentScene as StickerScene).RemoveDailyStickerInScene (Constants.CURRENT_LEVEL);
             }
             Constants.dailyData.PickupDailySticker ();
             SaveLoadData.SaveDailyData ();

@@ -59,7 +59,7 @@ public class StickerStoreLoader : MonoBehaviour {
             _imageLoaded = null;
         }
         if (Constants.CurrentUserData().level == (int)stickerLevel + 1) {
-            (((SceneManager.Instance.currentPopup) as PhotoViewPopup)).ShowSelectPhoto();
+            (SceneManager.Instance.currentPopup as PhotoViewPopup).ShowSelectPhoto();
             if (photoMaterial  != null) {
                 _imageLoaded = EtceteraAndroid.textureFromFileAtPath(imagePath);
                 

@@ -123,7 +123,7 @@ public class PlaceSticker : MonoBehaviour, System.IComparable<PlaceSticker>
 		_stickerAnimation.Initialize(_stickerName, _stickerScene);
 		
 		Vector3 position = _centerParent.transform.position + transform.position;
-		_sticker.transform.localPosition = ((Vector3)position) / _root.transform.localScale.x;
+		_sticker.transform.localPosition = position / _root.transform.localScale.x;
 		_sticker.renderer.enabled = false;
 	}
 
@@ -134,7 +134,7 @@ public class PlaceSticker : MonoBehaviour, System.IComparable<PlaceSticker>
 			if(_startPress != 0f && mouseOrTouch != null)
 			{
 				float diff = Time.time - _startPress;
-				Vector2 diffPos = (Vector2)mouseOrTouch.pos - _startPos;
+				Vector2 diffPos = mouseOrTouch.pos - _startPos;
 				
 				if(Mathf.Abs(diffPos.x) <= START_DRAG_DISTANCE && Mathf.Abs(diffPos.y) > START_DRAG_DISTANCE)
 				{
@@ -167,7 +167,7 @@ public class PlaceSticker : MonoBehaviour, System.IComparable<PlaceSticker>
 			if(_startPress != 0f && mouseOrTouch != null)
 			{
 				float diff = Time.time - _startPress;
-				Vector2 diffPos = (Vector2)mouseOrTouch.pos - _startPos;
+				Vector2 diffPos = mouseOrTouch.pos - _startPos;
 				
 				if(Mathf.Abs(diffPos.x) <= START_DRAG_DISTANCE && Mathf.Abs(diffPos.y) > START_DRAG_DISTANCE)
 				{

@@ -110,7 +110,7 @@ public class StickerAnimation : MonoBehaviour, System.IComparable<StickerAnimati
 			renderer.enabled = true;
 
 		if (_trashCan == null)
-			_trashCan = UnityEngine.GameObject.FindObjectOfType<UITrashCan>() as UITrashCan;
+			_trashCan = UnityEngine.GameObject.FindObjectOfType<UITrashCan>();
 	}
 
 	private void OnDisable()
@@ -296,7 +296,7 @@ public class StickerAnimation : MonoBehaviour, System.IComparable<StickerAnimati
 		_scaleGesture = GetComponent<ScaleGesture>();
 		_rotateGesture = GetComponent<RotateGesture>();
 
-		_trashCan = UnityEngine.GameObject.FindObjectOfType<UITrashCan>() as UITrashCan;
+		_trashCan = UnityEngine.GameObject.FindObjectOfType<UITrashCan>();
 
 		_isClicked = false;
 		_isItemOfTheDay = false;
@@ -372,7 +372,7 @@ public class StickerAnimation : MonoBehaviour, System.IComparable<StickerAnimati
 	{
 
 		if (_trashCan == null)
-			_trashCan = UnityEngine.GameObject.FindObjectOfType<UITrashCan>() as UITrashCan;
+			_trashCan = UnityEngine.GameObject.FindObjectOfType<UITrashCan>();
 
 		_tapGesture.enabled = true;
 		_panGesture.enabled = true;
