@@ -78,7 +78,7 @@ public class PinataView : MonoBehaviour
 		skeletonAnimation.state.Complete -= new System.EventHandler<Spine.CompleteArgs>(MoveOff);
 		CancelInvoke();
 		
-		pinataSpeed = container.height * END_LARGE_SCALE;
+		pinataSpeed = container.height * 0.75f;
 		moveOff = true;
 	}
 	
@@ -177,8 +177,8 @@ public class PinataView : MonoBehaviour
 		starTexture.alpha = 0f;
 		starTexture.transform.localScale = new Vector3(0.01f, 0.01f);
 		
-		TweenAlpha.Begin(starTexture.gameObject, END_LARGE_SCALE, 1f);
-		tweener = TweenScale.Begin(starTexture.gameObject, END_LARGE_SCALE, new Vector3(0.71428573f, 0.71428573f));
+		TweenAlpha.Begin(starTexture.gameObject, 0.75f, 1f);
+		tweener = TweenScale.Begin(starTexture.gameObject, 0.75f, new Vector3(0.71428573f, 0.71428573f));
 		
 		StartCoroutine("SendStar");
 	}
@@ -202,7 +202,7 @@ public class PinataView : MonoBehaviour
 		
 		_startRotation = true;
 		TweenPosition _tweenPosition = TweenPosition.Begin(starClone, TIME_TO_TARGET, Vector3.zero);
-		TweenScale.Begin(starClone, TIME_TO_TARGET, new Vector3(0.5f, 0.5f, 0.5f));
+		TweenScale.Begin(starClone, TIME_TO_TARGET, new Vector3(END_SCALE, END_SCALE, END_SCALE));
 		EventDelegate.Add(_tweenPosition.onFinished, OnFinishedPosition, true);
 	}
 	
@@ -211,7 +211,7 @@ public class PinataView : MonoBehaviour
 		_startRotation = false;
 		starClone.transform.localEulerAngles = Vector3.zero;
 		TweenAlpha _tweenAlpha = TweenAlpha.Begin(starClone, TIME_TO_DISAPPEAR, 0f);
-		TweenScale.Begin(starClone, TIME_TO_DISAPPEAR, new Vector3(0.75f, 0.75f, 0.75f));
+		TweenScale.Begin(starClone, TIME_TO_DISAPPEAR, new Vector3(END_LARGE_SCALE, END_LARGE_SCALE, END_LARGE_SCALE));
 		EventDelegate.Add(_tweenAlpha.onFinished, OnFinishedAlpha, true);
 	}
 	
