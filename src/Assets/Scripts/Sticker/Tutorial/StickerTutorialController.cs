@@ -214,8 +214,8 @@ public class StickerTutorialController : MonoBehaviour
 
 	public void ResizeStickerTutorial()
 	{
-		int num = ListAnimationData.Instance.Count(Constants.CURRENT_LEVEL);
-		if (num > 0)
+		int stickerCount = ListAnimationData.Instance.Count(Constants.CURRENT_LEVEL);
+		if (stickerCount > 0)
 		{
 			_uiFullScreenSkip.isReady = true;
 
@@ -224,7 +224,7 @@ public class StickerTutorialController : MonoBehaviour
 			AudioManager.StopSoundOfType(SoundType.VO);
 			AudioManager.Play("StickerPages/GBW_ST_07",SoundType.VO);
 			#endregion
-			int random = Random.Range(0, num);
+			int random = Random.Range(0, stickerCount);
 			StickerAnimation stickerAnimation = ListAnimationData.Instance.Data(Constants.CURRENT_LEVEL, random);
 
 			Vector3 localPosition = stickerAnimation.transform.localPosition;

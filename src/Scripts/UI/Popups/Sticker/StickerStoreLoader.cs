@@ -142,7 +142,7 @@ public class StickerStoreLoader : MonoBehaviour {
         yield return SceneManager.Instance.sync ();
     }
 
-    public bool isAlllocked () {
+    public bool isAllLocked () {
         for (int i = 0; i < _stickerStores.Count; i++) {
             if (_stickerStores [i].isUnlock) {
                 return false;

@@ -94,10 +94,10 @@ public class StickerAnimation : MonoBehaviour, System.IComparable<StickerAnimati
 	{
 		if (compare == null) { return 1; }
 
-		float xDis = ((float)Screen.width * 0.5f) - transform.localPosition.y;
-		float yDis = ((float)Screen.width * 0.5f) - compare.transform.localPosition.y;
+		float distance = (Screen.width * 0.5f) - transform.localPosition.y;
+		float compareDistance = (Screen.width * 0.5f) - compare.transform.localPosition.y;
 
-		return xDis.CompareTo(yDis);
+		return distance.CompareTo(compareDistance);
 	}
 
 	private void OnEnable()
