@@ -360,19 +360,19 @@ public class StickerScene : SceneClass
 
 				StickerAniData stickerAniData = loadedStickersData[loadedStickerKeys[i]];
 				
-				GameObject obj = null;
+				GameObject stickerObject = null;
 				if (stickerAniData.name != "starJunior" && stickerAniData.name != "starGreat" && stickerAniData.name != "starSuper" )
 				{
-					obj = Instantiate(stickerAnimationPrefab) as GameObject;
+					stickerObject = Instantiate(stickerAnimationPrefab) as GameObject;
 				}
 				else
 				{
-					obj = Instantiate(stickerAnimationStarPrefab) as GameObject;
+					stickerObject = Instantiate(stickerAnimationStarPrefab) as GameObject;
 				}
-				obj.name = stickerAniData.name;
-				SpineLevelManager.Instance.AddChildToLevel((LEVEL)stickerAniData.level, obj.transform);
+				stickerObject.name = stickerAniData.name;
+				SpineLevelManager.Instance.AddChildToLevel((LEVEL)stickerAniData.level, stickerObject.transform);
 				
-				StickerAnimation stickerAnimation = obj.GetComponent<StickerAnimation>();
+				StickerAnimation stickerAnimation = stickerObject.GetComponent<StickerAnimation>();
 				stickerAnimation.LoadSticker(stickerAniData, _root, this);
 			}
 		}
@@ -888,7 +888,7 @@ public class StickerScene : SceneClass
 		}
 		
 		// assign
-		PlaceSticker obj;
+		PlaceSticker placeSticker;
 
 		if (index >= 0)
 		{
@@ -900,10 +900,10 @@ public class StickerScene : SceneClass
 			}
 			
 			GameObject gO = NGUITools.AddChild(stickersGrid, stickerPrefab);
-			obj = gO.GetComponent<PlaceSticker>();
-			obj.index = index;
-			obj.isStar = false;
-			obj.stickerName = spriteName;
+			placeSticker = gO.GetComponent<PlaceSticker>();
+			placeSticker.index = index;
+			placeSticker.isStar = false;
+			placeSticker.stickerName = spriteName;
 			gO.name = orderStr + spriteName;
 			
 			
@@ -911,8 +911,8 @@ public class StickerScene : SceneClass
 			uiSprite.spriteName = spriteName;
 			uiSprite.depth = 20 + index;
 			
-			UIGridReverseSort uI = gO.transform.parent.GetComponent<UIGridReverseSort>();
-			uI.Reposition();
+			UIGridReverseSort grid = gO.transform.parent.GetComponent<UIGridReverseSort>();
+			grid.Reposition();
 
 			SkeletonDataAsset skeleton = Constants.GetSkeletonAssetByName(spriteName);
 			if (skeleton != null)
@@ -930,10 +930,10 @@ public class StickerScene : SceneClass
 			}
 			
 			GameObject gO = NGUITools.AddChild(stickersGrid, stickerStarPrefab);
-			obj = gO.GetComponent<PlaceSticker>();
-			obj.index = index;
-			obj.isStar = true;
-			obj.stickerName = spriteName;
+			placeSticker = gO.GetComponent<PlaceSticker>();
+			placeSticker.index = index;
+			placeSticker.isStar = true;
+			placeSticker.stickerName = spriteName;
 			gO.name = orderStr + spriteName;
 			
 			UITexture uiTexture = gO.GetComponent<UITexture>();
@@ -955,8 +955,8 @@ public class StickerScene : SceneClass
 			
 			uiTexture.depth = 20 + index;
 			
-			UIGridReverseSort uI = gO.transform.parent.GetComponent<UIGridReverseSort>();
-			uI.Reposition();
+			UIGridReverseSort grid = gO.transform.parent.GetComponent<UIGridReverseSort>();
+			grid.Reposition();
 		}
 		
 		if (SceneManager.Instance.currentScene != null && SceneManager.Instance.currentScene.type == SCENE.MAP)
@@ -971,7 +971,7 @@ public class StickerScene : SceneClass
 		}
 		else
 		{
-			_placeStickers.Add(obj);
+			_placeStickers.Add(placeSticker);
 		}
 
 		if (_placeStickers.Count > 1)
