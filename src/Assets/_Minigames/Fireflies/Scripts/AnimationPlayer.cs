@@ -52,7 +52,7 @@ namespace FireFlies
 				TextAsset plistFile =  Resources.Load( filePath ) as TextAsset;
 			
 				plistData = PlistCS.Plist.readPlistSource( plistFile.text ) as Dictionary<string, object>;
-				AnimationPlayer.LoadedAnimationData.Add( filePath, plistData as object );
+				AnimationPlayer.LoadedAnimationData.Add( filePath, plistData );
 				Resources.UnloadAsset( plistFile );
 			}
 			
@@ -135,7 +135,7 @@ namespace FireFlies
 				GameObject go = GameObject.Find( itemID );
 				if ( go != null )
 				{
-					item = go.GetComponent< UIWidget >() as UIWidget;
+					item = go.GetComponent< UIWidget >();
 					if ( item != null )
 					{
 						sceneObjects.Add( itemID, item );

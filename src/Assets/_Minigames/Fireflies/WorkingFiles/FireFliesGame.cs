@@ -300,7 +300,7 @@ public class FireFliesGame : MonoBehaviour
 	bool killTimeouts;
 	
 	public void Awake() {
-		ScreenWidth = (float)(UIRoot.GetPixelSizeAdjustment(uiRoot.gameObject) * (float)Screen.width);
+		ScreenWidth = UIRoot.GetPixelSizeAdjustment(uiRoot.gameObject) * Screen.width;
 		
 		IsTablet = false;
 		IsRD = Screen.width >= 1920 || !(Screen.height < 1920);
@@ -389,7 +389,7 @@ public class FireFliesGame : MonoBehaviour
 	public void PlayTutorial(){
 		Constants.CurrentUserData().firefliesData["tutorialPlayed"] = "true";
 		SaveLoadData.SaveData();
-		tutorialPlayer = gameObject.AddComponent<FireFliesTutorial>() as FireFliesTutorial;
+		tutorialPlayer = gameObject.AddComponent<FireFliesTutorial>();
 		tutorialPlayer.manager = this;
 		if(Constants.CurrentUserData().firefliesData.ContainsKey("tutorialSkippable") ? bool.Parse(Constants.CurrentUserData().firefliesData["tutorialSkippable"]) : false) {
 			UIFullScreenSkip.onTouchScreen += SkipTutorial;
