@@ -166,7 +166,7 @@ public class FireFliesGame : MonoBehaviour
 	int rightAnswers;
 	int wrongAnswers;
 	int wrongAnswersThisGame;
-	int totalbugs;
+	int totalPairs;
 	
 	float lanternSparkleTime;
 	int wrongAnswersThisLevel;
@@ -672,11 +672,11 @@ public class FireFliesGame : MonoBehaviour
 		List<Transform> availableLocations = new List<Transform>(bugLocations);
 		List<string[]> rolledLetters = new List<string[]>(LetterChoices);
 		
-		totalbugs = 6;
-		if(round == 1) totalbugs = 4;
+		totalPairs = 6;
+		if(round == 1) totalPairs = 4;
 
 		// Add two BuggaBugs sharing a random letter for each letter pair
-		for(int i = 0; i < totalbugs; i++) {
+		for(int i = 0; i < totalPairs; i++) {
 			string[] myLetterSet = rolledLetters.Random();
 			rolledLetters.Remove(myLetterSet);
 
@@ -950,8 +950,8 @@ public class FireFliesGame : MonoBehaviour
 			}
 			
 			RightAnswer();
-			leftLanternOn.alpha = 1.0f - (float) bugs.Count / ((float)totalbugs * 2);
-			rightLanternOn.alpha = 1.0f - (float) bugs.Count / ((float)totalbugs * 2);
+			leftLanternOn.alpha = 1.0f - (float) bugs.Count / ((float)totalPairs * 2);
+			rightLanternOn.alpha = 1.0f - (float) bugs.Count / ((float)totalPairs * 2);
 			
 			postMSBug1 = null;
 			postMSBug2 = null;
