@@ -303,7 +303,7 @@ public class FireFliesGame : MonoBehaviour
 		ScreenWidth = UIRoot.GetPixelSizeAdjustment(uiRoot.gameObject) * Screen.width;
 		
 		IsTablet = false;
-		IsRD = Screen.width >= 1920 || !(Screen.height < 1920);
+		IsRD = Screen.width >= 1920 || Screen.height >= 1920;
 		
 		String suffix = IsRD ? "RD" : "HD";
 		
