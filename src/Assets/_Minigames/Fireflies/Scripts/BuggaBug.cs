@@ -101,7 +101,7 @@ namespace FireFlies
 		{
 			glowTime += delta;
 			
-			Vector2 glowLocation = (Vector2)transform.localPosition;
+			Vector2 glowLocation = transform.localPosition;
 			
 			glowLocation.y += ( -50f * scale );
 			glowLocation.x += ( 10f * scale );
