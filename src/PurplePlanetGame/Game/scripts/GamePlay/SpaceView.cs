@@ -152,12 +152,12 @@ namespace PurplePlanet
 			monster.GetComponentInChildren<Renderer>().enabled = true;
 			
 			// Space out the distances so that the end of the flight match up in spacing (1 unit , use same factor as speed boost
-			var spotLightMoveType = TweenPosition.Begin(monster, 960.0f / (PurplePlanetGame.SCROLL_DIST_PER_SECOND * 2.0f), 
+			var monsterTween = TweenPosition.Begin(monster, 960.0f / (PurplePlanetGame.SCROLL_DIST_PER_SECOND * 2.0f), 
 			                                            new	Vector3(456, 
 				                                                        -800, 
 				                                                        0));
-			spotLightMoveType.ignoreTimeScale = false;
-			EventDelegate.Add(spotLightMoveType.onFinished, Instance.StartSpinning, true);
+			monsterTween.ignoreTimeScale = false;
+			EventDelegate.Add(monsterTween.onFinished, Instance.StartSpinning, true);
 			
 			// Remove null entries
 			Instance.spaceMonsters.RemoveAll(x => x == null);
@@ -202,10 +202,9 @@ namespace PurplePlanet
 				monster.rigidbody2D.velocity = new Vector2(1.0f, UnityEngine.Random.Range(-0.4f, 0.4f));
 			}
 			
-			SkeletonAnimation monsterSpineComponent = monster.GetComponentInChildren<SkeletonAnimation>();
+			SkeletonAnimation spineChild = monster.GetComponentInChildren<SkeletonAnimation>();
 			
 			// Turn Collider on
-			SkeletonAnimation spineChild = monsterSpineComponent;
 			spineChild.collider.enabled = true;
 			
 			// Play the spin animation
