@@ -12,7 +12,7 @@ namespace PurplePlanet
 
 		private List<Vector2> monsterVel = new List<Vector2>();
 		private Vector3 previousTouchPosition;
-		private float touchDelta;
+		private float pressTime;
 		private float lastDragTime;
 
 		private bool yippying;
@@ -46,12 +46,12 @@ namespace PurplePlanet
 				// Track touch
 				// Offset position by monster view field width/2
 				previousTouchPosition = transform.parent.parent.InverseTransformPoint(UICamera.mainCamera.ScreenToWorldPoint(Input.mousePosition));
-				touchDelta = Time.timeSinceLevelLoad;
+				pressTime = Time.timeSinceLevelLoad;
 			}
 			else
 			{
 				// Prevent spinning
-				if (Time.timeSinceLevelLoad - touchDelta < 0.25f)
+				if (Time.timeSinceLevelLoad - pressTime < 0.25f)
 				{
 					_rigidbody2D.angularVelocity = Random.Range(-500.0f, 500.0f);
 				}
@@ -103,7 +103,7 @@ namespace PurplePlanet
 			nextPosition.y += (newTouchPosition.y - previousTouchPosition.y);
 			transform.parent.localPosition = nextPosition;
 			_rigidbody2D.velocity = Vector2.zero;
-			touchDelta = 0.0f;
+			pressTime = 0.0f;
 			lastDragTime = Time.timeSinceLevelLoad;
 			previousTouchPosition = newTouchPosition;
 		}
