@@ -927,37 +927,37 @@ namespace PurplePlanet
             ballStartPos = ballStartPositionObject.transform.localPosition + pritevioAnimation.transform.localPosition;
 
             List<object> paddles = (List<object>)levelDict["Paddles"];
-            foreach (Dictionary<string, object> i in paddles)
+            foreach (Dictionary<string, object> paddleData in paddles)
             {
                 GameObject paddle = NGUITools.AddChild(levelObjectsContainer, paddlePrefab);
                 Paddle script = paddle.GetComponentInChildren<Paddle>();
                 levelPaddles.Add(script);
 
                 Vector2 position = Vector2.zero;
-                position.x = ((int)i["Position X"] - leftStart) * (PP_MOD);
-                position.y = (int)i["Position Y"] * (PP_MODY);
+                position.x = ((int)paddleData["Position X"] - leftStart) * (PP_MOD);
+                position.y = (int)paddleData["Position Y"] * (PP_MODY);
                 position.x *= 2f;
                 position.y *= -2f;
                 paddle.transform.localPosition = position;
 
-                script.SetCorrectDirection((int)i["Correct Direction"]);
+                script.SetCorrectDirection((int)paddleData["Correct Direction"]);
                 script.CreateHint();
             }
 
             List<object> rocks = (List<object>)levelDict["Blocker Rock"];
-            foreach (Dictionary<string, object> i in rocks)
+            foreach (Dictionary<string, object> rockData in rocks)
             {
                 Vector2 position = Vector2.zero;
                 GameObject block = NGUITools.AddChild(levelObjectsContainer, rockPrefab);
-                if (i["Position Y"].GetType() == typeof(string))
+                if (rockData["Position Y"].GetType() == typeof(string))
                 {
-                    position.x = ((int)i["Position X"] - leftStart) * (PP_MOD);
-                    position.y = (float.Parse((string)i["Position Y"])) * (PP_MODY);
+                    position.x = ((int)rockData["Position X"] - leftStart) * (PP_MOD);
+                    position.y = (float.Parse((string)rockData["Position Y"])) * (PP_MODY);
                 }
-                else if (i["Position Y"].GetType() == typeof(int))
+                else if (rockData["Position Y"].GetType() == typeof(int))
                 {
-                    position.x = ((int)i["Position X"] - leftStart) * (PP_MOD);
-                    position.y = ((int)i["Position Y"]) * (PP_MODY);
+                    position.x = ((int)rockData["Position X"] - leftStart) * (PP_MOD);
+                    position.y = ((int)rockData["Position Y"]) * (PP_MODY);
                 }
                 position.x *= 2f;
                 position.y *= -2f;
@@ -965,19 +965,19 @@ namespace PurplePlanet
             }
 
             List<object> spikes = (List<object>)levelDict["Blocker Spike"];
-            foreach (Dictionary<string, object> i in spikes)
+            foreach (Dictionary<string, object> spikeData in spikes)
             {
                 Vector2 position = Vector2.zero;
                 GameObject block = NGUITools.AddChild(levelObjectsContainer, spikePrefab);
-                if (i["Position Y"].GetType() == typeof(string))
+                if (spikeData["Position Y"].GetType() == typeof(string))
                 {
-                    position.x = ((int)i["Position X"] - leftStart) * (PP_MOD);
-                    position.y = (float.Parse((string)i["Position Y"])) * (PP_MODY);
+                    position.x = ((int)spikeData["Position X"] - leftStart) * (PP_MOD);
+                    position.y = (float.Parse((string)spikeData["Position Y"])) * (PP_MODY);
                 }
-                else if (i["Position Y"].GetType() == typeof(int))
+                else if (spikeData["Position Y"].GetType() == typeof(int))
                 {
-                    position.x = ((int)i["Position X"] - leftStart) * (PP_MOD);
-                    position.y = ((int)i["Position Y"]) * (PP_MODY);
+                    position.x = ((int)spikeData["Position X"] - leftStart) * (PP_MOD);
+                    position.y = ((int)spikeData["Position Y"]) * (PP_MODY);
                 }
                 position.x *= 2f;
                 position.y *= -2f;
