@@ -1365,9 +1365,9 @@ namespace BennyBarn
 				Gameplay("TIMEOUT_RESET");
 			}
 			
-			if (whatToPlay == "VYA_KANAFUS")
+			if (whatToPlay == "GAME_EXPLANATION")
 			{
-				pritevio.GameExplanation("VYA_KANAFUS");
+				pritevio.GameExplanation("GAME_EXPLANATION");
 				Gameplay("TIMEOUT_RESET");
 			}
 			
